@@ -1,0 +1,14 @@
+using LineDatabase;
+using LineDatabase.Helper;
+using LineWebApi.Interface;
+
+namespace LineWebApi.PG.Request
+{
+    /// <summary>
+    /// Single public field serialized by JsonUtility.
+    /// </summary>
+    public class GetRandomMapsRequest
+    {
+        public string UserGuid;
+    }
+}
