@@ -198,5 +198,13 @@ namespace LineDatabase.Model
             }
         }
 
+        /// <summary>
+        /// What passing this map is worth: its score.
+        /// </summary>
+        public int PassGain()
+        {
+            return Score;
+        }
+
     }
 }

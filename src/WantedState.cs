@@ -1,0 +1,10 @@
+namespace Assets.zScripts
+{
+    public enum WantedState
+    {
+        UnWanted,
+        WantedInProcess,
+        WantedWaiting,
+        WantedFinish,
+    }
+}
