@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.Remoting.Messaging;
 using UnityEngine.UI;
 
 public class ImageEffect:MonoBehaviour

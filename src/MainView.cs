@@ -409,5 +409,16 @@ public class MainView : MonoBehaviour
 
     public void Login(Action<string> success=null,Action errorResult=null)
     {
+        WebApiManager.Login(GameData.PlayerData.GetUserName(), GameData.PlayerData.UserId, GameData.PlayerData.MaxStage,
+            rsp =>
+            {
+                if (success != null)
+                    success.Invoke(GameData.PlayerData.Nick);
+            }, error =>
+            {
+                Debug.Log("登录时出现错误:" + error.Msg);
+                if (errorResult != null)
+                    errorResult.Invoke();
+            });
     }
 }

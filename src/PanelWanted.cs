@@ -155,14 +155,14 @@ public class PanelWanted : MonoBehaviour
                 BtnEditorOff.SetActive(false);
                 BtnEditor.SetActive(true);
                 break;
-            case WantedState.WantingInTimeLimit:
+            case WantedState.WantedInProcess:
                 ObjWanting.SetActive(true);
                 BtnGoWanted.SetActive(false);
                 BtnWaitGetReward.SetActive(false);
                 break;
             // Both an expired bounty and a finished one can be claimed, so they show the same
             // buttons.
-            case WantedState.WantingOutTimeLimit:
+            case WantedState.WantedWaiting:
                 BtnWaitGetReward.SetActive(true);
                 BtnGoWanted.SetActive(false);
                 ObjWanting.SetActive(false);

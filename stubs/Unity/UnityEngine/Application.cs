@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application (Unity engine): the data folders of the player.
+// Stand-in for UnityEngine.Application (Unity engine): the data folders of the player, isPlaying, OpenURL (logged).
 using System;
 using System.IO;
 
@@ -27,6 +27,17 @@ namespace UnityEngine
         public static string dataPath
         {
             get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
+        }
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        /// <summary>No browser here: the URL is logged.</summary>
+        public static void OpenURL(string url)
+        {
+            Debug.Log("Application.OpenURL " + url);
         }
     }
 }

@@ -1,0 +1,11 @@
+namespace Assets.zScripts
+{
+    public enum Direct
+    {
+        None,
+        Left,
+        Right,
+        Up,
+        Down,
+    }
+}

@@ -1,0 +1,262 @@
+// Stand-in for DOTween (DG.Tweening, tween library): tweens advance on the simulated clock after each frame's updates and interpolate their target.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DG.Tweening.Plugins.Options
+{
+}
+
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+
+    public enum Ease
+    {
+        Linear,
+        InQuad,
+        OutQuad,
+        InQuart,
+        OutBack
+    }
+
+    public enum LoopType
+    {
+        Restart,
+        Yoyo
+    }
+
+    public enum PathType
+    {
+        Linear
+    }
+
+    public enum PathMode
+    {
+        Full3D
+    }
+
+    public class Tween
+    {
+        internal object Target;
+        internal float Duration;
+        internal float Elapsed;
+        internal Action Begin;
+        internal Action<float> Apply;
+        internal Ease EaseType = Ease.OutQuad;
+        internal int Loops = 1;
+        internal LoopType LoopKind;
+        internal TweenCallback Complete;
+        internal bool Started;
+        internal bool Killed;
+
+        public Tween SetEase(Ease ease)
+        {
+            EaseType = ease;
+            return this;
+        }
+
+        public Tween SetLoops(int loops, LoopType loopType)
+        {
+            Loops = loops;
+            LoopKind = loopType;
+            return this;
+        }
+
+        public Tween OnComplete(TweenCallback action)
+        {
+            Complete = action;
+            return this;
+        }
+
+        // Advances by dt; returns true when the tween has ended.
+        internal bool Step(float dt)
+        {
+            if (!Started)
+            {
+                Started = true;
+                if (Begin != null) Begin();
+            }
+            Elapsed += dt;
+            // Ends on the frame that reaches the duration despite float sums.
+            float elapsed = Elapsed + 1e-4f;
+            int loop = 0;
+            float t = 1f;
+            if (Duration > 0f)
+            {
+                loop = (int)(elapsed / Duration);
+                t = Math.Min(1f, Math.Max(0f, (Elapsed - loop * Duration) / Duration));
+            }
+            bool done = Loops >= 0 && (Duration <= 0f || loop >= Math.Max(1, Loops));
+            if (done)
+            {
+                loop = Math.Max(1, Loops) - 1;
+                t = 1f;
+            }
+            if (LoopKind == LoopType.Yoyo && loop % 2 == 1) t = 1f - t;
+            Apply(Eval(EaseType, t));
+            return done;
+        }
+
+        internal static float Eval(Ease ease, float t)
+        {
+            switch (ease)
+            {
+                case Ease.Linear: return t;
+                case Ease.InQuad: return t * t;
+                case Ease.InQuart: return t * t * t * t;
+                case Ease.OutBack:
+                    float s = 1.70158f;
+                    t -= 1f;
+                    return t * t * ((s + 1f) * t + s) + 1f;
+                default: return t * (2f - t);
+            }
+        }
+    }
+
+    public static class DOTween
+    {
+        internal static readonly List<Tween> Running = new List<Tween>();
+
+        internal static Tween Add(object target, float duration, Action begin, Action<float> apply)
+        {
+            var tween = new Tween { Target = target, Duration = duration, Begin = begin, Apply = apply };
+            Running.Add(tween);
+            EngineLoop.AfterUpdate -= Tick;
+            EngineLoop.AfterUpdate += Tick;
+            return tween;
+        }
+
+        private static void Tick()
+        {
+            foreach (var tween in Running.ToArray())
+            {
+                if (tween.Killed) continue;
+                if (tween.Target as UnityEngine.Object == null)
+                {
+                    tween.Killed = true;
+                    continue;
+                }
+                try
+                {
+                    if (!tween.Step(Time.deltaTime)) continue;
+                    tween.Killed = true;
+                    Running.Remove(tween);
+                    if (tween.Complete != null) tween.Complete();
+                }
+                catch (Exception e)
+                {
+                    tween.Killed = true;
+                    Debug.LogException(e);
+                }
+            }
+            Running.RemoveAll(t => t.Killed);
+        }
+
+        // Host/test-facing: drops every tween, for EngineLoop.Reset.
+        public static void Reset()
+        {
+            Running.Clear();
+        }
+    }
+
+    public static class ShortcutExtensions
+    {
+        private static Tween Add(object target, float duration, Action begin, Action<float> apply)
+        {
+            return DOTween.Add(target, duration, begin, apply);
+        }
+
+        private static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+        {
+            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+        }
+
+        public static Tween DOFade(this SpriteRenderer target, float endValue, float duration)
+        {
+            float from = 0f;
+            return Add(target, duration, () => from = target.color.a, t =>
+            {
+                var c = target.color;
+                c.a = from + (endValue - from) * t;
+                target.color = c;
+            });
+        }
+
+        public static Tween DOFade(this CanvasGroup target, float endValue, float duration)
+        {
+            float from = 0f;
+            return Add(target, duration, () => from = target.alpha, t => target.alpha = from + (endValue - from) * t);
+        }
+
+        public static Tween DOLocalMoveY(this Transform target, float endValue, float duration)
+        {
+            float from = 0f;
+            return Add(target, duration, () => from = target.localPosition.y, t =>
+            {
+                var p = target.localPosition;
+                p.y = from + (endValue - from) * t;
+                target.localPosition = p;
+            });
+        }
+
+        public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
+        {
+            var from = Vector3.zero;
+            return Add(target, duration, () => from = target.localScale, t => target.localScale = Lerp(from, endValue, t));
+        }
+
+        public static Tween DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato)
+        {
+            var from = Vector3.zero;
+            return Add(target, duration, () => from = target.localScale, t =>
+            {
+                float k = (1f - t) * (float)Math.Sin(t * Math.PI * Math.Max(1, vibrato));
+                target.localScale = Lerp(from, from + punch, k);
+            }).SetEase(Ease.Linear);
+        }
+
+        // Moves the position along straight segments from the current position through the waypoints, at even speed.
+        public static Tween DOPath(this Transform target, Vector3[] path, float duration, PathType pathType, PathMode pathMode, int resolution)
+        {
+            var points = new List<Vector3>();
+            var lengths = new List<float>();
+            return Add(target, duration, () =>
+            {
+                points.Add(target.position);
+                points.AddRange(path);
+                float total = 0f;
+                lengths.Add(0f);
+                for (int i = 1; i < points.Count; i++)
+                {
+                    var d = points[i] - points[i - 1];
+                    total += (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
+                    lengths.Add(total);
+                }
+            }, t =>
+            {
+                float total = lengths[lengths.Count - 1];
+                float at = t * total;
+                int i = 1;
+                while (i < points.Count - 1 && lengths[i] < at) i++;
+                if (points.Count == 1 || total <= 0f)
+                {
+                    target.position = points[points.Count - 1];
+                    return;
+                }
+                float seg = lengths[i] - lengths[i - 1];
+                target.position = Lerp(points[i - 1], points[i], seg > 0f ? (at - lengths[i - 1]) / seg : 1f);
+            });
+        }
+
+        // Kills, without completing them, the tweens whose target is this very component.
+        public static int DOKill(this Component target)
+        {
+            foreach (var tween in DOTween.Running)
+            {
+                if (ReferenceEquals(tween.Target, target)) tween.Killed = true;
+            }
+            return DOTween.Running.RemoveAll(t => t.Killed);
+        }
+    }
+}
