@@ -15,13 +15,13 @@ namespace I2.Loc
             set { SetTerm(value); }
         }
 
-        // Writes the term itself into the Text on the same GameObject.
+        // Writes the term itself into the Text it sits on (a Localize always localizes a Text).
         public void SetTerm(string primary, string secondary = null)
         {
             if (!string.IsNullOrEmpty(primary)) mTerm = primary;
             if (!string.IsNullOrEmpty(secondary)) mTermSecondary = secondary;
-            var text = GetComponent<Text>();
-            if (text != null) text.text = mTerm;
+            var text = GetComponent<Text>() ?? gameObject.AddComponent<Text>();
+            text.text = mTerm;
         }
 
         public void GetFinalTerms(out string primaryTerm, out string secondaryTerm)
