@@ -126,7 +126,7 @@ namespace Host
         {
             var drag = DragPoint.Instance;
             var grid = GridManager.Instance;
-            if (drag == null || grid == null || !drag.gameObject.activeInHierarchy)
+            if (drag == null || grid == null || grid.SlotAlls.Count == 0 || !drag.gameObject.activeInHierarchy)
                 return "no board to trace on";
             var cells = new List<Slot>();
             foreach (var cell in arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))

@@ -26,7 +26,15 @@ namespace Host
                 {
                     break;
                 }
-                var output = game.Execute(line);
+                string output;
+                try
+                {
+                    output = game.Execute(line);
+                }
+                catch (Exception e)
+                {
+                    output = "error: " + e.Message;
+                }
                 if (output.Length > 0)
                 {
                     Console.WriteLine(output);

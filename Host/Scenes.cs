@@ -174,7 +174,12 @@ namespace Host
             prefab.tag = "Slot";
             prefab.AddComponent<SpriteRenderer>();
             prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
-            prefab.AddComponent<Slot>();
+            var slot = prefab.AddComponent<Slot>();
+            slot.ImagePass = Obj("ImagePass", prefab.transform);
+            slot.ImageNeedPass = Obj("ImageNeedPass", prefab.transform);
+            slot.ImageNotWalkP = Obj("ImageNotWalkP", prefab.transform);
+            foreach (var image in new[] { slot.ImagePass, slot.ImageNeedPass, slot.ImageNotWalkP })
+                image.AddComponent<SpriteRenderer>();
             return prefab;
         }
 
