@@ -348,8 +348,8 @@ namespace GameServer
                 {
                     var r = Read<UploadChatRequest>(req);
                     if (string.IsNullOrEmpty(r.Key) || string.IsNullOrWhiteSpace(r.Msg) || r.Msg.Length > Amounts.ChatMaxLength) return Fail(ResponeCode.Fail);
-                    if (!s.Chats.TryGetValue(r.Key, out var lines)) s.Chats[r.Key] = lines = new List<Store.ChatLine>();
-                    lines.Add(new Store.ChatLine { Msg = r.Msg, NickName = u.NickName, RankName = u.PvpRankName });
+                    if (!s.Chats.TryGetValue(r.Key, out var lines)) s.Chats[r.Key] = lines = new List<Chat_Client>();
+                    lines.Add(new Chat_Client { Msg = r.Msg, NickName = u.NickName, RankName = u.PvpRankName });
                     var colon = r.Key.IndexOf(':');
                     var map = colon < 0 ? null : s.FindMap(r.Key.Substring(colon + 1), out _);
                     if (map != null) map.ChatCount++;
@@ -359,7 +359,7 @@ namespace GameServer
                 {
                     var r = Read<GetChatRequest>(req);
                     if (r.Page < 0 || r.ItemPrePage < 0) return Fail(ResponeCode.Fail);
-                    if (string.IsNullOrEmpty(r.Key) || !s.Chats.TryGetValue(r.Key, out var lines)) return Ok(new List<Store.ChatLine>());
+                    if (string.IsNullOrEmpty(r.Key) || !s.Chats.TryGetValue(r.Key, out var lines)) return Ok(new List<Chat_Client>());
                     return Ok(Enumerable.Reverse(lines).Skip(r.Page * r.ItemPrePage).Take(r.ItemPrePage).ToList());
                 }
                 default:

@@ -23,18 +23,11 @@ namespace GameServer
             public bool Claimed;
         }
 
-        public class ChatLine
-        {
-            public string Msg;
-            public string NickName;
-            public int RankName;
-        }
-
         public readonly List<GameUser> Users = new List<GameUser>();
         public readonly Dictionary<(Guid User, Guid Map), Game> Games = new Dictionary<(Guid, Guid), Game>();
         public readonly HashSet<(Guid User, Guid Map)> Answers = new HashSet<(Guid, Guid)>();
         public readonly HashSet<(Guid User, Guid Map)> Greats = new HashSet<(Guid, Guid)>();
-        public readonly Dictionary<string, List<ChatLine>> Chats = new Dictionary<string, List<ChatLine>>();
+        public readonly Dictionary<string, List<Chat_Client>> Chats = new Dictionary<string, List<Chat_Client>>();
         public readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
         public readonly Dictionary<string, string> Values = new Dictionary<string, string> { { "Announcement", Amounts.Announcement } };
         public readonly Random Random = new Random(Amounts.RandomSeed);
