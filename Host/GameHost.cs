@@ -24,6 +24,9 @@ namespace Host
         /// <summary>How far the finger moves in one frame while tracing, in screen pixels.</summary>
         public const float TraceStepPixels = 12f;
 
+        /// <summary>How many half steps the finger may go past a cell until the line reaches it.</summary>
+        public const int TraceOvershootSteps = 8;
+
         private readonly bool _tools;
 
         public GameHost(bool tools = false)
@@ -144,14 +147,25 @@ namespace Host
             foreach (var slot in cells)
             {
                 Vector2 target = cam.WorldToScreenPoint(slot.transform.position);
+                var heading = Vector2.zero;
                 while (finger != target)
                 {
                     var way = target - finger;
                     var length = (float)Math.Sqrt(way.x * way.x + way.y * way.y);
+                    heading = way * (1f / length);
                     finger = length <= TraceStepPixels ? target : finger + way * (TraceStepPixels / length);
                     LeanTouch.SimulateMove(finger);
                     EngineLoop.RunFrame();
                 }
+                EngineLoop.RunFrame();
+                // The line head follows the finger only past a dead zone, which is wider than a
+                // cell on the 4x4 table: like a player, push on a little until the line is there.
+                for (var push = 1; push <= TraceOvershootSteps && drag.DrawControl.CurPoint != slot; push++)
+                {
+                    LeanTouch.SimulateMove(target + heading * (TraceStepPixels / 2 * push));
+                    EngineLoop.RunFrame();
+                }
+                LeanTouch.SimulateMove(finger);
                 EngineLoop.RunFrame();
             }
             LeanTouch.SimulateUp();
