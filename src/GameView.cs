@@ -226,9 +226,9 @@ public class GameView : MonoBehaviour
     /// <summary>
     /// Runs 1.6 s after the call. The rating prompt appears only on stages 1, 11, 21 and 31, and
     /// only if the player has not rated. The feature tip appears only when the current stage is the
-    /// limit stage and is also the player's highest stage.
+    /// limit stage and was also the player's highest stage when the round was won (maxStage).
     /// </summary>
-    public void GoTips(int curStage)
+    public void GoTips(int curStage, int maxStage)
     {
         LeanTween.delayedCall(1.6f, () =>
         {
@@ -237,7 +237,7 @@ public class GameView : MonoBehaviour
                 RatingView.Instance.Open();
             }
             int limitstage = MainView.Instance.LimitStage;
-            if (curStage == limitstage && GameData.PlayerData.MaxStage == limitstage)
+            if (curStage == limitstage && maxStage == limitstage)
             {
                 PanelTipFunc.SetActive(true);
             }

@@ -486,10 +486,11 @@ public class GridManager : MonoBehaviour
 						GameView.Instance.ShowButton (false);
 
                     var curStage = StageManager.Instance.Stage;
+                    var wonMaxStage = GameData.PlayerData.MaxStage;
                     LeanTween.delayedCall(0.2f, () =>
                     {
 					    GameView.Instance.GoWinAni();
-                        GameView.Instance.GoTips(curStage);
+                        GameView.Instance.GoTips(curStage, wonMaxStage);
                     });
 
                         // Progress only advances when the player is on the newest unlocked stage.

@@ -141,7 +141,14 @@ public class MainView : MonoBehaviour
 
     public void SubPower()
     {
-        
+        GameData.PlayerData.Power--;
+        this.DesPower.text = GameData.PlayerData.Power + "";
+        if (!this.HasCalculatePower)
+        {
+            GameData.PlayerData.RecoverTime = TimeMgr.Instance.RecoverTime;
+            this.ShowTimeCounter();
+        }
+        GameData.StoreData();
     }
 
     private void ShowTimeCounter()

@@ -25,6 +25,8 @@ public class RatingView : MonoBehaviour
 	public void Open()
 	{
 		Debug.Log("开启评论弹窗");
+		this.gameObject.SetActive(true);
+		PanelAniMgr.OpenPanel(MyPanel);
 	}
 
 	void OnRateNow(GameObject obj)
