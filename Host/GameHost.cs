@@ -14,7 +14,7 @@ namespace Host
 {
     /// <summary>
     /// Plays the part of the Unity player: loads the login scene, runs frames and carries out the
-    /// typed commands (click, type, trace, drag, key, gui, wait, screen).
+    /// typed commands (click, type, trace, drag, press, release, key, gui, wait, screen).
     /// </summary>
     public class GameHost
     {
@@ -108,6 +108,17 @@ namespace Host
                         return error;
                     break;
                 }
+                case "press":
+                {
+                    var go = Find(arg);
+                    if (go == null)
+                        return "no active object at " + arg;
+                    LeanTouch.SimulateDown(PointerInput.ScreenPosition(go));
+                    break;
+                }
+                case "release":
+                    LeanTouch.SimulateUp();
+                    break;
                 case "key":
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                     break;

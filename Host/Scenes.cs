@@ -221,6 +221,7 @@ namespace Host
             game.GameNormalWin = Add<GameNormalWin>("GameNormalWin", game.transform, false);
             game.GameNormalWin.MyPanel = Obj("MyPanel", game.GameNormalWin.transform);
             Add<Text>("DesWin", game.GameNormalWin.MyPanel.transform).text = "Win";
+            game.PanelTipFunc = Add<PanelTipNewFunc>("PanelTipFunc", game.transform, false).gameObject;
 
             var editor = View<EditorView>(canvas);
             editor.MaxRune = MaxRune;

@@ -1,0 +1,201 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The main line as a player runs it from the host: stages 1 to 5, reset, stage select, rune hints,
+/// the hand tutorial, power, the rating prompt and the new-feature tip.
+/// </summary>
+[Collection("server")]
+public class MainLineTests
+{
+    public static readonly string[] Solutions =
+    {
+        "0,0 8,0 8,12 12,12",
+        "0,0 0,4 8,4 8,8 4,8 4,12 12,12",
+        "0,0 0,8 8,8 8,16 16,16",
+        "0,0 0,12 4,12 4,4 8,4 8,0 16,0 16,16",
+        "0,0 8,0 8,8 0,8 0,12 12,12 12,16 16,16",
+    };
+
+    private const string Win = "Canvas/GameView/GameNormalWin/MyPanel/DesWin: Win";
+
+    private static GameHost Play(Action<PlayerData> setup = null)
+    {
+        var host = TestGame.StartInMain(setup);
+        TestGame.Run(host, "click Canvas/MainView/GridMain/BtnStage", "wait 3");
+        return host;
+    }
+
+    private static PlayerData Reloaded()
+    {
+        typeof(GameData).GetField("_playerData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        return GameData.PlayerData;
+    }
+
+    [Fact]
+    public void TracingStageOnesSolutionWinsAndSavesStageTwoHereAndOnTheServer()
+    {
+        var host = Play();
+        Assert.Contains("Canvas/GameView/DesLevel: 1", host.Screen());
+
+        TestGame.Run(host, "trace " + Solutions[0], "wait 3");
+
+        Assert.Contains(Win, host.Screen());
+        Assert.Equal(2, Reloaded().MaxStage);
+        var user = TestGame.Call((ok, fail) => WebApiManager.Login(GameData.PlayerData.GetUserName(), null, 1, ok, fail));
+        Assert.Equal(2, user.ResponeData.CurrentStage);
+    }
+
+    [Fact]
+    public void AWrongPathPlaysTheErrorAndChangesNothing()
+    {
+        var host = Play();
+        var log = new StringWriter();
+        var stderr = Console.Error;
+        Console.SetError(log);
+        try
+        {
+            TestGame.Run(host, "trace 0,0 0,12 12,12", "wait 3");
+        }
+        finally
+        {
+            Console.SetError(stderr);
+        }
+
+        Assert.Contains("AudioController.Play(error)", log.ToString());
+        Assert.DoesNotContain(Win, host.Screen());
+        Assert.Same(GridManager.Instance.EndPoint, DrawControl.Instance.CurPoint);
+        Assert.Equal(1, Reloaded().MaxStage);
+    }
+
+    [Fact]
+    public void ResetClearsTheLine()
+    {
+        var host = Play();
+        TestGame.Run(host, "trace 0,0 8,0 8,4");
+        Assert.Contains("Soooooooo", host.Screen());
+
+        TestGame.Run(host, "click Canvas/GameView/BtnReset");
+
+        Assert.DoesNotContain("o", host.Screen().Split("board:")[1].Split("runes:")[0]);
+        Assert.Single(DrawControl.Instance.PassedPoints);
+    }
+
+    [Fact]
+    public void StageSelectOpensUnlockedStagesAndRefusesLockedOnes()
+    {
+        var host = Play(data => data.MaxStage = 2);
+        Assert.Contains("runes: 1=Moon 4=Sun", host.Screen());
+
+        TestGame.Run(host, "click Canvas/GameView/BtnSelectStage", "click Canvas/StageSelectView/GridItem/Stage3", "wait 3");
+        Assert.NotNull(GameHost.Find("Canvas/StageSelectView"));
+        Assert.Contains("runes: 1=Moon 4=Sun", host.Screen());
+
+        TestGame.Run(host, "click Canvas/StageSelectView/GridItem/Stage1", "wait 3");
+        Assert.Null(GameHost.Find("Canvas/StageSelectView"));
+        Assert.Contains("runes: 3=Sun 5=Moon", host.Screen());
+        Assert.Contains("Canvas/GameView/DesLevel: 1", host.Screen());
+    }
+
+    [Fact]
+    public void TouchingARuneShowsItsHintWhileHeld()
+    {
+        var host = Play();
+
+        TestGame.Run(host, "press GridManager/Table/GridBlank/2x1");
+        Assert.Contains("Canvas/TipsView/TipsLocalize: SymbolMoon", host.Screen());
+
+        TestGame.Run(host, "release");
+        Assert.Contains("Canvas/TipsView/TipsLocalize: None", host.Screen());
+    }
+
+    [Fact]
+    public void TheTutorialHandTracesTheSolutionOnItsStages()
+    {
+        Play();
+        var hand = GameObject.Find("HandTeach").GetComponent<HandTeach>().HandModel.transform;
+        var start = hand.position;
+
+        EngineLoop.RunSeconds(4);
+        Assert.NotNull(GameHost.Find("HandTeach/FxObj"));
+        EngineLoop.RunSeconds(7);
+
+        Assert.NotEqual(start, hand.position);
+        Assert.Equal(GridManager.Instance.EndPoint.transform.position, hand.position);
+    }
+
+    [Fact]
+    public void OnTheHoldStageTheHandRunsAfterATileIsHeld()
+    {
+        var host = Play(data => data.MaxStage = Scenes.SpeStageTeach);
+        Assert.NotNull(GameHost.Find("HandTeach/SpeTeachObj"));
+        EngineLoop.RunSeconds(4);
+        Assert.Null(GameHost.Find("HandTeach/FxObj"));
+
+        TestGame.Run(host, "press GridManager/Table/GridBlank/0x3", "release", "wait 2");
+
+        Assert.Null(GameHost.Find("HandTeach/SpeTeachObj"));
+        Assert.NotNull(GameHost.Find("HandTeach/FxObj"));
+    }
+
+    [Fact]
+    public void PlayingSpendsPowerAndAtZeroPlayIsRefused()
+    {
+        var host = Play(data => data.MaxStage = 10);
+        TestGame.Run(host, "wait 7", "click Canvas/GameView/BtnBack", "wait 2");
+
+        var screen = host.Screen();
+        Assert.Contains("Canvas/MainView/DesPower: 5", screen);
+        Assert.Contains("Canvas/MainView/DesPowerCalculate: 14:5", screen);
+        Assert.Equal(5, (int)Reloaded().Power);
+
+        host = Play(data => data.Power = 0);
+        Assert.NotNull(GameHost.Find("Canvas/MainView"));
+        Assert.Null(GameHost.Find("Canvas/GameView"));
+    }
+
+    [Fact]
+    public void TheRatingPromptOpensAfterStageOne()
+    {
+        var host = Play();
+        Assert.Null(GameHost.Find("Canvas/RatingView/MyPanel"));
+
+        TestGame.Run(host, "trace " + Solutions[0], "wait 3");
+
+        Assert.NotNull(GameHost.Find("Canvas/RatingView/MyPanel"));
+    }
+
+    [Fact]
+    public void TheNewFeatureTipShowsOnTheFirstClearOfTheLimitStageOnly()
+    {
+        var host = Play(data => data.MaxStage = Scenes.LimitStage);
+        Assert.Null(GameHost.Find("Canvas/GameView/PanelTipFunc"));
+
+        TestGame.Run(host, "trace " + Solutions[Scenes.LimitStage - 1], "wait 3");
+        Assert.NotNull(GameHost.Find("Canvas/GameView/PanelTipFunc"));
+
+        host = Play(data => data.MaxStage = Scenes.LimitStage + 1);
+        TestGame.Run(host, "click Canvas/GameView/BtnSelectStage", "click Canvas/StageSelectView/GridItem/Stage" + Scenes.LimitStage, "wait 3");
+        TestGame.Run(host, "trace " + Solutions[Scenes.LimitStage - 1], "wait 3");
+        Assert.Contains(Win, host.Screen());
+        Assert.Null(GameHost.Find("Canvas/GameView/PanelTipFunc"));
+    }
+
+    [Fact]
+    public void APlayerClearsStagesOneToFive()
+    {
+        var host = Play();
+        for (var stage = 1; stage <= Solutions.Length; stage++)
+        {
+            Assert.Contains("Canvas/GameView/DesLevel: " + stage, host.Screen());
+            TestGame.Run(host, "trace " + Solutions[stage - 1], "wait 3");
+            Assert.Contains(Win, host.Screen());
+            TestGame.Run(host, "click Canvas/GameView/BtnBack", "wait 1", "click Canvas/MainView/GridMain/BtnStage", "wait 3");
+        }
+        Assert.Equal(6, GameData.PlayerData.MaxStage);
+    }
+}
