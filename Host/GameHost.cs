@@ -14,7 +14,7 @@ namespace Host
 {
     /// <summary>
     /// Plays the part of the Unity player: loads the login scene, runs frames and carries out the
-    /// typed commands (click, type, trace, drag, key, gui, wait, screen).
+    /// typed commands (click, type, trace, drag, press, release, key, gui, wait, screen).
     /// </summary>
     public class GameHost
     {
@@ -23,6 +23,9 @@ namespace Host
 
         /// <summary>How far the finger moves in one frame while tracing, in screen pixels.</summary>
         public const float TraceStepPixels = 12f;
+
+        /// <summary>How many half steps the finger may go past a cell until the line reaches it.</summary>
+        public const int TraceOvershootSteps = 8;
 
         private readonly bool _tools;
 
@@ -105,6 +108,17 @@ namespace Host
                         return error;
                     break;
                 }
+                case "press":
+                {
+                    var go = Find(arg);
+                    if (go == null)
+                        return "no active object at " + arg;
+                    LeanTouch.SimulateDown(PointerInput.ScreenPosition(go));
+                    break;
+                }
+                case "release":
+                    LeanTouch.SimulateUp();
+                    break;
                 case "key":
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                     break;
@@ -144,14 +158,25 @@ namespace Host
             foreach (var slot in cells)
             {
                 Vector2 target = cam.WorldToScreenPoint(slot.transform.position);
+                var heading = Vector2.zero;
                 while (finger != target)
                 {
                     var way = target - finger;
                     var length = (float)Math.Sqrt(way.x * way.x + way.y * way.y);
+                    heading = way * (1f / length);
                     finger = length <= TraceStepPixels ? target : finger + way * (TraceStepPixels / length);
                     LeanTouch.SimulateMove(finger);
                     EngineLoop.RunFrame();
                 }
+                EngineLoop.RunFrame();
+                // The line head follows the finger only past a dead zone, which is wider than a
+                // cell on the 4x4 table: like a player, push on a little until the line is there.
+                for (var push = 1; push <= TraceOvershootSteps && drag.DrawControl.CurPoint != slot; push++)
+                {
+                    LeanTouch.SimulateMove(target + heading * (TraceStepPixels / 2 * push));
+                    EngineLoop.RunFrame();
+                }
+                LeanTouch.SimulateMove(finger);
                 EngineLoop.RunFrame();
             }
             LeanTouch.SimulateUp();
