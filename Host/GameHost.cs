@@ -14,7 +14,7 @@ namespace Host
 {
     /// <summary>
     /// Plays the part of the Unity player: loads the login scene, runs frames and carries out the
-    /// typed commands (click, type, trace, drag, key, gui, wait, screen).
+    /// typed commands (click, type, trace, drag, key, gui, menu, wait, screen).
     /// </summary>
     public class GameHost
     {
@@ -111,6 +111,22 @@ namespace Host
                 case "gui":
                     GUI.Press(arg);
                     break;
+                case "menu":
+                {
+                    var pathAndItem = arg.Split(new[] { ' ' }, 2);
+                    var go = Find(pathAndItem[0]);
+                    if (go == null)
+                        return "no active object at " + pathAndItem[0];
+                    var item = pathAndItem.Length > 1 ? pathAndItem[1] : string.Empty;
+                    var method = go.GetComponentsInChildren<MonoBehaviour>().Where(c => c.gameObject == go).SelectMany(c => c.GetType().GetMethods()
+                            .Where(m => m.GetCustomAttributes(typeof(ContextMenu), true).Cast<ContextMenu>().Any(a => a.menuItem == item))
+                            .Select(m => new { c, m }))
+                        .FirstOrDefault();
+                    if (method == null)
+                        return "no context menu " + item + " at " + pathAndItem[0];
+                    method.m.Invoke(method.c, null);
+                    break;
+                }
                 default:
                     return "unknown command: " + parts[0];
             }

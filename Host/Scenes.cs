@@ -108,10 +108,15 @@ namespace Host
             Views(canvas.transform);
             if (tools)
             {
-                Add<WebApiTest>("WebApiTest");
+                var api = Add<WebApiTest>("WebApiTest");
+                api.Debuging = true;
+                api.DebugingLocal = true;
+                api.ShowGui = true;
                 Add<TestRobot>("TestRobot");
                 Add<ScreenShot>("ScreenShot");
-                Add<AnimationToPNG>("AnimationToPNG");
+                var capture = Add<AnimationToPNG>("AnimationToPNG");
+                capture.DebugUI = true;
+                capture.folder = System.IO.Path.Combine(Application.persistentDataPath, capture.folder);
                 Add<testa>("testa");
                 Add<testc>("testc");
                 Add<UnityAdsExample>("UnityAdsExample");

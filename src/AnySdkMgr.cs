@@ -36,6 +36,8 @@ public class AnySdkMgr : MonoBehaviour
         // The listener is found by method name, so renaming IAPExternalCall stops payment results
         // from arriving.
         _instanceIap.setListener(this, "IAPExternalCall");
+        _instanceAds = anysdk.AnySDKAds.getInstance();
+        _instanceAds.setListener(this, "AdsExternalCall");
 
         //初始化商品信息(可从服务器获取)
         ProductsInfo = new List<ProductInfo>() {

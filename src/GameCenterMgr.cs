@@ -7,6 +7,7 @@ public class GameCenterMgr : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        KTGameCenter.SharedCenter().GCUserAuthenticated += GCAuthentication;
     }
 
     private void OnDisable()

@@ -17,7 +17,7 @@ internal static class TestGame
     /// A new install: its own data folder, nothing loaded, nobody signed in; setup may change the
     /// saved player data before the game starts.
     /// </summary>
-    public static GameHost Start(Action<PlayerData> setup = null)
+    public static GameHost Start(Action<PlayerData> setup = null, bool tools = false)
     {
         var folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
@@ -30,15 +30,15 @@ internal static class TestGame
             setup(GameData.PlayerData);
             GameData.StoreData();
         }
-        var host = new GameHost();
+        var host = new GameHost(tools);
         host.Start();
         return host;
     }
 
     /// <summary>Starts and logs in as a guest, which loads the main scene.</summary>
-    public static GameHost StartInMain(Action<PlayerData> setup = null)
+    public static GameHost StartInMain(Action<PlayerData> setup = null, bool tools = false)
     {
-        var host = Start(setup);
+        var host = Start(setup, tools);
         Run(host, "click Canvas/LoginView/BtnVisitorGo", "wait 1");
         Assert.NotNull(GameHost.Find("Canvas/MainView"));
         return host;

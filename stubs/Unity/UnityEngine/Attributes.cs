@@ -33,8 +33,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class ContextMenu : Attribute
     {
+        public readonly string menuItem;
+
         public ContextMenu(string itemName)
         {
+            menuItem = itemName;
         }
     }
 }

@@ -116,11 +116,12 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
-        /// <summary>Writes a blank PNG of the screen size; a relative path goes under Application.persistentDataPath.</summary>
+        /// <summary>Writes a blank PNG of the screen size; a relative path goes under Application.persistentDataPath (its folder is made).</summary>
         public static void CaptureScreenshot(string filename, int superSize)
         {
             var path = Path.IsPathRooted(filename) ? filename : Path.Combine(Application.persistentDataPath, filename);
             var scale = Math.Max(1, superSize);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, Png.Encode(Screen.width * scale, Screen.height * scale, (x, y) => Color.black));
         }
     }
