@@ -26,6 +26,9 @@ namespace Host
         public const float OtherDirectFactor = 0.5f;
         public const int RankRows = 10;
         public const int WantedRows = 5;
+        public const int ScreenShotMultiple = 1;
+        public const int CaptureWidth = 270;
+        public const int CaptureHeight = 480;
 
         public static readonly string[] Countries = { "CN", "US", "JP", "KR", "FR", "DE", "GB", "RU", "IT", "TH" };
 
@@ -113,10 +116,12 @@ namespace Host
                 api.DebugingLocal = true;
                 api.ShowGui = true;
                 Add<TestRobot>("TestRobot");
-                Add<ScreenShot>("ScreenShot");
+                Add<ScreenShot>("ScreenShot").Multiple = ScreenShotMultiple;
                 var capture = Add<AnimationToPNG>("AnimationToPNG");
                 capture.DebugUI = true;
                 capture.folder = System.IO.Path.Combine(Application.persistentDataPath, capture.folder);
+                capture.CaptureWidth = CaptureWidth;
+                capture.CaptureHeight = CaptureHeight;
                 Add<testa>("testa");
                 Add<testc>("testc");
                 Add<UnityAdsExample>("UnityAdsExample");
