@@ -124,7 +124,14 @@ namespace Host
                         .FirstOrDefault();
                     if (method == null)
                         return "no context menu " + item + " at " + pathAndItem[0];
-                    method.m.Invoke(method.c, null);
+                    try
+                    {
+                        method.m.Invoke(method.c, null);
+                    }
+                    catch (System.Reflection.TargetInvocationException e)
+                    {
+                        Debug.LogException(e.InnerException);
+                    }
                     break;
                 }
                 default:
