@@ -45,6 +45,7 @@ namespace Host
             anysdk.AnySDK.Reset();
             KTGameCenter.Reset();
             UnityEngine.Advertisements.Advertisement.Reset();
+            AndroidJavaClass.Reset();
             I2.Loc.LocalizationManager.Reset();
             WebApiHelper.Debugging = true;
             WebApiHelper.LocalDebug = true;
