@@ -14,7 +14,7 @@ namespace Host
 {
     /// <summary>
     /// Plays the part of the Unity player: loads the login scene, runs frames and carries out the
-    /// typed commands (click, type, trace, drag, key, gui, wait, screen).
+    /// typed commands (click, type, tap, trace, drag, key, gui, wait, screen).
     /// </summary>
     public class GameHost
     {
@@ -23,6 +23,9 @@ namespace Host
 
         /// <summary>How far the finger moves in one frame while tracing, in screen pixels.</summary>
         public const float TraceStepPixels = 12f;
+
+        /// <summary>How far past each traced cell the finger goes before it comes back onto it.</summary>
+        public const float OvershootPixels = 24f;
 
         private readonly bool _tools;
 
@@ -98,6 +101,13 @@ namespace Host
                     PointerInput.Drag(from, PointerInput.ScreenPosition(to), 10);
                     break;
                 }
+                case "tap":
+                {
+                    var error = Tap(arg);
+                    if (error != null)
+                        return error;
+                    break;
+                }
                 case "trace":
                 {
                     var error = Trace(arg);
@@ -144,16 +154,43 @@ namespace Host
             foreach (var slot in cells)
             {
                 Vector2 target = cam.WorldToScreenPoint(slot.transform.position);
-                while (finger != target)
-                {
-                    var way = target - finger;
-                    var length = (float)Math.Sqrt(way.x * way.x + way.y * way.y);
-                    finger = length <= TraceStepPixels ? target : finger + way * (TraceStepPixels / length);
-                    LeanTouch.SimulateMove(finger);
-                    EngineLoop.RunFrame();
-                }
+                var way = target - finger;
+                var length = (float)Math.Sqrt(way.x * way.x + way.y * way.y);
+                // A player's finger runs a little past the cell: the line steps only when the
+                // finger leads it by more than the drag dead zone, which is wider than a 4x4 cell.
+                if (length > 0)
+                    finger = MoveFinger(finger, target + way * (OvershootPixels / length));
+                finger = MoveFinger(finger, target);
                 EngineLoop.RunFrame();
             }
+            LeanTouch.SimulateUp();
+            EngineLoop.RunFrame();
+            return null;
+        }
+
+        private static Vector2 MoveFinger(Vector2 finger, Vector2 target)
+        {
+            while (finger != target)
+            {
+                var way = target - finger;
+                var length = (float)Math.Sqrt(way.x * way.x + way.y * way.y);
+                finger = length <= TraceStepPixels ? target : finger + way * (TraceStepPixels / length);
+                LeanTouch.SimulateMove(finger);
+                EngineLoop.RunFrame();
+            }
+            return finger;
+        }
+
+        /// <summary>Presses and lifts a finger on one board cell (slot coordinates x,y).</summary>
+        private static string Tap(string arg)
+        {
+            var grid = GridManager.Instance;
+            var xy = arg.Split(',');
+            var slot = grid == null || xy.Length != 2 ? null : grid.GetSlot(new Vector2(int.Parse(xy[0]), int.Parse(xy[1])));
+            if (slot == null || !slot.gameObject.activeInHierarchy)
+                return "no cell " + arg;
+            LeanTouch.SimulateDown(Camera.main.WorldToScreenPoint(slot.transform.position));
+            EngineLoop.RunFrame();
             LeanTouch.SimulateUp();
             EngineLoop.RunFrame();
             return null;
