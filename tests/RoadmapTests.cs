@@ -1,0 +1,111 @@
+using System;
+using System.Linq;
+using Assets.zScripts;
+using Host;
+using LineDatabase.Model;
+using LineWebApi.PG;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The roadmap hub (main button 1): nickname, the craft map, its results, the bounty map, season info.
+/// </summary>
+[Collection("server")]
+public class RoadmapTests
+{
+    private const string Hub = "Canvas/MapSelectView";
+    private const string Editor = "Canvas/EditorView";
+    private const string Palette = "Canvas/EditorView/GridBuildSlot/";
+    private const string Tiles = "GridManager/Table/GridBlank/";
+
+    /// <summary>The path the maker draws: along the bottom row, then up the right edge.</summary>
+    private static readonly string[] SolveCommands = { "click " + Editor + "/BtnOk", "trace 16,0 16,16", "wait 1" };
+
+    private static string NewNick()
+    {
+        return "N" + Guid.NewGuid().ToString("N").Substring(0, 8);
+    }
+
+    /// <summary>In main with MaxStage 40 and a nick on the server; setup runs logged in as the player.</summary>
+    private static GameHost StartInHub(Action<PlayerData> setup = null)
+    {
+        var host = TestGame.StartInMain(data =>
+        {
+            data.MaxStage = 40;
+            TestGame.Call((ok, fail) => WebApiManager.Login(data.GetUserName(), null, data.MaxStage, ok, fail));
+            TestGame.Call((ok, fail) => WebApiManager.ChangeNickName(NewNick(), ok, fail));
+            if (setup != null)
+                setup(data);
+        });
+        TestGame.Run(host, "click Canvas/MainView/GridMain/BtnRoadmap", "wait 1");
+        Assert.NotNull(GameHost.Find(Hub));
+        return host;
+    }
+
+    private static BlankBuildSlot PaletteSlot(BuildType type)
+    {
+        return GameHost.Find(Palette + "Slot" + type).GetComponent<BlankBuildSlot>();
+    }
+
+    private static string BoardRow(GameHost host, int y)
+    {
+        var board = host.Screen().Split('\n');
+        var top = Array.IndexOf(board, "board:") + 1;
+        return board[top + 16 - y];
+    }
+
+    [Fact]
+    public void WithoutANickTheHubAsksForOneAndATakenNameShowsTheServersMessage()
+    {
+        var taken = NewNick();
+        var host = TestGame.StartInMain(data =>
+        {
+            data.MaxStage = 40;
+            TestGame.Call((ok, fail) => WebApiManager.Login("other-" + Guid.NewGuid().ToString("N"), null, 1, ok, fail));
+            TestGame.Call((ok, fail) => WebApiManager.ChangeNickName(taken, ok, fail));
+        });
+        TestGame.Run(host, "click Canvas/MainView/GridMain/BtnRoadmap", "wait 1");
+        Assert.NotNull(GameHost.Find("Canvas/InputNickView"));
+
+        TestGame.Run(host, "type Canvas/InputNickView/DesNick " + taken, "click Canvas/InputNickView/BtnNickGo", "wait 1");
+        Assert.Contains(ResponeCodeMsg.GetMsg(ResponeCode.Fail_NickName_AlreadyExist), host.Screen());
+        Assert.Null(GameHost.Find(Hub));
+
+        var nick = NewNick();
+        TestGame.Run(host, "click Canvas/MainView/GridMain/BtnRoadmap", "wait 1",
+            "type Canvas/InputNickView/DesNick " + nick, "click Canvas/InputNickView/BtnNickGo", "wait 1");
+        Assert.NotNull(GameHost.Find(Hub));
+        Assert.Equal(nick, WebApiManager.CurrentModel.NickName);
+        Assert.Contains("Canvas/MainView/DesNick: " + nick, host.Screen());
+    }
+
+    [Fact]
+    public void CraftMapIsBuiltSolvedUploadedAndLeftBackToTheHub()
+    {
+        var host = StartInHub();
+        TestGame.Run(host, "click " + Hub + "/PanelCraft/BtnEditor", "wait 1");
+        Assert.Null(GameHost.Find(Hub));
+        Assert.Equal(GameModel.Build, GameData.GameModel);
+
+        TestGame.Run(host, "click " + Palette + "SlotSeparate");
+        Assert.Equal(SymbolType.Moon, PaletteSlot(BuildType.Separate).SymbolType);
+        TestGame.Run(host, "drag " + Palette + "SlotSeparate " + Tiles + "1x2", "tap 4,0", "tap 4,0", "tap 0,4");
+        Assert.Equal(SymbolType.Moon, GridManager.Instance.Blanks[1 + 2 * 4].SymbolType);
+        Assert.Equal("S...*............", BoardRow(host, 0));
+        Assert.StartsWith("#", BoardRow(host, 4));
+
+        TestGame.Run(host, SolveCommands);
+        Assert.NotNull(GameHost.Find(Editor + "/DesSucess"));
+        var map = WebApiManager.CurrentModel.Maps.Single(m => m.SlotIndex == 0);
+        var config = JsonConvert.DeserializeObject<StageConfig>(map.JsonConfig);
+        Assert.Equal(33, config.WinPath.Count);
+        Assert.Equal(SymbolType.Moon, config.BlankInfo[9]);
+        Assert.Equal(new[] { 4 }, config.NeedPassedPoint);
+        Assert.Equal(new[] { 32 }, config.NotWalkablePoint);
+
+        TestGame.Run(host, "click " + Editor + "/BtnBack");
+        Assert.NotNull(GameHost.Find(Hub));
+        Assert.Null(GameHost.Find(Editor));
+    }
+}
