@@ -43,6 +43,36 @@ public class RoadmapTests
         return host;
     }
 
+    /// <summary>A map as the craft test builds it: a sun on tile 9, solved along the bottom and right edges.</summary>
+    private static StageConfig SolvedMap()
+    {
+        var config = new StageConfig { TableType = TableType.Table4X4 };
+        config.BlankInfo[9] = SymbolType.Sun;
+        config.WinPath = Enumerable.Range(0, 17).Concat(new[] { 21, 26, 31, 48, 53, 58, 63, 80, 85, 90, 95, 112, 117, 122, 127, 144 }).ToList();
+        return config;
+    }
+
+    /// <summary>Sends a client call that answers a plain reply and runs the frame that answers it.</summary>
+    private static void Send(Action<Action<ServerRespone>, Action<ServerRespone>> send)
+    {
+        ServerRespone reply = null;
+        ServerRespone error = null;
+        send(r => reply = r, e => error = e);
+        EngineLoop.RunFrame();
+        Assert.True(error == null, error == null ? null : error.Msg);
+        Assert.NotNull(reply);
+    }
+
+    /// <summary>Another user passes the map through PvP by the given path.</summary>
+    private static void PassByAnotherUser(string mapGuid, System.Collections.Generic.List<int> path)
+    {
+        TestGame.Call((ok, fail) => WebApiManager.Login("other-" + Guid.NewGuid().ToString("N"), null, 40, ok, fail));
+        GameData.GameModel = GameModel.Pvp;
+        Send((ok, fail) => WebApiManager.PlayMap(mapGuid, ok, fail));
+        Send((ok, fail) => WebApiManager.FinishMap(mapGuid, 30, path, ok, fail));
+        GameData.GameModel = GameModel.Noraml;
+    }
+
     private static BlankBuildSlot PaletteSlot(BuildType type)
     {
         return GameHost.Find(Palette + "Slot" + type).GetComponent<BlankBuildSlot>();
@@ -107,5 +137,22 @@ public class RoadmapTests
         TestGame.Run(host, "click " + Editor + "/BtnBack");
         Assert.NotNull(GameHost.Find(Hub));
         Assert.Null(GameHost.Find(Editor));
+    }
+
+    [Fact]
+    public void CraftResultsShowThePathsOtherPlayersPassedTheMapBy()
+    {
+        var path = SolvedMap().WinPath;
+        var host = StartInHub(data =>
+        {
+            var user = TestGame.Call((ok, fail) => WebApiManager.UploadMap(0, SolvedMap(), ok, fail)).ResponeData;
+            PassByAnotherUser(user.Maps.Single().Guid.ToString(), path);
+        });
+
+        TestGame.Run(host, "click " + Hub + "/PanelCraft/BtnResult", "wait 1");
+
+        Assert.NotNull(GameHost.Find("Canvas/WinPathView/MyPanel"));
+        Assert.Contains("Canvas/WinPathView/DesPaths: 1 | 1: " + string.Join(",", path), host.Screen());
+        Assert.Equal(SymbolType.Sun, GameHost.Find("Canvas/WinPathView/GridItem/Tile9").GetComponent<WinPathItem>().Type);
     }
 }
