@@ -87,6 +87,8 @@ namespace Host
                         input.text = text;
                     else if (go.GetComponent<Text>() != null)
                         go.GetComponent<Text>().text = text;
+                    else if (go.GetComponent<Slider>() != null)
+                        go.GetComponent<Slider>().value = float.Parse(text, CultureInfo.InvariantCulture);
                     else
                         return "no input at " + pathAndText[0];
                     break;

@@ -288,7 +288,8 @@ namespace Host
                 item.ShapObjs = Dots(item.transform);
 
             var roadmap = View<MapSelectView>(canvas);
-            var slider = Add<Slider>("Slider", Add<PanelWanted>("PanelWanted", roadmap.transform).transform);
+            var bounty = Add<PanelWanted>("PanelWanted", roadmap.transform);
+            var slider = bounty.Slider = Add<Slider>("Slider", bounty.transform);
             slider.wholeNumbers = true;
             slider.maxValue = 5;
             View<DayTipView>(canvas);

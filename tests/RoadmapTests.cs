@@ -12,8 +12,21 @@ using Xunit;
 /// The roadmap hub (main button 1): nickname, the craft map, its results, the bounty map, season info.
 /// </summary>
 [Collection("server")]
-public class RoadmapTests
+public class RoadmapTests : IDisposable
 {
+    private readonly ServerFixture _fixture;
+    private TimeSpan _advanced;
+
+    public RoadmapTests(ServerFixture fixture)
+    {
+        _fixture = fixture;
+    }
+
+    public void Dispose()
+    {
+        _fixture.Server.AdvanceClock(-_advanced);
+    }
+
     private const string Hub = "Canvas/MapSelectView";
     private const string Editor = "Canvas/EditorView";
     private const string Palette = "Canvas/EditorView/GridBuildSlot/";
@@ -28,11 +41,11 @@ public class RoadmapTests
     }
 
     /// <summary>In main with MaxStage 40 and a nick on the server; setup runs logged in as the player.</summary>
-    private static GameHost StartInHub(Action<PlayerData> setup = null)
+    private static GameHost StartInHub(Action<PlayerData> setup = null, int maxStage = 40)
     {
         var host = TestGame.StartInMain(data =>
         {
-            data.MaxStage = 40;
+            data.MaxStage = maxStage;
             TestGame.Call((ok, fail) => WebApiManager.Login(data.GetUserName(), null, data.MaxStage, ok, fail));
             TestGame.Call((ok, fail) => WebApiManager.ChangeNickName(NewNick(), ok, fail));
             if (setup != null)
@@ -154,5 +167,83 @@ public class RoadmapTests
         Assert.NotNull(GameHost.Find("Canvas/WinPathView/MyPanel"));
         Assert.Contains("Canvas/WinPathView/DesPaths: 1 | 1: " + string.Join(",", path), host.Screen());
         Assert.Equal(SymbolType.Sun, GameHost.Find("Canvas/WinPathView/GridItem/Tile9").GetComponent<WinPathItem>().Type);
+    }
+
+    [Fact]
+    public void BountyMapIsBuiltPostedAndItsPoolClaimedOnceItHasRunOut()
+    {
+        var host = StartInHub(data => TestGame.Call((ok, fail) => WebApiManager.Debug_AddDiamond(300, ok, fail)));
+        const string panel = Hub + "/PanelWanted";
+        TestGame.Run(host, "click " + panel + "/BtnEditor", "wait 1", "drag " + Palette + "SlotSeparate " + Tiles + "1x2");
+        TestGame.Run(host, SolveCommands);
+        Assert.NotNull(GameHost.Find(Editor + "/DesSucess"));
+        Assert.Empty(WebApiManager.CurrentModel.RewardMaps);
+        Assert.Equal(33, GameData.PlayerData.StageConfig[1].WinPath.Count);
+
+        var diamonds = (int)GameData.PlayerData.Diamond;
+        TestGame.Run(host, "click " + Editor + "/BtnBack", "type " + panel + "/Slider 2", "type " + panel + "/InputField Catch me",
+            "click " + panel + "/BtnGoWanted", "wait 1");
+        var bounty = WebApiManager.CurrentModel.RewardMaps.Single();
+        Assert.Equal(200, bounty.TotalReward);
+        Assert.Equal("Catch me", bounty.OwenerMessage);
+        Assert.Equal(diamonds - 200, (int)GameData.PlayerData.Diamond);
+        Assert.NotNull(GameHost.Find(panel + "/ObjWanting"));
+        Assert.Null(GameHost.Find(panel + "/BtnWaitGetReward"));
+        Assert.Contains(panel + "/DesID: " + bounty.ID, host.Screen());
+
+        _advanced = TimeSpan.FromHours(25);
+        _fixture.Server.AdvanceClock(_advanced);
+        var name = GameData.PlayerData.UserName;
+        host = TestGame.StartInMain(data => data.UserName = name);
+        TestGame.Run(host, "click Canvas/MainView/GridMain/BtnRoadmap", "wait 1", "click " + panel + "/BtnResult", "wait 1");
+        Assert.Contains("Canvas/WinPathView/DesPaths: 0", host.Screen());
+        Assert.Null(GameHost.Find(panel + "/ObjWanting"));
+
+        TestGame.Run(host, "click " + panel + "/BtnWaitGetReward", "wait 1");
+        Assert.Equal(diamonds, (int)GameData.PlayerData.Diamond);
+        Assert.Contains("Canvas/MainView/DesDiamond: " + diamonds, host.Screen());
+        Assert.Null(GameHost.Find(panel + "/BtnWaitGetReward"));
+    }
+
+    [Fact]
+    public void EditorKeepsTheRuneLimitTheLockedSlotsAndTheMarkerLimit()
+    {
+        var host = StartInHub(maxStage: 35);
+        TestGame.Run(host, "click " + Hub + "/PanelCraft/BtnEditor", "wait 1");
+
+        for (var tile = 0; tile <= Scenes.MaxRune; tile++)
+            TestGame.Run(host, "drag " + Palette + "SlotVeAndHori " + Tiles + (tile % 4) + "x" + (tile / 4));
+        Assert.Equal(Scenes.MaxRune, GridManager.Instance.Blanks.Count(b => b.SymbolType != SymbolType.None));
+        Assert.Equal(SymbolType.None, GridManager.Instance.Blanks[Scenes.MaxRune].SymbolType);
+
+        // MaxStage 35 frees Rote and Specail1; Specail2 waits for stage 40; Specail3 is bought in the shop.
+        TestGame.Run(host, "drag " + Palette + "SlotSpecail2 " + Tiles + "3x1", "drag " + Palette + "SlotSpecail3 " + Tiles + "3x1");
+        Assert.Equal(SymbolType.ShapP1, GridManager.Instance.Blanks[7].SymbolType);
+        TestGame.Run(host, "click " + Palette + "SlotSpecail2");
+        Assert.Contains("Canvas/TipsView/DesTips: 40", host.Screen());
+        TestGame.Run(host, "click " + Palette + "SlotSpecail3");
+        Assert.Contains("Canvas/TipsView/DesLocalize: 该符文只能从商店中获得", host.Screen());
+        TestGame.Run(host, "drag " + Palette + "SlotRote " + Tiles + "3x1");
+        Assert.Equal(SymbolType.ShapRote_L2U1, GridManager.Instance.Blanks[7].SymbolType);
+
+        TestGame.Run(host, "tap 1,0", "tap 1,0", "tap 1,0");
+        Assert.Equal("S................", BoardRow(host, 0));
+        foreach (var x in new[] { 1, 2, 3, 5, 6, 7, 9 })
+            TestGame.Run(host, "tap " + x + ",0");
+        Assert.Equal("S###.###.........", BoardRow(host, 0));
+    }
+
+    [Fact]
+    public void SeasonInfoOpensFromTheHubsTipButton()
+    {
+        var host = StartInHub();
+
+        TestGame.Run(host, "click " + Hub + "/BtnTip", "wait 1");
+
+        Assert.NotNull(GameHost.Find("Canvas/SeasonView/MyPanel"));
+        Assert.Contains("Canvas/SeasonView/GridItem/Tier1/DesScore: 1500+", host.Screen());
+        TestGame.Run(host, "click Canvas/SeasonView/BtnBack");
+        Assert.Null(GameHost.Find("Canvas/SeasonView"));
+        Assert.NotNull(GameHost.Find(Hub));
     }
 }

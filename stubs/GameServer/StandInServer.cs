@@ -156,7 +156,7 @@ namespace GameServer
                 store.Refresh();
                 reply.ResponeData = result.Data;
                 reply.SetCode(result.Code);
-                if (!reply.AnyError()) reply.ToBase();
+                if (!reply.AnyError()) reply.ToBase().ResponeJson = Store.OnPlayerClock(reply.ResponeJson, store.ClockOffset);
             }
             catch (Exception e)
             {

@@ -5,6 +5,7 @@ using System.Linq;
 using LineDatabase.Model;
 using LineWebApi.PG;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
@@ -80,6 +81,28 @@ namespace GameServer
             }
             owner = null;
             return null;
+        }
+
+        /// <summary>
+        /// The times of an answer as the player's clock reads them: AdvanceClock moves time on for the
+        /// player too, so a bounty shows the time left that the server counts.
+        /// </summary>
+        public static string OnPlayerClock(string json, TimeSpan offset)
+        {
+            if (offset == TimeSpan.Zero || string.IsNullOrEmpty(json))
+            {
+                return json;
+            }
+            var token = JToken.Parse(json);
+            foreach (var value in token.SelectTokens("$..*").OfType<JValue>().Where(v => v.Type == JTokenType.Date).ToList())
+            {
+                var time = (DateTime)value.Value;
+                if (time - DateTime.MinValue > offset && DateTime.MaxValue - time > -offset)
+                {
+                    value.Value = time - offset;
+                }
+            }
+            return token.ToString(Formatting.None);
         }
 
         public bool Running(RewardMap r)
