@@ -50,10 +50,9 @@ public class Slot : MonoBehaviour
         if (NotWalkable) tempCount = 1;
         // Every slot subscribes to a global event, so each one raycasts every tap and acts only if
         // it was the one hit.
+        LeanTouch.OnFingerDown -= OnFingerDown;
         if (b)
             LeanTouch.OnFingerDown += OnFingerDown;
-        else
-            LeanTouch.OnFingerDown -= OnFingerDown;
     }
 
     private void OnFingerDown(LeanFinger finger)

@@ -246,4 +246,17 @@ public class RoadmapTests : IDisposable
         Assert.Null(GameHost.Find("Canvas/SeasonView"));
         Assert.NotNull(GameHost.Find(Hub));
     }
+
+    [Fact]
+    public void AfterBackToEditorTheNextEditorStepsACellOncePerTap()
+    {
+        var host = StartInHub();
+        TestGame.Run(host, "click " + Hub + "/PanelCraft/BtnEditor", "wait 1", "drag " + Palette + "SlotSeparate " + Tiles + "1x2");
+        TestGame.Run(host, SolveCommands);
+        TestGame.Run(host, "click " + Editor + "/BtnBackToEditor", "wait 1", "click " + Hub + "/PanelWanted/BtnEditor", "wait 1");
+
+        TestGame.Run(host, "tap 4,0");
+
+        Assert.Equal("S...#............", BoardRow(host, 0));
+    }
 }
