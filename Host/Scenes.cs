@@ -225,6 +225,8 @@ namespace Host
             var editor = View<EditorView>(canvas);
             editor.MaxRune = MaxRune;
             editor.MaxlittlePoint = MaxlittlePoint;
+            editor.DesSucess = Obj("DesSucess", editor.transform);
+            Add<Text>("Text", editor.DesSucess.transform).text = "Success";
             editor.GridBuildSlot = Obj("GridBuildSlot", editor.transform).transform;
             foreach (BuildType type in Enum.GetValues(typeof(BuildType)))
             {

@@ -139,7 +139,7 @@ public class RoadmapTests : IDisposable
         Assert.StartsWith("#", BoardRow(host, 4));
 
         TestGame.Run(host, SolveCommands);
-        Assert.NotNull(GameHost.Find(Editor + "/DesSucess"));
+        Assert.Contains(Editor + "/DesSucess/Text: Success", host.Screen());
         var map = WebApiManager.CurrentModel.Maps.Single(m => m.SlotIndex == 0);
         var config = JsonConvert.DeserializeObject<StageConfig>(map.JsonConfig);
         Assert.Equal(33, config.WinPath.Count);
