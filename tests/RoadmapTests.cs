@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.zScripts;
 using Host;
@@ -14,6 +15,14 @@ using Xunit;
 [Collection("server")]
 public class RoadmapTests : IDisposable
 {
+    private const string Hub = "Canvas/MapSelectView";
+    private const string Editor = "Canvas/EditorView";
+    private const string Palette = "Canvas/EditorView/GridBuildSlot/";
+    private const string Tiles = "GridManager/Table/GridBlank/";
+
+    /// <summary>The path the maker draws: along the bottom row, then up the right edge.</summary>
+    private static readonly string[] SolveCommands = { "click " + Editor + "/BtnOk", "trace 16,0 16,16", "wait 1" };
+
     private readonly ServerFixture _fixture;
     private TimeSpan _advanced;
 
@@ -26,14 +35,6 @@ public class RoadmapTests : IDisposable
     {
         _fixture.Server.AdvanceClock(-_advanced);
     }
-
-    private const string Hub = "Canvas/MapSelectView";
-    private const string Editor = "Canvas/EditorView";
-    private const string Palette = "Canvas/EditorView/GridBuildSlot/";
-    private const string Tiles = "GridManager/Table/GridBlank/";
-
-    /// <summary>The path the maker draws: along the bottom row, then up the right edge.</summary>
-    private static readonly string[] SolveCommands = { "click " + Editor + "/BtnOk", "trace 16,0 16,16", "wait 1" };
 
     private static string NewNick()
     {
@@ -56,7 +57,7 @@ public class RoadmapTests : IDisposable
         return host;
     }
 
-    /// <summary>A map as the craft test builds it: a sun on tile 9, solved along the bottom and right edges.</summary>
+    /// <summary>A map like the craft test's: a sun on tile 9, solved along the bottom and right edges.</summary>
     private static StageConfig SolvedMap()
     {
         var config = new StageConfig { TableType = TableType.Table4X4 };
@@ -77,7 +78,7 @@ public class RoadmapTests : IDisposable
     }
 
     /// <summary>Another user passes the map through PvP by the given path.</summary>
-    private static void PassByAnotherUser(string mapGuid, System.Collections.Generic.List<int> path)
+    private static void PassByAnotherUser(string mapGuid, List<int> path)
     {
         TestGame.Call((ok, fail) => WebApiManager.Login("other-" + Guid.NewGuid().ToString("N"), null, 40, ok, fail));
         GameData.GameModel = GameModel.Pvp;
