@@ -14,7 +14,7 @@ namespace Host
 {
     /// <summary>
     /// Plays the part of the Unity player: loads the login scene, runs frames and carries out the
-    /// typed commands (click, type, trace, drag, press, release, key, gui, menu, wait, screen).
+    /// typed commands (click, type, tap, trace, drag, press, release, key, gui, menu, wait, screen).
     /// </summary>
     public class GameHost
     {
@@ -88,6 +88,8 @@ namespace Host
                         input.text = text;
                     else if (go.GetComponent<Text>() != null)
                         go.GetComponent<Text>().text = text;
+                    else if (go.GetComponent<Slider>() != null)
+                        go.GetComponent<Slider>().value = float.Parse(text, CultureInfo.InvariantCulture);
                     else
                         return "no input at " + pathAndText[0];
                     break;
@@ -100,6 +102,13 @@ namespace Host
                     if (from == null || to == null)
                         return "no active object at " + (from == null ? paths[0] : paths.Last());
                     PointerInput.Drag(from, PointerInput.ScreenPosition(to), 10);
+                    break;
+                }
+                case "tap":
+                {
+                    var error = Tap(arg);
+                    if (error != null)
+                        return error;
                     break;
                 }
                 case "trace":
@@ -203,6 +212,21 @@ namespace Host
                 LeanTouch.SimulateMove(finger);
                 EngineLoop.RunFrame();
             }
+            LeanTouch.SimulateUp();
+            EngineLoop.RunFrame();
+            return null;
+        }
+
+        /// <summary>Presses and lifts a finger on one board cell (slot coordinates x,y).</summary>
+        private static string Tap(string arg)
+        {
+            var grid = GridManager.Instance;
+            var xy = arg.Split(',');
+            var slot = grid == null || xy.Length != 2 ? null : grid.GetSlot(new Vector2(int.Parse(xy[0]), int.Parse(xy[1])));
+            if (slot == null || !slot.gameObject.activeInHierarchy)
+                return "no cell " + arg;
+            LeanTouch.SimulateDown(Camera.main.WorldToScreenPoint(slot.transform.position));
+            EngineLoop.RunFrame();
             LeanTouch.SimulateUp();
             EngineLoop.RunFrame();
             return null;

@@ -236,6 +236,8 @@ namespace Host
             var editor = View<EditorView>(canvas);
             editor.MaxRune = MaxRune;
             editor.MaxlittlePoint = MaxlittlePoint;
+            editor.DesSucess = Obj("DesSucess", editor.transform);
+            Add<Text>("Text", editor.DesSucess.transform).text = "Success";
             editor.GridBuildSlot = Obj("GridBuildSlot", editor.transform).transform;
             foreach (BuildType type in Enum.GetValues(typeof(BuildType)))
             {
@@ -299,7 +301,8 @@ namespace Host
                 item.ShapObjs = Dots(item.transform);
 
             var roadmap = View<MapSelectView>(canvas);
-            var slider = Add<Slider>("Slider", Add<PanelWanted>("PanelWanted", roadmap.transform).transform);
+            var bounty = Add<PanelWanted>("PanelWanted", roadmap.transform);
+            var slider = bounty.Slider = Add<Slider>("Slider", bounty.transform);
             slider.wholeNumbers = true;
             slider.maxValue = 5;
             View<DayTipView>(canvas);
