@@ -141,22 +141,39 @@ namespace Host
             Vector2 finger = cam.WorldToScreenPoint(drag.transform.position);
             LeanTouch.SimulateDown(finger);
             EngineLoop.RunFrame();
+            // The line steps onto a cell only once the finger is pulled a little past it, so the
+            // finger goes half a cell beyond each given cell before it turns, as a player's does.
+            var cellPixels = Length((Vector2)cam.WorldToScreenPoint(grid.SlotAlls[1].transform.position)
+                - (Vector2)cam.WorldToScreenPoint(grid.SlotAlls[0].transform.position));
             foreach (var slot in cells)
             {
                 Vector2 target = cam.WorldToScreenPoint(slot.transform.position);
-                while (finger != target)
-                {
-                    var way = target - finger;
-                    var length = (float)Math.Sqrt(way.x * way.x + way.y * way.y);
-                    finger = length <= TraceStepPixels ? target : finger + way * (TraceStepPixels / length);
-                    LeanTouch.SimulateMove(finger);
-                    EngineLoop.RunFrame();
-                }
+                var way = target - finger;
+                var beyond = Length(way) > 0 ? target + way * (cellPixels / 2 / Length(way)) : target;
+                MoveFinger(ref finger, target);
+                MoveFinger(ref finger, beyond);
                 EngineLoop.RunFrame();
             }
             LeanTouch.SimulateUp();
             EngineLoop.RunFrame();
             return null;
+        }
+
+        private static void MoveFinger(ref Vector2 finger, Vector2 target)
+        {
+            while (finger != target)
+            {
+                var way = target - finger;
+                var length = Length(way);
+                finger = length <= TraceStepPixels ? target : finger + way * (TraceStepPixels / length);
+                LeanTouch.SimulateMove(finger);
+                EngineLoop.RunFrame();
+            }
+        }
+
+        private static float Length(Vector2 way)
+        {
+            return (float)Math.Sqrt(way.x * way.x + way.y * way.y);
         }
 
         /// <summary>The active object at a path of names from the scene root, separated by '/'.</summary>
