@@ -198,6 +198,29 @@ namespace Host
             return Add<T>(typeof(T).Name, canvas, active);
         }
 
+        /// <summary>The labels sit on the parts that show them; the dialogs and the chat start hidden.</summary>
+        private static void GamePanels(GameView game)
+        {
+            game.ObjLevel = Obj("ObjLevel", game.transform);
+            game.DesLevel = Add<Text>("DesLevel", game.ObjLevel.transform);
+            game.ObjCreator = Obj("ObjCreator", game.transform);
+            game.DesCreator = Add<Text>("DesCreator", game.ObjCreator.transform);
+            game.CreatorDuanWei = Add<Image>("CreatorDuanWei", game.ObjCreator.transform);
+            game.ObjTimeDown = Obj("ObjTimeDown", game.transform);
+            game.DesTimeDown = Add<Text>("DesTimeDown", game.ObjTimeDown.transform);
+            game.PanelPvpScore = Obj("PanelPvpScore", game.transform);
+            game.DesPvpScore = Add<Text>("DesPvpScore", game.PanelPvpScore.transform);
+            game.PanelChat = Obj("PanelChat", game.transform, false);
+            game.DesChatInfo = Add<Text>("DesChatInfo", game.PanelChat.transform);
+            game.InputField = Add<InputField>("InputField", game.PanelChat.transform);
+            game.DesChatSend = Add<Text>("DesChatSend", game.InputField.transform);
+            game.BtnChatSend = Obj("BtnChatSend", game.PanelChat.transform);
+            game.PanelExit = Obj("PanelExit", game.transform, false);
+            game.PanelExit.AddComponent<PanelExit>();
+            game.PanelPvpTips = Add<PanelPvpTips>("PanelPvpTips", game.transform, false);
+            game.GameViewDialog = Add<GameViewDialog>("GameViewDialog", game.transform, false);
+        }
+
         private static void Views(Transform canvas)
         {
             Obj("ObjMask", canvas);
@@ -221,6 +244,7 @@ namespace Host
             game.GameNormalWin = Add<GameNormalWin>("GameNormalWin", game.transform, false);
             game.GameNormalWin.MyPanel = Obj("MyPanel", game.GameNormalWin.transform);
             Add<Text>("DesWin", game.GameNormalWin.MyPanel.transform).text = "Win";
+            GamePanels(game);
 
             var editor = View<EditorView>(canvas);
             editor.MaxRune = MaxRune;
