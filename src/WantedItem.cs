@@ -80,7 +80,11 @@ public class WantedItem : MonoBehaviour {
                 ScreenFadeMgr.Instance.FadeOut(0.6f, GridManager.Instance.GoGridAni);
                 ViewManager.Instance.GameView.Show(true);
             });
-        }, null);
+        }, e =>
+        {
+            LoadingView.Instance.Show(false);
+            TipsView.Instance.ShowFloatText(e.Msg);
+        });
     }
 
     public void Refresh(RewardMap rewardMap)
