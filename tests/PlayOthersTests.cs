@@ -136,7 +136,7 @@ public class PlayOthersTests : IDisposable
     }
 
     /// <summary>Runs the commands and returns what the engine logged meanwhile.</summary>
-    private static string Logged(GameHost host, params string[] commands)
+    internal static string Logged(GameHost host, params string[] commands)
     {
         var before = Console.Error;
         var log = new StringWriter();
