@@ -14,7 +14,7 @@ namespace Host
 {
     /// <summary>
     /// Plays the part of the Unity player: loads the login scene, runs frames and carries out the
-    /// typed commands (click, type, trace, drag, key, gui, wait, screen).
+    /// typed commands (click, type, trace, drag, press, release, key, gui, wait, screen).
     /// </summary>
     public class GameHost
     {
@@ -23,6 +23,9 @@ namespace Host
 
         /// <summary>How far the finger moves in one frame while tracing, in screen pixels.</summary>
         public const float TraceStepPixels = 12f;
+
+        /// <summary>How many half steps the finger may go past a cell until the line reaches it.</summary>
+        public const int TraceOvershootSteps = 8;
 
         private readonly bool _tools;
 
@@ -105,6 +108,17 @@ namespace Host
                         return error;
                     break;
                 }
+                case "press":
+                {
+                    var go = Find(arg);
+                    if (go == null)
+                        return "no active object at " + arg;
+                    LeanTouch.SimulateDown(PointerInput.ScreenPosition(go));
+                    break;
+                }
+                case "release":
+                    LeanTouch.SimulateUp();
+                    break;
                 case "key":
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                     break;
@@ -141,39 +155,33 @@ namespace Host
             Vector2 finger = cam.WorldToScreenPoint(drag.transform.position);
             LeanTouch.SimulateDown(finger);
             EngineLoop.RunFrame();
-            // The line steps onto a cell only once the finger is pulled a little past it, so the
-            // finger goes half a cell beyond each given cell before it turns, as a player's does.
-            var cellPixels = Length((Vector2)cam.WorldToScreenPoint(grid.SlotAlls[1].transform.position)
-                - (Vector2)cam.WorldToScreenPoint(grid.SlotAlls[0].transform.position));
             foreach (var slot in cells)
             {
                 Vector2 target = cam.WorldToScreenPoint(slot.transform.position);
-                var way = target - finger;
-                var beyond = Length(way) > 0 ? target + way * (cellPixels / 2 / Length(way)) : target;
-                MoveFinger(ref finger, target);
-                MoveFinger(ref finger, beyond);
+                var heading = Vector2.zero;
+                while (finger != target)
+                {
+                    var way = target - finger;
+                    var length = (float)Math.Sqrt(way.x * way.x + way.y * way.y);
+                    heading = way * (1f / length);
+                    finger = length <= TraceStepPixels ? target : finger + way * (TraceStepPixels / length);
+                    LeanTouch.SimulateMove(finger);
+                    EngineLoop.RunFrame();
+                }
+                EngineLoop.RunFrame();
+                // The line head follows the finger only past a dead zone, which is wider than a
+                // cell on the 4x4 table: like a player, push on a little until the line is there.
+                for (var push = 1; push <= TraceOvershootSteps && drag.DrawControl.CurPoint != slot; push++)
+                {
+                    LeanTouch.SimulateMove(target + heading * (TraceStepPixels / 2 * push));
+                    EngineLoop.RunFrame();
+                }
+                LeanTouch.SimulateMove(finger);
                 EngineLoop.RunFrame();
             }
             LeanTouch.SimulateUp();
             EngineLoop.RunFrame();
             return null;
-        }
-
-        private static void MoveFinger(ref Vector2 finger, Vector2 target)
-        {
-            while (finger != target)
-            {
-                var way = target - finger;
-                var length = Length(way);
-                finger = length <= TraceStepPixels ? target : finger + way * (TraceStepPixels / length);
-                LeanTouch.SimulateMove(finger);
-                EngineLoop.RunFrame();
-            }
-        }
-
-        private static float Length(Vector2 way)
-        {
-            return (float)Math.Sqrt(way.x * way.x + way.y * way.y);
         }
 
         /// <summary>The active object at a path of names from the scene root, separated by '/'.</summary>
