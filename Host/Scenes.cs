@@ -201,8 +201,6 @@ namespace Host
         /// <summary>The labels sit on the parts that show them; the dialogs and the chat start hidden.</summary>
         private static void GamePanels(GameView game)
         {
-            game.ObjLevel = Obj("ObjLevel", game.transform);
-            game.DesLevel = Add<Text>("DesLevel", game.ObjLevel.transform);
             game.ObjCreator = Obj("ObjCreator", game.transform);
             game.DesCreator = Add<Text>("DesCreator", game.ObjCreator.transform);
             game.CreatorDuanWei = Add<Image>("CreatorDuanWei", game.ObjCreator.transform);
