@@ -255,6 +255,7 @@ public class PlayOthersTests : IDisposable
         var host = StartPvp(map);
         TestGame.Run(host, "click Canvas/GameView/BtnChat");
         Assert.Contains("Canvas/GameView/PanelChat/DesChatInfo: Other : here", host.Screen());
+        Assert.DoesNotContain("elsewhere", host.Screen());
 
         TestGame.Run(host, "type Canvas/GameView/PanelChat/InputField/DesChatSend    ", "click Canvas/GameView/PanelChat/BtnChatSend",
             "type Canvas/GameView/PanelChat/InputField/DesChatSend hello", "click Canvas/GameView/PanelChat/BtnChatSend");
