@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Assets.zScripts;
 using Host;
@@ -135,23 +134,6 @@ public class PlayOthersTests : IDisposable
         return GameHost.Find(path) != null;
     }
 
-    /// <summary>Runs the commands and returns what the engine logged meanwhile.</summary>
-    internal static string Logged(GameHost host, params string[] commands)
-    {
-        var before = Console.Error;
-        var log = new StringWriter();
-        Console.SetError(log);
-        try
-        {
-            TestGame.Run(host, commands);
-        }
-        finally
-        {
-            Console.SetError(before);
-        }
-        return log.ToString();
-    }
-
     [Fact]
     public void PvpPlaysAnotherPlayersMapAndReportsTheWin()
     {
@@ -282,9 +264,12 @@ public class PlayOthersTests : IDisposable
         Assert.All(Solution.Skip(1).Take(Solution.Count - 2), i => Assert.True(grid.CanWalkSlots[i].ImagePass.activeSelf));
         Assert.False(grid.CanWalkSlots[Walkable.IndexOf((4, 4))].ImagePass.activeSelf);
 
-        var log = Logged(host, "click Canvas/GameView/BtnResult", "click Canvas/GameView/GameViewDialog/BtnCheckResult", "wait 1");
-        Assert.Contains("AudioController.Play(Warning)", log);
-        Assert.DoesNotContain("CheckAnswer", log);
+        using (var log = new LogCapture())
+        {
+            TestGame.Run(host, "click Canvas/GameView/BtnResult", "click Canvas/GameView/GameViewDialog/BtnCheckResult", "wait 1");
+            Assert.Contains("AudioController.Play(Warning)", log.Text);
+            Assert.DoesNotContain("CheckAnswer", log.Text);
+        }
         Assert.Equal(0, (int)GameData.PlayerData.Diamond);
     }
 

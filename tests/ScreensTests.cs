@@ -90,14 +90,18 @@ public class ScreensTests : IDisposable
         var host = StartPlayer();
         TestGame.Run(host, "click Canvas/MainView/GridSub/BtnSetting", "wait 1");
 
-        var log = PlayOthersTests.Logged(host, "click Canvas/SettingView/BtnSound", "click Canvas/SettingView/BtnLa1",
-            "click Canvas/SettingView/BtnAbout", "click Canvas/SettingView/BtnRate");
+        var log = new LogCapture();
+        using (log)
+        {
+            TestGame.Run(host, "click Canvas/SettingView/BtnSound", "click Canvas/SettingView/BtnLa1", "click Canvas/SettingView/BtnAbout",
+                "click Canvas/SettingView/BtnRate");
+        }
 
-        Assert.Contains("AudioController.MuteSound(True)", log);
+        Assert.Contains("AudioController.MuteSound(True)", log.Text);
         Assert.NotNull(GameHost.Find("Canvas/SettingView/MusicMark"));
         Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
         Assert.NotNull(GameHost.Find("Canvas/SettingView/PanelUs"));
-        Assert.Contains("Application.OpenURL https://play.google.com/store/apps/details?id=", log);
+        Assert.Contains("Application.OpenURL https://play.google.com/store/apps/details?id=", log.Text);
         TestGame.Run(host, "click Canvas/SettingView/BtnPanelUsClose", "wait 1");
         Assert.Null(GameHost.Find("Canvas/SettingView/PanelUs"));
     }
