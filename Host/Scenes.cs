@@ -208,6 +208,27 @@ namespace Host
             return Add<T>(typeof(T).Name, canvas, active);
         }
 
+        /// <summary>The labels sit on the parts that show them; the dialogs and the chat start hidden.</summary>
+        private static void GamePanels(GameView game)
+        {
+            game.ObjCreator = Obj("ObjCreator", game.transform);
+            game.DesCreator = Add<Text>("DesCreator", game.ObjCreator.transform);
+            game.CreatorDuanWei = Add<Image>("CreatorDuanWei", game.ObjCreator.transform);
+            game.ObjTimeDown = Obj("ObjTimeDown", game.transform);
+            game.DesTimeDown = Add<Text>("DesTimeDown", game.ObjTimeDown.transform);
+            game.PanelPvpScore = Obj("PanelPvpScore", game.transform);
+            game.DesPvpScore = Add<Text>("DesPvpScore", game.PanelPvpScore.transform);
+            game.PanelChat = Obj("PanelChat", game.transform, false);
+            game.DesChatInfo = Add<Text>("DesChatInfo", game.PanelChat.transform);
+            game.InputField = Add<InputField>("InputField", game.PanelChat.transform);
+            game.DesChatSend = Add<Text>("DesChatSend", game.InputField.transform);
+            game.BtnChatSend = Obj("BtnChatSend", game.PanelChat.transform);
+            game.PanelExit = Obj("PanelExit", game.transform, false);
+            game.PanelExit.AddComponent<PanelExit>();
+            game.PanelPvpTips = Add<PanelPvpTips>("PanelPvpTips", game.transform, false);
+            game.GameViewDialog = Add<GameViewDialog>("GameViewDialog", game.transform, false);
+        }
+
         private static void Views(Transform canvas)
         {
             Obj("ObjMask", canvas);
@@ -232,6 +253,7 @@ namespace Host
             game.GameNormalWin.MyPanel = Obj("MyPanel", game.GameNormalWin.transform);
             Add<Text>("DesWin", game.GameNormalWin.MyPanel.transform).text = "Win";
             game.PanelTipFunc = Add<PanelTipNewFunc>("PanelTipFunc", game.transform, false).gameObject;
+            GamePanels(game);
 
             var editor = View<EditorView>(canvas);
             editor.MaxRune = MaxRune;
