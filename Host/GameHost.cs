@@ -44,8 +44,6 @@ namespace Host
             BestHTTP.HTTPRequest.Reset();
             anysdk.AnySDK.Reset();
             KTGameCenter.Reset();
-            UnityEngine.Advertisements.Advertisement.Reset();
-            AndroidJavaClass.Reset();
             I2.Loc.LocalizationManager.Reset();
             WebApiHelper.Debugging = true;
             WebApiHelper.LocalDebug = true;

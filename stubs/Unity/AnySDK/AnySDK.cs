@@ -1,7 +1,6 @@
 // Stand-in for AnySDK (anysdk, payments and ads SDK): a payment answers "failed/unpaid" unless a test asked for a success; answers reach the listener at the start of the next frame.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -59,43 +58,15 @@ namespace anysdk
         {
             if (ReferenceEquals(listener, null)) return;
             var message = JsonConvert.SerializeObject(new Dictionary<string, string> { { "code", code.ToString() }, { "msg", msg } });
-            Pending.Add(() =>
+            EngineLoop.NextFrame(() =>
             {
-                if (listener == null) return;
-                var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                for (var type = listener.GetType(); type != null; type = type.BaseType)
-                {
-                    var m = type.GetMethod(method, flags, null, new[] { typeof(string) }, null);
-                    if (m == null) continue;
-                    try
-                    {
-                        m.Invoke(listener, new object[] { message });
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        Debug.LogException(e.InnerException ?? e);
-                    }
-                    return;
-                }
-                Debug.LogError("AnySDK: no method " + method + "(string) on " + listener.GetType().Name);
+                if (listener != null) EngineLoop.SendMessage(listener.gameObject, method, message);
             });
-            EngineLoop.BeforeFrame -= Deliver;
-            EngineLoop.BeforeFrame += Deliver;
         }
 
-        private static readonly List<Action> Pending = new List<Action>();
-
-        private static void Deliver()
-        {
-            var due = Pending.ToArray();
-            Pending.Clear();
-            foreach (var answer in due) answer();
-        }
-
-        // Host/test-facing: drops pending answers, listeners and a requested success, for EngineLoop.Reset.
+        // Host/test-facing: drops the listeners and a requested success.
         public static void Reset()
         {
-            Pending.Clear();
             AnySDKIAP.Clear();
             AnySDKAds.Clear();
         }

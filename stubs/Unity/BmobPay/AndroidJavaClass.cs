@@ -8,7 +8,6 @@ namespace UnityEngine
     public class AndroidJavaClass
     {
         private const string CallbackObject = "BmobPayCallback";
-        private static readonly List<Action> Pending = new List<Action>();
         private readonly string className;
 
         public AndroidJavaClass(string className)
@@ -29,42 +28,14 @@ namespace UnityEngine
             else if (methodName == "Query") Answer("OnQueryFail_Android", json);
         }
 
-        // As UnitySendMessage: the named method on every MonoBehaviour of the object named BmobPayCallback.
+        // As UnitySendMessage: the named method on the object named BmobPayCallback.
         private static void Answer(string method, string json)
         {
-            Pending.Add(() =>
+            EngineLoop.NextFrame(() =>
             {
                 var target = GameObject.Find(CallbackObject);
-                if (target == null) return;
-                foreach (var behaviour in target.GetComponentsInChildren<MonoBehaviour>())
-                {
-                    if (behaviour.gameObject != target) continue;
-                    var m = behaviour.GetType().GetMethod(method, new[] { typeof(string) });
-                    try
-                    {
-                        if (m != null) m.Invoke(behaviour, new object[] { json });
-                    }
-                    catch (System.Reflection.TargetInvocationException e)
-                    {
-                        Debug.LogException(e.InnerException ?? e);
-                    }
-                }
+                if (target != null) EngineLoop.SendMessage(target, method, json);
             });
-            EngineLoop.BeforeFrame -= Deliver;
-            EngineLoop.BeforeFrame += Deliver;
-        }
-
-        private static void Deliver()
-        {
-            var due = Pending.ToArray();
-            Pending.Clear();
-            foreach (var answer in due) answer();
-        }
-
-        // Host/test-facing: drops the pending answers, for EngineLoop.Reset.
-        public static void Reset()
-        {
-            Pending.Clear();
         }
     }
 }

@@ -33,8 +33,7 @@ public class KTGameCenter
         {
             authenticated += value;
             if (playerId.Length == 0 || raised) return;
-            EngineLoop.BeforeFrame -= Raise;
-            EngineLoop.BeforeFrame += Raise;
+            EngineLoop.NextFrame(Raise);
         }
         remove
         {
@@ -44,17 +43,9 @@ public class KTGameCenter
 
     private void Raise()
     {
-        EngineLoop.BeforeFrame -= Raise;
         if (shared != this || raised || authenticated == null) return;
         raised = true;
-        try
-        {
-            authenticated(playerId);
-        }
-        catch (Exception e)
-        {
-            Debug.LogException(e);
-        }
+        authenticated(playerId);
     }
 
     public string PlayerId

@@ -18,8 +18,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        private static readonly List<ShowOptions> Showing = new List<ShowOptions>();
-
         public static bool IsReady()
         {
             return true;
@@ -44,32 +42,7 @@ namespace UnityEngine.Advertisements
         {
             Debug.Log("Advertisement.Show(" + placementId + ")");
             if (options == null || options.resultCallback == null) return;
-            Showing.Add(options);
-            EngineLoop.BeforeFrame -= Finish;
-            EngineLoop.BeforeFrame += Finish;
-        }
-
-        private static void Finish()
-        {
-            var done = Showing.ToArray();
-            Showing.Clear();
-            foreach (var options in done)
-            {
-                try
-                {
-                    options.resultCallback(ShowResult.Finished);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
-        }
-
-        // Host/test-facing: drops the pending results, for EngineLoop.Reset.
-        public static void Reset()
-        {
-            Showing.Clear();
+            EngineLoop.NextFrame(() => options.resultCallback(ShowResult.Finished));
         }
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -34,6 +35,7 @@ namespace UnityEngine
                 Time.Advance();
                 Input.BeginFrame();
                 BeforeFrame?.Invoke();
+                RunNextFrameActions();
                 var all = Lifecycle.Behaviours();
                 foreach (var mb in all)
                 {
@@ -103,12 +105,64 @@ namespace UnityEngine
             Lifecycle.PendingFill.Clear();
             Lifecycle.Building = 0;
             Coroutines.Clear();
+            NextFrameActions.Clear();
             Physics2D.Clear();
             Input.Clear();
             GUI.Clear();
             SceneManager.Clear();
             Time.Reset();
             Random.InitState(0);
+        }
+
+        private static readonly List<Action> NextFrameActions = new List<Action>();
+
+        /// <summary>Stand-in only: runs the action at the start of the next frame (a plugin's native callback).</summary>
+        public static void NextFrame(Action action)
+        {
+            NextFrameActions.Add(action);
+        }
+
+        private static void RunNextFrameActions()
+        {
+            var due = NextFrameActions.ToArray();
+            NextFrameActions.Clear();
+            foreach (var action in due)
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+
+        /// <summary>Stand-in only: calls the named method (public or not) with one string argument on the
+        /// MonoBehaviours of the object, as UnitySendMessage does.</summary>
+        public static void SendMessage(GameObject target, string method, string arg)
+        {
+            foreach (var mb in target.Components.OfType<MonoBehaviour>().ToArray())
+            {
+                for (var type = mb.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+                {
+                    var m = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(string) }, null);
+                    if (m == null)
+                    {
+                        continue;
+                    }
+                    try
+                    {
+                        m.Invoke(mb, new object[] { arg });
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        Debug.LogException(e.InnerException ?? e);
+                    }
+                    break;
+                }
+            }
         }
 
         /// <summary>Stand-in only: the inspector fill leaves this field of this type null (for fields that hold run-time state).</summary>
