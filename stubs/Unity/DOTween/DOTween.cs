@@ -167,11 +167,6 @@ namespace DG.Tweening
             return DOTween.Add(target, duration, begin, apply);
         }
 
-        private static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
-
         public static Tween DOFade(this SpriteRenderer target, float endValue, float duration)
         {
             float from = 0f;
@@ -203,7 +198,7 @@ namespace DG.Tweening
         public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
         {
             var from = Vector3.zero;
-            return Add(target, duration, () => from = target.localScale, t => target.localScale = Lerp(from, endValue, t));
+            return Add(target, duration, () => from = target.localScale, t => target.localScale = Vector3.LerpUnclamped(from, endValue, t));
         }
 
         public static Tween DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato)
@@ -212,7 +207,7 @@ namespace DG.Tweening
             return Add(target, duration, () => from = target.localScale, t =>
             {
                 float k = (1f - t) * (float)Math.Sin(t * Math.PI * Math.Max(1, vibrato));
-                target.localScale = Lerp(from, from + punch, k);
+                target.localScale = Vector3.LerpUnclamped(from, from + punch, k);
             }).SetEase(Ease.Linear);
         }
 
@@ -245,7 +240,7 @@ namespace DG.Tweening
                     return;
                 }
                 float seg = lengths[i] - lengths[i - 1];
-                target.position = Lerp(points[i - 1], points[i], seg > 0f ? (at - lengths[i - 1]) / seg : 1f);
+                target.position = Vector3.LerpUnclamped(points[i - 1], points[i], seg > 0f ? (at - lengths[i - 1]) / seg : 1f);
             });
         }
 

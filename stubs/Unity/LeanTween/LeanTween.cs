@@ -133,11 +133,6 @@ public static class LeanTween
         Running.Clear();
     }
 
-    private static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-    {
-        return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-    }
-
     // Not bound to any object, so cancel(GameObject) never stops it.
     public static LTDescr delayedCall(float delayTime, Action callback)
     {
@@ -168,13 +163,13 @@ public static class LeanTween
     public static LTDescr scale(GameObject gameObject, Vector3 to, float time)
     {
         var from = Vector3.zero;
-        return Add(gameObject, 0f, time, () => from = gameObject.transform.localScale, t => gameObject.transform.localScale = Lerp(from, to, t));
+        return Add(gameObject, 0f, time, () => from = gameObject.transform.localScale, t => gameObject.transform.localScale = Vector3.LerpUnclamped(from, to, t));
     }
 
     public static LTDescr move(GameObject gameObject, Vector3 to, float time)
     {
         var from = Vector3.zero;
-        return Add(gameObject, 0f, time, () => from = gameObject.transform.position, t => gameObject.transform.position = Lerp(from, to, t));
+        return Add(gameObject, 0f, time, () => from = gameObject.transform.position, t => gameObject.transform.position = Vector3.LerpUnclamped(from, to, t));
     }
 
     public static LTDescr moveLocalY(GameObject gameObject, float to, float time)
