@@ -83,7 +83,13 @@ namespace Host
                     var text = pathAndText.Length > 1 ? pathAndText[1] : string.Empty;
                     var input = go.GetComponent<InputField>();
                     if (input != null)
+                    {
+                        // As in Unity, the field's text child shows what is typed.
                         input.text = text;
+                        var shown = go.GetComponentInChildren<Text>();
+                        if (shown != null)
+                            shown.text = text;
+                    }
                     else if (go.GetComponent<Text>() != null)
                         go.GetComponent<Text>().text = text;
                     else if (go.GetComponent<Slider>() != null)

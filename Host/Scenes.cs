@@ -211,6 +211,11 @@ namespace Host
         /// <summary>The labels sit on the parts that show them; the dialogs and the chat start hidden.</summary>
         private static void GamePanels(GameView game)
         {
+            game.PanelFunc = Obj("PanelFunc", game.transform);
+            game.BtnReset = Obj("BtnReset", game.PanelFunc.transform);
+            game.BtnSelectStage = Obj("BtnSelectStage", game.PanelFunc.transform);
+            game.ObjLevel = Obj("ObjLevel", game.transform);
+            game.DesLevel = Add<Text>("DesLevel", game.ObjLevel.transform);
             game.ObjCreator = Obj("ObjCreator", game.transform);
             game.DesCreator = Add<Text>("DesCreator", game.ObjCreator.transform);
             game.CreatorDuanWei = Add<Image>("CreatorDuanWei", game.ObjCreator.transform);

@@ -38,6 +38,7 @@ public class AnySdkMgr : MonoBehaviour
         _instanceIap.setListener(this, "IAPExternalCall");
         _instanceAds = anysdk.AnySDKAds.getInstance();
         _instanceAds.setListener(this, "AdsExternalCall");
+        ShowAds();
 
         //初始化商品信息(可从服务器获取)
         ProductsInfo = new List<ProductInfo>() {

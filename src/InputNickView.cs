@@ -68,7 +68,7 @@ public class InputNickView : MonoBehaviour
                 Debug.LogError("修改昵称出错:" + getNick);
                 AudioController.Play("Warning");
                 LoadingView.Instance.Show(false);
-                TipsView.Instance.ShowFloatText(error.Msg);
+                TipsView.Instance.ShowFloatText("昵称出错,可能存在非法字符");
                 this.gameObject.SetActive(false);
             });
     }

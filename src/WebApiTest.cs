@@ -106,7 +106,7 @@ public class WebApiTest : MonoBehaviour
         if (GUI.Button(new Rect(Width * 1, Height * 5 + 50, Width, Height), "对话1~5"))
         {
             // The arguments 0 and 5 match the "1~5" label, the first five messages.
-            WebApiManager.GetMapChat("ChatMapTest", 0, 5, LogRespone, LogResponeError);
+            WebApiManager.GetMapChat("Stage:ChatMapTest", 0, 5, LogRespone, LogResponeError);
         }
     }
 

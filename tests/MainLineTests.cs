@@ -40,11 +40,12 @@ public class MainLineTests
     public void TracingStageOnesSolutionWinsAndSavesStageTwoHereAndOnTheServer()
     {
         var host = Play();
-        Assert.Contains("Canvas/GameView/DesLevel: 1", host.Screen());
+        Assert.Contains("Canvas/GameView/ObjLevel/DesLevel: 1", host.Screen());
 
         TestGame.Run(host, "trace " + Solutions[0], "wait 3");
 
         Assert.Contains(Win, host.Screen());
+        Assert.Null(GameHost.Find("Canvas/GameView/PanelFunc/BtnReset"));
         Assert.Equal(2, Reloaded().MaxStage);
         var user = TestGame.Call((ok, fail) => WebApiManager.Login(GameData.PlayerData.GetUserName(), null, 1, ok, fail));
         Assert.Equal(2, user.ResponeData.CurrentStage);
@@ -79,7 +80,7 @@ public class MainLineTests
         TestGame.Run(host, "trace 0,0 8,0 8,4");
         Assert.Contains("Soooooooo", host.Screen());
 
-        TestGame.Run(host, "click Canvas/GameView/BtnReset");
+        TestGame.Run(host, "click Canvas/GameView/PanelFunc/BtnReset");
 
         Assert.DoesNotContain("o", host.Screen().Split("board:")[1].Split("runes:")[0]);
         Assert.Single(DrawControl.Instance.PassedPoints);
@@ -91,14 +92,14 @@ public class MainLineTests
         var host = Play(data => data.MaxStage = 2);
         Assert.Contains("runes: 1=Moon 4=Sun", host.Screen());
 
-        TestGame.Run(host, "click Canvas/GameView/BtnSelectStage", "click Canvas/StageSelectView/GridItem/Stage3", "wait 3");
+        TestGame.Run(host, "click Canvas/GameView/PanelFunc/BtnSelectStage", "click Canvas/StageSelectView/GridItem/Stage3", "wait 3");
         Assert.NotNull(GameHost.Find("Canvas/StageSelectView"));
         Assert.Contains("runes: 1=Moon 4=Sun", host.Screen());
 
         TestGame.Run(host, "click Canvas/StageSelectView/GridItem/Stage1", "wait 3");
         Assert.Null(GameHost.Find("Canvas/StageSelectView"));
         Assert.Contains("runes: 3=Sun 5=Moon", host.Screen());
-        Assert.Contains("Canvas/GameView/DesLevel: 1", host.Screen());
+        Assert.Contains("Canvas/GameView/ObjLevel/DesLevel: 1", host.Screen());
     }
 
     [Fact]
@@ -179,7 +180,7 @@ public class MainLineTests
         Assert.NotNull(GameHost.Find("Canvas/GameView/PanelTipFunc"));
 
         host = Play(data => data.MaxStage = Scenes.LimitStage + 1);
-        TestGame.Run(host, "click Canvas/GameView/BtnSelectStage", "click Canvas/StageSelectView/GridItem/Stage" + Scenes.LimitStage, "wait 3");
+        TestGame.Run(host, "click Canvas/GameView/PanelFunc/BtnSelectStage", "click Canvas/StageSelectView/GridItem/Stage" + Scenes.LimitStage, "wait 3");
         TestGame.Run(host, "trace " + Solutions[Scenes.LimitStage - 1], "wait 3");
         Assert.Contains(Win, host.Screen());
         Assert.Null(GameHost.Find("Canvas/GameView/PanelTipFunc"));
@@ -191,7 +192,7 @@ public class MainLineTests
         var host = Play();
         for (var stage = 1; stage <= Solutions.Length; stage++)
         {
-            Assert.Contains("Canvas/GameView/DesLevel: " + stage, host.Screen());
+            Assert.Contains("Canvas/GameView/ObjLevel/DesLevel: " + stage, host.Screen());
             TestGame.Run(host, "trace " + Solutions[stage - 1], "wait 3");
             Assert.Contains(Win, host.Screen());
             TestGame.Run(host, "click Canvas/GameView/BtnBack", "wait 1", "click Canvas/MainView/GridMain/BtnStage", "wait 3");

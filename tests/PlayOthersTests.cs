@@ -239,8 +239,8 @@ public class PlayOthersTests : IDisposable
         Assert.Contains("Canvas/GameView/PanelChat/DesChatInfo: Other : here", host.Screen());
         Assert.DoesNotContain("elsewhere", host.Screen());
 
-        TestGame.Run(host, "type Canvas/GameView/PanelChat/InputField/DesChatSend    ", "click Canvas/GameView/PanelChat/BtnChatSend",
-            "type Canvas/GameView/PanelChat/InputField/DesChatSend hello", "click Canvas/GameView/PanelChat/BtnChatSend");
+        TestGame.Run(host, "type Canvas/GameView/PanelChat/InputField    ", "click Canvas/GameView/PanelChat/BtnChatSend",
+            "type Canvas/GameView/PanelChat/InputField hello", "click Canvas/GameView/PanelChat/BtnChatSend");
 
         var mine = GameData.PlayerData.Nick + " : hello";
         Assert.Contains("Canvas/GameView/PanelChat/DesChatInfo: " + mine + " | Other : here", host.Screen());

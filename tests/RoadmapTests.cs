@@ -100,7 +100,7 @@ public class RoadmapTests : IDisposable
     }
 
     [Fact]
-    public void WithoutANickTheHubAsksForOneAndATakenNameShowsTheServersMessage()
+    public void WithoutANickTheHubAsksForOneAndATakenNameIsRefused()
     {
         var taken = NewNick();
         var host = TestGame.StartInMain(data =>
@@ -113,7 +113,7 @@ public class RoadmapTests : IDisposable
         Assert.NotNull(GameHost.Find("Canvas/InputNickView"));
 
         TestGame.Run(host, "type Canvas/InputNickView/DesNick " + taken, "click Canvas/InputNickView/BtnNickGo", "wait 1");
-        Assert.Contains(ResponeCodeMsg.GetMsg(ResponeCode.Fail_NickName_AlreadyExist), host.Screen());
+        Assert.Contains("昵称出错,可能存在非法字符", host.Screen());
         Assert.Null(GameHost.Find(Hub));
 
         var nick = NewNick();

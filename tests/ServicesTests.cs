@@ -58,11 +58,12 @@ public class ServicesTests
     }
 
     [Fact]
-    public void BannerAdsAnswerThroughTheAdsListener()
+    public void TheBannerShowsAtStartAndAdsAnswerThroughTheAdsListener()
     {
-        var host = TestGame.StartInMain();
         using (var log = new LogCapture())
         {
+            var host = TestGame.StartInMain();
+            Assert.Contains("[Log] 广告展示回调", log.Text);
             AnySdkMgr.Instance.PreloadAds();
             AnySdkMgr.Instance.HideAds();
             TestGame.Run(host, "wait 1");

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Assets.zScripts;
 using Host;
+using LineWebApi.PG;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
@@ -31,7 +33,7 @@ public class ToolsTests
         {
             TestGame.Run(host, "gui Login", "gui 获得随机地图", "gui 设置信息", "gui BindUserName", "gui 增加50钻石",
                 "gui 购买体力", "gui 购买符文A", "gui 获得每日钻石", "gui 公告", "gui 验证游戏", "gui 排名1~5", "gui 工匠6~10",
-                "gui 解谜1~5", "gui 富人1~5", "wait 1");
+                "gui 解谜1~5", "gui 富人1~5", "gui 发送对话", "wait 1", "gui 对话1~5", "wait 1");
             // The panel draws no button for these two; the client calls them as they are.
             WebApiManager.GreatMap(map, r => Debug.Log("Great " + r.ResponeCode), null);
             WebApiManager.ForceUpdateRank();
@@ -45,7 +47,10 @@ public class ToolsTests
             Assert.Equal(1, model.RuneLv);
             Assert.Contains("Claim Diamond : " + GameServer.Amounts.DailyClaimDiamond, log.Text);
             Assert.Contains("[Log] " + GameServer.Amounts.Announcement, log.Text);
-            Assert.Contains("[Log] 验证成功", log.Text);
+            Assert.DoesNotContain("[Log] 验证成功", log.Text);
+            Assert.Contains("[Log] " + ResponeCode.Fail + Environment.NewLine, log.Text);
+            var posted = Regex.Match(log.Text, "\"Key\": \"Stage:ChatMapTest\",   \"Msg\": \"(\\d+)\"").Groups[1].Value;
+            Assert.Contains("[Log] Data : [   {     \"Msg\": \"" + posted + "\"", log.Text);
             Assert.Contains("[Log] 绑定成功", log.Text);
             foreach (var request in new[] { "SetMapOwenerMessage", "GetRanks", "GetMapRanks", "GetPvpRanks", "GetDiamondRanks" })
                 Assert.Contains("[Log] Request : " + request, log.Text);

@@ -16,7 +16,6 @@ namespace GameServer
         public const int NickMaxLength = 16;
         public const int ChatMaxLength = 140;
         public const int RandomSeed = 1;
-        public const string AcceptedGameKey = "Testing20170305";
         public const string Announcement = "Welcome to the stand-in server.";
 
         // Figures the client code holds (not in GameConst); the server mirrors them.

@@ -183,7 +183,8 @@ namespace GameServer
                     return Ok(u);
                 }
                 case RequestCode.ValidateGame:
-                    return Read<ValidataGameRequest>(req).Key == Amounts.AcceptedGameKey ? Ok(new EmptyRespone()) : Fail(ResponeCode.Fail);
+                    // A licence-like check: the stand-in makes no key for it and always refuses.
+                    return Fail(ResponeCode.Fail);
                 case RequestCode.UploadMap:
                 {
                     var r = Read<UploadMapRequest>(req);
