@@ -300,6 +300,9 @@ namespace Host
             shop.GridPack = Obj("GridPack", shop.transform).transform;
             foreach (var name in new[] { "Pack60", "Pack120", "Pack200", "Pack400" })
                 Obj(name, shop.GridPack);
+            shop.GridRune = Obj("GridRune", shop.transform).transform;
+            foreach (var name in new[] { "RuneA", "RuneB" })
+                Obj(name, shop.GridRune);
 
             var runes = View<RuneTipView>(canvas);
             runes.Grid = Obj("Grid", runes.transform).transform;

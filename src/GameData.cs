@@ -83,6 +83,10 @@ public class GameData
         data.RateCraft = user.CreatedMapTotalPlay > 0 ? user.CreatedMapTotalPass * 100 / user.CreatedMapTotalPlay : 0;
         // A reply may carry the stage from before a local raise.
         data.MaxStage = Math.Max(data.MaxStage, user.CurrentStage);
+        // The paid runes the shop sells, in the editor's slot order.
+        var tags = user.Tags;
+        data.BuyGoods1 = tags != null && tags.Contains("RuneA");
+        data.BuyGoods2 = tags != null && tags.Contains("RuneB");
         var craftMap = user.Maps == null ? null : user.Maps.FirstOrDefault(m => m.SlotIndex == 0);
         data.StageConfig[0] = craftMap.ToLocalModel();
         // Without a posted bounty the local draft stays.

@@ -51,7 +51,7 @@ public class GameDataTests
     }
 
     [Fact]
-    public void ApplyGameUserChangeKeepsTheLargerStageAndFillsTheMapSlots()
+    public void ApplyGameUserChangeKeepsTheLargerStageAndFillsTheMapSlotsAndPaidRunes()
     {
         var data = FreshLoad();
         data.MaxStage = 9;
@@ -79,13 +79,17 @@ public class GameDataTests
         Assert.Same(bounty, data.StageConfig[1].Model);
         Assert.Equal(SymbolType.Moon, data.StageConfig[1].BlankInfo[3]);
 
-        // A higher stage from the server is taken; without a posted bounty the local draft stays.
+        // A higher stage from the server is taken; without a posted bounty the local draft stays;
+        // the second paid rune is the last palette slot's.
         var draft = new StageConfig();
         data.StageConfig[1] = draft;
         user.CurrentStage = 15;
         user.RewardMaps = new List<RewardMap>();
+        user.Tags = new List<string> { "RuneB" };
         GameData.ApplyGameUserChange(user);
         Assert.Equal(15, data.MaxStage);
         Assert.Same(draft, data.StageConfig[1]);
+        Assert.False(data.BuyGoods1);
+        Assert.True(data.BuyGoods2);
     }
 }

@@ -235,6 +235,25 @@ public class RoadmapTests : IDisposable
     }
 
     [Fact]
+    public void ARuneBoughtInTheShopFreesItsPaidSlotAndTooFewDiamondsAreRefused()
+    {
+        const string runes = "Canvas/GameShopDiamondView/GridRune/";
+        var host = StartInHub();
+        TestGame.Run(host, "click " + Hub + "/BtnBack", "click Canvas/MainView/GridSub/BtnShop", "click " + runes + "RuneA", "wait 1");
+        Assert.Contains("Canvas/MainView/DesDiamond: 0", host.Screen());
+
+        TestGame.Run(host, "click " + runes + "RuneB", "wait 1");
+        Assert.Contains("Canvas/TipsView/DesLocalize: " + ResponeCodeMsg.GetMsg(ResponeCode.Fail_ResourcesNotEngnore_Diamond), host.Screen());
+
+        TestGame.Run(host, "click Canvas/GameShopDiamondView/BtnClose", "wait 1", "click Canvas/MainView/GridMain/BtnRoadmap", "wait 1",
+            "click " + Hub + "/PanelCraft/BtnEditor", "wait 1", "drag " + Palette + "SlotSpecail3 " + Tiles + "3x1",
+            "drag " + Palette + "SlotSpecail4 " + Tiles + "2x1");
+        Assert.NotEqual(SymbolType.None, GridManager.Instance.Blanks[7].SymbolType);
+        Assert.Equal(PaletteSlot(BuildType.Specail3).SymbolType, GridManager.Instance.Blanks[7].SymbolType);
+        Assert.Equal(SymbolType.None, GridManager.Instance.Blanks[6].SymbolType);
+    }
+
+    [Fact]
     public void SeasonInfoOpensFromTheHubsTipButton()
     {
         var host = StartInHub();
