@@ -35,6 +35,7 @@ public class GameDataTests
         data.Nick = "Ann";
         data.Diamond = 33;
         data.Power = 2;
+        data.StageConfig[0] = null;
         data.StageConfig[1] = new StageConfig { WinPath = new List<int> { 0, 5, 9 } };
         GameData.StoreData();
 
