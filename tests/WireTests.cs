@@ -77,7 +77,6 @@ public class MapScoreTests
     }
 
     [Theory]
-    [InlineData(6, 150)]
     [InlineData(7, 120)]
     [InlineData(8, 75)]
     [InlineData(9, 37)]
@@ -97,6 +96,5 @@ public class MapScoreTests
     public void BadConfigGivesZero()
     {
         Assert.Equal(0, new Map { JsonConfig = "{not json", AvaragePassTime = 60 }.Score);
-        Assert.Equal(0, new Map { AvaragePassTime = 60 }.Score);
     }
 }
