@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Assets.zScripts;
 using LineDatabase.Model;
 using Newtonsoft.Json;
@@ -8,15 +7,6 @@ using Xunit;
 
 public class GameDataTests
 {
-    /// <summary>
-    /// Drops the loaded copy, as a new start of the game would.
-    /// </summary>
-    private static PlayerData FreshLoad()
-    {
-        typeof(GameData).GetField("_playerData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        return GameData.PlayerData;
-    }
-
     private static Map MapFor(int slot, int stepCount)
     {
         var config = new StageConfig();
@@ -29,7 +19,7 @@ public class GameDataTests
     [Fact]
     public void StoredPlayerDataIsWhatAFreshLoadReads()
     {
-        var data = FreshLoad();
+        var data = TestGame.Reloaded();
         var name = data.GetUserName();
         data.MaxStage = 7;
         data.Nick = "Ann";
@@ -38,7 +28,7 @@ public class GameDataTests
         data.StageConfig[1] = new StageConfig { WinPath = new List<int> { 0, 5, 9 } };
         GameData.StoreData();
 
-        var loaded = FreshLoad();
+        var loaded = TestGame.Reloaded();
 
         Assert.NotSame(data, loaded);
         Assert.Equal(name, loaded.GetUserName());
@@ -53,7 +43,7 @@ public class GameDataTests
     [Fact]
     public void ApplyGameUserChangeKeepsTheLargerStageAndFillsTheMapSlots()
     {
-        var data = FreshLoad();
+        var data = TestGame.Reloaded();
         data.MaxStage = 9;
         var craft = MapFor(0, 12);
         var bounty = new RewardMap { Guid = Guid.NewGuid(), JsonConfig = MapFor(1, 11).JsonConfig, DeleteMark = 0 };

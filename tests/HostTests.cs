@@ -39,12 +39,12 @@ public class HostTests
     [Fact]
     public void MainScreenShowsTheServersUserAndOpensTheDayTips()
     {
-        var nick = "N" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
+        var nick = TestGame.NewNick();
         var diamonds = 0;
         var host = TestGame.StartInMain(data =>
         {
             // The player already has a nick on the server, but not in the local data.
-            TestGame.Call((ok, fail) => WebApiManager.Login(data.GetUserName(), null, Scenes.LimitStage, ok, fail));
+            TestGame.Login(data.GetUserName(), Scenes.LimitStage);
             diamonds = TestGame.Call((ok, fail) => WebApiManager.ChangeNickName(nick, ok, fail)).ResponeData.Diamond;
             data.Nick = null;
             data.MaxStage = Scenes.LimitStage;

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -30,12 +28,6 @@ public class MainLineTests
         return host;
     }
 
-    private static PlayerData Reloaded()
-    {
-        typeof(GameData).GetField("_playerData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        return GameData.PlayerData;
-    }
-
     [Fact]
     public void TracingStageOnesSolutionWinsAndSavesStageTwoHereAndOnTheServer()
     {
@@ -45,31 +37,23 @@ public class MainLineTests
         TestGame.Run(host, "trace " + Solutions[0], "wait 3");
 
         Assert.Contains(Win, host.Screen());
-        Assert.Equal(2, Reloaded().MaxStage);
-        var user = TestGame.Call((ok, fail) => WebApiManager.Login(GameData.PlayerData.GetUserName(), null, 1, ok, fail));
-        Assert.Equal(2, user.ResponeData.CurrentStage);
+        Assert.Equal(2, TestGame.Reloaded().MaxStage);
+        Assert.Equal(2, TestGame.Login(GameData.PlayerData.GetUserName(), 1).CurrentStage);
     }
 
     [Fact]
     public void AWrongPathPlaysTheErrorAndChangesNothing()
     {
         var host = Play();
-        var log = new StringWriter();
-        var stderr = Console.Error;
-        Console.SetError(log);
-        try
+        using (var log = new LogCapture())
         {
             TestGame.Run(host, "trace 0,0 0,12 12,12", "wait 3");
-        }
-        finally
-        {
-            Console.SetError(stderr);
+            Assert.Contains("AudioController.Play(error)", log.Text);
         }
 
-        Assert.Contains("AudioController.Play(error)", log.ToString());
         Assert.DoesNotContain(Win, host.Screen());
         Assert.Same(GridManager.Instance.EndPoint, DrawControl.Instance.CurPoint);
-        Assert.Equal(1, Reloaded().MaxStage);
+        Assert.Equal(1, TestGame.Reloaded().MaxStage);
     }
 
     [Fact]
@@ -151,7 +135,7 @@ public class MainLineTests
         var screen = host.Screen();
         Assert.Contains("Canvas/MainView/DesPower: 5", screen);
         Assert.Contains("Canvas/MainView/DesPowerCalculate: 14:5", screen);
-        Assert.Equal(5, (int)Reloaded().Power);
+        Assert.Equal(5, (int)TestGame.Reloaded().Power);
 
         host = Play(data => data.Power = 0);
         Assert.NotNull(GameHost.Find("Canvas/MainView"));

@@ -33,44 +33,26 @@ public class PlayOthersTests : IDisposable
         return new StageConfig { TableType = TableType.Table4X4, WinPath = Solution };
     }
 
-    private static GameUser Login(string name)
-    {
-        return TestGame.Call((ok, fail) => WebApiManager.Login(name, 0, ok, fail)).ResponeData;
-    }
-
-    private static string UniqueNick(string prefix)
-    {
-        return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-    }
-
     /// <summary>A new player with a nick of that beginning, logged in.</summary>
     private static string NewPlayer(string nick)
     {
         var name = "t-" + Guid.NewGuid().ToString("N");
-        Login(name);
-        TestGame.Call((ok, fail) => WebApiManager.ChangeNickName(UniqueNick(nick), ok, fail));
+        TestGame.Login(name);
+        TestGame.Call((ok, fail) => WebApiManager.ChangeNickName(TestGame.NewNick(nick), ok, fail));
         return name;
     }
 
     private static Guid UploadedMap(string creator)
     {
-        Login(creator);
+        TestGame.Login(creator);
         return TestGame.Call((ok, fail) => WebApiManager.UploadMap(0, MapConfig(), ok, fail)).ResponeData.Maps.Single().Guid;
     }
 
     private static RewardMap PostedBounty(string creator, int reward)
     {
-        Login(creator);
+        TestGame.Login(creator);
         TestGame.Call((ok, fail) => WebApiManager.Debug_AddDiamond(reward, ok, fail));
         return TestGame.Call((ok, fail) => WebApiManager.StartRewardMap("catch me", reward, MapConfig(), ok, fail)).ResponeData.RewardMaps.Single();
-    }
-
-    private static void Send(Action<Action<ServerRespone>, Action<ServerRespone>> send)
-    {
-        ServerRespone error = null;
-        send(r => { }, e => error = e);
-        EngineLoop.RunFrame();
-        Assert.True(error == null, error == null ? null : error.Msg);
     }
 
     /// <summary>The player passes every other map on the server, so the random pick can only be this one.</summary>
@@ -85,7 +67,7 @@ public class PlayOthersTests : IDisposable
             EngineLoop.RunFrame();
             streak = got.Guid == mapGuid ? streak + 1 : 0;
             if (got.Guid != mapGuid)
-                Send((ok, fail) => WebApiManager.FinishMap(got.Guid.ToString(), 1, new List<int> { 0 }, ok, fail));
+                TestGame.Send((ok, fail) => WebApiManager.FinishMap(got.Guid.ToString(), 1, new List<int> { 0 }, ok, fail));
         }
         Assert.Equal(20, streak);
         GameData.GameModel = GameModel.Noraml;
@@ -94,13 +76,10 @@ public class PlayOthersTests : IDisposable
     /// <summary>The guest player, past the limit stage, with a nick of its own.</summary>
     private static GameHost StartPlayer(int extraDiamonds = 0)
     {
-        return TestGame.StartInMain(data =>
+        return TestGame.StartPlayer(setup: data =>
         {
-            TestGame.Call((ok, fail) => WebApiManager.Login(data.GetUserName(), null, Scenes.LimitStage + 1, ok, fail));
-            TestGame.Call((ok, fail) => WebApiManager.ChangeNickName(UniqueNick("Me"), ok, fail));
             if (extraDiamonds > 0)
                 TestGame.Call((ok, fail) => WebApiManager.Debug_AddDiamond(extraDiamonds, ok, fail));
-            data.MaxStage = Scenes.LimitStage + 1;
         });
     }
 
@@ -151,7 +130,7 @@ public class PlayOthersTests : IDisposable
         var gain = WebApiManager.CurrentModel.ScorePvp - GameData.LastPuzzleScore;
         Assert.True(gain > 0);
         Assert.Contains("Canvas/GameView/PanelPvpScore/DesPvpScore: +" + gain, host.Screen());
-        var played = Login(creator).Maps.Single();
+        var played = TestGame.Login(creator).Maps.Single();
         Assert.Equal(1, played.PassCount);
         Assert.InRange(played.AvaragePassTime, 10, 30);
     }
@@ -166,7 +145,7 @@ public class PlayOthersTests : IDisposable
 
         Assert.True(Shown("Canvas/MainView"));
         Assert.False(Shown("Canvas/GameView"));
-        Assert.Equal(0, Login(creator).Maps.Single().PassCount);
+        Assert.Equal(0, TestGame.Login(creator).Maps.Single().PassCount);
     }
 
     [Fact]
@@ -201,7 +180,7 @@ public class PlayOthersTests : IDisposable
         TestGame.Run(host, Solve, "wait 3");
 
         Assert.Equal(5, (int)GameData.PlayerData.Diamond);
-        Assert.Equal(0, Login(creator).RewardMaps.Single().PassCount);
+        Assert.Equal(0, TestGame.Login(creator).RewardMaps.Single().PassCount);
     }
 
     [Fact]
@@ -283,7 +262,7 @@ public class PlayOthersTests : IDisposable
             "click Canvas/WantedView/BtnIdGo", "wait 3", "click Canvas/GameView/BtnResult", "click Canvas/GameView/GameViewDialog/BtnCheckResult",
             "wait 5", Solve, "wait 3");
         Assert.True(Shown("Canvas/GameView/GameNormalWin/MyPanel"));
-        Assert.Equal(0, Login(creator).RewardMaps.Single().PassCount);
+        Assert.Equal(0, TestGame.Login(creator).RewardMaps.Single().PassCount);
 
         var maker = NewPlayer("Strong");
         host = StartPvp(UploadedMap(maker), extraDiamonds: 20);
@@ -293,7 +272,7 @@ public class PlayOthersTests : IDisposable
         Assert.Contains("Canvas/GameView/GameViewDialog/DesResult: -20", host.Screen());
         TestGame.Run(host, "click Canvas/GameView/GameViewDialog/BtnCheckResult", "wait 5", Solve, "wait 3");
         Assert.True(Shown("Canvas/GameView/GameNormalWin/MyPanel"));
-        Assert.Equal(0, Login(maker).Maps.Single().PassCount);
+        Assert.Equal(0, TestGame.Login(maker).Maps.Single().PassCount);
     }
 
     [Fact]

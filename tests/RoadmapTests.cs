@@ -36,22 +36,10 @@ public class RoadmapTests : IDisposable
         _fixture.Server.AdvanceClock(-_advanced);
     }
 
-    private static string NewNick()
-    {
-        return "N" + Guid.NewGuid().ToString("N").Substring(0, 8);
-    }
-
     /// <summary>In main with MaxStage 40 and a nick on the server; setup runs logged in as the player.</summary>
     private static GameHost StartInHub(Action<PlayerData> setup = null, int maxStage = 40)
     {
-        var host = TestGame.StartInMain(data =>
-        {
-            data.MaxStage = maxStage;
-            TestGame.Call((ok, fail) => WebApiManager.Login(data.GetUserName(), null, data.MaxStage, ok, fail));
-            TestGame.Call((ok, fail) => WebApiManager.ChangeNickName(NewNick(), ok, fail));
-            if (setup != null)
-                setup(data);
-        });
+        var host = TestGame.StartPlayer(maxStage, setup);
         TestGame.Run(host, "click Canvas/MainView/GridMain/BtnRoadmap", "wait 1");
         Assert.NotNull(GameHost.Find(Hub));
         return host;
@@ -66,24 +54,13 @@ public class RoadmapTests : IDisposable
         return config;
     }
 
-    /// <summary>Sends a client call that answers a plain reply and runs the frame that answers it.</summary>
-    private static void Send(Action<Action<ServerRespone>, Action<ServerRespone>> send)
-    {
-        ServerRespone reply = null;
-        ServerRespone error = null;
-        send(r => reply = r, e => error = e);
-        EngineLoop.RunFrame();
-        Assert.True(error == null, error == null ? null : error.Msg);
-        Assert.NotNull(reply);
-    }
-
     /// <summary>Another user passes the map through PvP by the given path.</summary>
     private static void PassByAnotherUser(string mapGuid, List<int> path)
     {
-        TestGame.Call((ok, fail) => WebApiManager.Login("other-" + Guid.NewGuid().ToString("N"), null, 40, ok, fail));
+        TestGame.Login("other-" + Guid.NewGuid().ToString("N"), 40);
         GameData.GameModel = GameModel.Pvp;
-        Send((ok, fail) => WebApiManager.PlayMap(mapGuid, ok, fail));
-        Send((ok, fail) => WebApiManager.FinishMap(mapGuid, 30, path, ok, fail));
+        TestGame.Send((ok, fail) => WebApiManager.PlayMap(mapGuid, ok, fail));
+        TestGame.Send((ok, fail) => WebApiManager.FinishMap(mapGuid, 30, path, ok, fail));
         GameData.GameModel = GameModel.Noraml;
     }
 
@@ -102,11 +79,11 @@ public class RoadmapTests : IDisposable
     [Fact]
     public void WithoutANickTheHubAsksForOneAndATakenNameShowsTheServersMessage()
     {
-        var taken = NewNick();
+        var taken = TestGame.NewNick();
         var host = TestGame.StartInMain(data =>
         {
             data.MaxStage = 40;
-            TestGame.Call((ok, fail) => WebApiManager.Login("other-" + Guid.NewGuid().ToString("N"), null, 1, ok, fail));
+            TestGame.Login("other-" + Guid.NewGuid().ToString("N"), 1);
             TestGame.Call((ok, fail) => WebApiManager.ChangeNickName(taken, ok, fail));
         });
         TestGame.Run(host, "click Canvas/MainView/GridMain/BtnRoadmap", "wait 1");
@@ -116,7 +93,7 @@ public class RoadmapTests : IDisposable
         Assert.Contains(ResponeCodeMsg.GetMsg(ResponeCode.Fail_NickName_AlreadyExist), host.Screen());
         Assert.Null(GameHost.Find(Hub));
 
-        var nick = NewNick();
+        var nick = TestGame.NewNick();
         TestGame.Run(host, "click Canvas/MainView/GridMain/BtnRoadmap", "wait 1",
             "type Canvas/InputNickView/DesNick " + nick, "click Canvas/InputNickView/BtnNickGo", "wait 1");
         Assert.NotNull(GameHost.Find(Hub));

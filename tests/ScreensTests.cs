@@ -17,16 +17,6 @@ public class ScreensTests : IDisposable
         WebApiManager.CurrentModel = null;
     }
 
-    private static GameHost StartPlayer()
-    {
-        return TestGame.StartInMain(data =>
-        {
-            TestGame.Call((ok, fail) => WebApiManager.Login(data.GetUserName(), null, Scenes.LimitStage + 1, ok, fail));
-            TestGame.Call((ok, fail) => WebApiManager.ChangeNickName("R" + Guid.NewGuid().ToString("N").Substring(0, 8), ok, fail));
-            data.MaxStage = Scenes.LimitStage + 1;
-        });
-    }
-
     private static string Text(string path)
     {
         return GameHost.Find(path).GetComponent<Text>().text;
@@ -50,7 +40,7 @@ public class ScreensTests : IDisposable
     [Fact]
     public void RanksShowTheServersListsAndAFlagChangesTheCountry()
     {
-        var host = StartPlayer();
+        var host = TestGame.StartPlayer();
         TestGame.Run(host, "click Canvas/MainView/GridSub/BtnRank", "wait 1");
         Assert.False(GameHost.Find("Canvas/MainView") != null);
         AssertRows(Ranks<DiamondRank>(WebApiManager.GetRicherRank).Select(r => r.NickName));
@@ -70,7 +60,7 @@ public class ScreensTests : IDisposable
     [Fact]
     public void RuneCatalogueOpensTheTutorialOfTheTappedRune()
     {
-        var host = StartPlayer();
+        var host = TestGame.StartPlayer();
         TestGame.Run(host, "click Canvas/MainView/GridSub/BtnRunes", "wait 1");
         Assert.Equal("SymbolSun", Text("Canvas/RuneTipView/Grid/Rune1/Localize"));
 
@@ -87,7 +77,7 @@ public class ScreensTests : IDisposable
     [Fact]
     public void SettingsMuteSwitchLanguageShowAboutAndOpenTheRateLink()
     {
-        var host = StartPlayer();
+        var host = TestGame.StartPlayer();
         TestGame.Run(host, "click Canvas/MainView/GridSub/BtnSetting", "wait 1");
 
         var log = new LogCapture();

@@ -8,7 +8,7 @@ using Xunit;
 internal static class TestSetup
 {
     /// <summary>
-    /// Each test run keeps its player data in a fresh folder of its own.
+    /// Each test run (and each TestGame.Start) keeps its player data in a fresh folder of its own.
     /// </summary>
     [ModuleInitializer]
     internal static void Init()

@@ -18,7 +18,7 @@ public class ToolsTests
     private static string UploadAMap()
     {
         var config = new StageConfig { TableType = TableType.Table4X4, WinPath = Enumerable.Range(0, 10).ToList() };
-        TestGame.Call((ok, fail) => WebApiManager.Login("t-" + Guid.NewGuid().ToString("N"), 0, ok, fail));
+        TestGame.Login("t-" + Guid.NewGuid().ToString("N"));
         return TestGame.Call((ok, fail) => WebApiManager.UploadMap(0, config, ok, fail)).ResponeData.Maps[0].Guid.ToString();
     }
 
