@@ -57,15 +57,6 @@ namespace GameServer
             }
         }
 
-        /// <summary>Test-facing: a value that /api/KV answers for the key.</summary>
-        public void SetValue(string key, string value)
-        {
-            lock (gate)
-            {
-                store.Values[key] = value;
-            }
-        }
-
         /// <summary>Test-facing: moves the server's clock forward (bounty ends, daily claims, ad counts).</summary>
         public void AdvanceClock(TimeSpan by)
         {

@@ -13,11 +13,7 @@ namespace BestHTTP
 
     public enum HTTPMethods
     {
-        Get,
-        Head,
-        Post,
-        Put,
-        Delete
+        Post
     }
 
     public enum HTTPRequestStates

@@ -9,12 +9,6 @@ namespace I2.Loc
         public string mTerm = string.Empty;
         public string mTermSecondary = string.Empty;
 
-        public string Term
-        {
-            get { return mTerm; }
-            set { SetTerm(value); }
-        }
-
         // Writes the term itself into the Text it sits on (a Localize always localizes a Text).
         public void SetTerm(string primary, string secondary = null)
         {

@@ -7,16 +7,11 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        SolidColor = 2
     }
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
-
         public float orthographicSize { get; set; } = 5f;
 
         public float fieldOfView { get; set; } = 60f;

@@ -6,10 +6,6 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
-
-        public Vector2 offset { get; set; }
-
         internal virtual Vector2 LocalSize
         {
             get { return Vector2.one; }
@@ -20,17 +16,16 @@ namespace UnityEngine
             get { return !Destroyed && enabled && gameObject.activeInHierarchy; }
         }
 
-        /// <summary>World bounds in x/y: size and offset scaled by the lossy scale, centred on the world position.</summary>
+        /// <summary>World bounds in x/y: size scaled by the lossy scale, centred on the world position.</summary>
         internal void Bounds(out float minX, out float minY, out float maxX, out float maxY)
         {
             var s = transform.lossyScale;
             var p = transform.position;
-            float cx = p.x + offset.x * s.x, cy = p.y + offset.y * s.y;
             float hx = System.Math.Abs(LocalSize.x * s.x) / 2f, hy = System.Math.Abs(LocalSize.y * s.y) / 2f;
-            minX = cx - hx;
-            maxX = cx + hx;
-            minY = cy - hy;
-            maxY = cy + hy;
+            minX = p.x - hx;
+            maxX = p.x + hx;
+            minY = p.y - hy;
+            maxY = p.y + hy;
         }
     }
 

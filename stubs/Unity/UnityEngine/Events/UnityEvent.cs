@@ -18,11 +18,6 @@ namespace UnityEngine.Events
             _listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            _listeners.Remove(call);
-        }
-
         public void Invoke()
         {
             foreach (var call in _listeners.ToArray())
@@ -39,11 +34,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             _listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            _listeners.Remove(call);
         }
 
         public void Invoke(T0 arg0)

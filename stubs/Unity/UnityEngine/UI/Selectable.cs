@@ -90,7 +90,6 @@ namespace UnityEngine.UI
         private SliderEvent _onValueChanged = new SliderEvent();
 
         private float _value;
-        private float _minValue;
         private float _maxValue = 1f;
         private bool _wholeNumbers;
         private RectTransform _fillRect;
@@ -101,21 +100,11 @@ namespace UnityEngine.UI
             set { _onValueChanged = value; }
         }
 
-        /// <summary>Clamped to [minValue, maxValue], rounded when wholeNumbers; onValueChanged only when it changes.</summary>
+        /// <summary>Clamped to [0, maxValue], rounded when wholeNumbers; onValueChanged only when it changes.</summary>
         public float value
         {
             get { return _value; }
             set { Set(value); }
-        }
-
-        public float minValue
-        {
-            get { return _minValue; }
-            set
-            {
-                _minValue = value;
-                Set(_value);
-            }
         }
 
         public float maxValue
@@ -157,7 +146,7 @@ namespace UnityEngine.UI
 
         private void Set(float input)
         {
-            var v = Mathf.Clamp(input, Math.Min(_minValue, _maxValue), Math.Max(_minValue, _maxValue));
+            var v = Mathf.Clamp(input, Math.Min(0f, _maxValue), Math.Max(0f, _maxValue));
             if (_wholeNumbers)
             {
                 v = Mathf.Round(v);
