@@ -38,8 +38,6 @@ namespace Host
         public void Start()
         {
             EngineLoop.Reset();
-            DG.Tweening.DOTween.Reset();
-            LeanTween.Reset();
             LeanTouch.Reset();
             BestHTTP.HTTPRequest.Reset();
             anysdk.AnySDK.Reset();

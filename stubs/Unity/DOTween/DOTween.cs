@@ -36,9 +36,8 @@ namespace DG.Tweening
         Full3D
     }
 
-    public class Tween
+    public class Tween : TweenBase
     {
-        internal object Target;
         internal float Duration;
         internal float Elapsed;
         internal Action Begin;
@@ -46,9 +45,7 @@ namespace DG.Tweening
         internal Ease EaseType = Ease.OutQuad;
         internal int Loops = 1;
         internal LoopType LoopKind;
-        internal TweenCallback Complete;
         internal bool Started;
-        internal bool Killed;
 
         public Tween SetEase(Ease ease)
         {
@@ -65,12 +62,12 @@ namespace DG.Tweening
 
         public Tween OnComplete(TweenCallback action)
         {
-            Complete = action;
+            Completed = action == null ? null : new Action(action);
             return this;
         }
 
         // Advances by dt; returns true when the tween has ended.
-        internal bool Step(float dt)
+        internal override bool Step(float dt)
         {
             if (!Started)
             {
@@ -105,66 +102,17 @@ namespace DG.Tweening
                 case Ease.Linear: return t;
                 case Ease.InQuad: return t * t;
                 case Ease.InQuart: return t * t * t * t;
-                case Ease.OutBack:
-                    float s = 1.70158f;
-                    t -= 1f;
-                    return t * t * ((s + 1f) * t + s) + 1f;
+                case Ease.OutBack: return OutBack(t);
                 default: return t * (2f - t);
             }
         }
     }
 
-    public static class DOTween
-    {
-        internal static readonly List<Tween> Running = new List<Tween>();
-
-        internal static Tween Add(object target, float duration, Action begin, Action<float> apply)
-        {
-            var tween = new Tween { Target = target, Duration = duration, Begin = begin, Apply = apply };
-            Running.Add(tween);
-            EngineLoop.AfterUpdate -= Tick;
-            EngineLoop.AfterUpdate += Tick;
-            return tween;
-        }
-
-        private static void Tick()
-        {
-            foreach (var tween in Running.ToArray())
-            {
-                if (tween.Killed) continue;
-                if (tween.Target as UnityEngine.Object == null)
-                {
-                    tween.Killed = true;
-                    continue;
-                }
-                try
-                {
-                    if (!tween.Step(Time.deltaTime)) continue;
-                    tween.Killed = true;
-                    Running.Remove(tween);
-                    if (tween.Complete != null) tween.Complete();
-                }
-                catch (Exception e)
-                {
-                    tween.Killed = true;
-                    Debug.LogException(e);
-                }
-            }
-            Running.RemoveAll(t => t.Killed);
-        }
-
-        // Host/test-facing: drops every tween, for EngineLoop.Reset.
-        public static void Reset()
-        {
-            Running.Clear();
-        }
-    }
-
     public static class ShortcutExtensions
     {
-        private static Tween Add(object target, float duration, Action begin, Action<float> apply)
+        private static Tween Add(Component target, float duration, Action begin, Action<float> apply)
         {
-            return DOTween.Add(target, duration, begin, apply);
+            return EngineLoop.AddTween(new Tween { Owner = target, Duration = duration, Begin = begin, Apply = apply });
         }
 
         public static Tween DOFade(this SpriteRenderer target, float endValue, float duration)
@@ -247,11 +195,7 @@ namespace DG.Tweening
         // Kills, without completing them, the tweens whose target is this very component.
         public static int DOKill(this Component target)
         {
-            foreach (var tween in DOTween.Running)
-            {
-                if (ReferenceEquals(tween.Target, target)) tween.Killed = true;
-            }
-            return DOTween.Running.RemoveAll(t => t.Killed);
+            return EngineLoop.StopTweens(t => t is Tween && ReferenceEquals(t.Owner, target));
         }
     }
 }

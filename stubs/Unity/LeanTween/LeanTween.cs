@@ -1,6 +1,5 @@
 // Stand-in for LeanTween (tween library): tweens and delayed calls advance on the simulated clock after each frame's updates.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum LeanTweenType
@@ -12,9 +11,8 @@ public enum LeanTweenType
     pingPong
 }
 
-public class LTDescr
+public class LTDescr : TweenBase
 {
-    internal GameObject Bound;
     internal float Delay;
     internal float Duration;
     internal float Elapsed;
@@ -22,9 +20,7 @@ public class LTDescr
     internal Action<float> Apply;
     internal LeanTweenType Ease = LeanTweenType.linear;
     internal bool PingPong;
-    internal Action Complete;
     internal bool Started;
-    internal bool Cancelled;
 
     // Lets a delay or duration that is a whole number of frames end on that frame despite float sums.
     private const float Epsilon = 1e-4f;
@@ -37,7 +33,7 @@ public class LTDescr
 
     public LTDescr setOnComplete(Action onComplete)
     {
-        Complete = onComplete;
+        Completed = onComplete;
         return this;
     }
 
@@ -49,7 +45,7 @@ public class LTDescr
     }
 
     // Advances by dt; returns true when the tween has ended.
-    internal bool Step(float dt)
+    internal override bool Step(float dt)
     {
         Elapsed += dt;
         if (Elapsed + Epsilon < Delay) return false;
@@ -79,10 +75,7 @@ public class LTDescr
         {
             case LeanTweenType.easeInQuad: return t * t;
             case LeanTweenType.easeInOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-            case LeanTweenType.easeOutBack:
-                float s = 1.70158f;
-                t -= 1f;
-                return t * t * ((s + 1f) * t + s) + 1f;
+            case LeanTweenType.easeOutBack: return OutBack(t);
             default: return t;
         }
     }
@@ -90,47 +83,9 @@ public class LTDescr
 
 public static class LeanTween
 {
-    private static readonly List<LTDescr> Running = new List<LTDescr>();
-
     private static LTDescr Add(GameObject bound, float delay, float duration, Action begin, Action<float> apply)
     {
-        var tween = new LTDescr { Bound = bound, Delay = delay, Duration = duration, Begin = begin, Apply = apply };
-        Running.Add(tween);
-        EngineLoop.AfterUpdate -= Tick;
-        EngineLoop.AfterUpdate += Tick;
-        return tween;
-    }
-
-    private static void Tick()
-    {
-        foreach (var tween in Running.ToArray())
-        {
-            if (tween.Cancelled) continue;
-            if (!ReferenceEquals(tween.Bound, null) && tween.Bound == null)
-            {
-                tween.Cancelled = true;
-                continue;
-            }
-            try
-            {
-                if (!tween.Step(Time.deltaTime)) continue;
-                tween.Cancelled = true;
-                Running.Remove(tween);
-                if (tween.Complete != null) tween.Complete();
-            }
-            catch (Exception e)
-            {
-                tween.Cancelled = true;
-                Debug.LogException(e);
-            }
-        }
-        Running.RemoveAll(t => t.Cancelled);
-    }
-
-    // Host/test-facing: drops every tween and delayed call, for EngineLoop.Reset.
-    public static void Reset()
-    {
-        Running.Clear();
+        return EngineLoop.AddTween(new LTDescr { Owner = bound, Delay = delay, Duration = duration, Begin = begin, Apply = apply });
     }
 
     // Not bound to any object, so cancel(GameObject) never stops it.
@@ -186,10 +141,6 @@ public static class LeanTween
     // Cancels, without completing them, the tweens and delayed calls bound to this object.
     public static void cancel(GameObject gameObject)
     {
-        foreach (var tween in Running)
-        {
-            if (tween.Bound != null && ReferenceEquals(tween.Bound, gameObject)) tween.Cancelled = true;
-        }
-        Running.RemoveAll(t => t.Cancelled);
+        EngineLoop.StopTweens(t => t is LTDescr && t.Owner != null && ReferenceEquals(t.Owner, gameObject));
     }
 }

@@ -15,9 +15,6 @@ namespace UnityEngine
         /// <summary>Raised first in each frame.</summary>
         public static event Action BeforeFrame;
 
-        /// <summary>Raised each frame after Update, coroutines, LateUpdate and triggers, before OnGUI.</summary>
-        public static event Action AfterUpdate;
-
         internal static bool InFrame;
 
         public static IEnumerable<GameObject> Roots
@@ -25,7 +22,7 @@ namespace UnityEngine
             get { return Lifecycle.Roots.ToArray(); }
         }
 
-        /// <summary>One frame: time, BeforeFrame, Start/Update, coroutines, LateUpdate, triggers, AfterUpdate, OnGUI,
+        /// <summary>One frame: time, BeforeFrame, Start/Update, coroutines, LateUpdate, triggers, tweens, OnGUI,
         /// end-of-frame coroutines, then a scene load asked for during the frame.</summary>
         public static void RunFrame()
         {
@@ -61,7 +58,7 @@ namespace UnityEngine
                     }
                 }
                 Physics2D.StepTriggers();
-                AfterUpdate?.Invoke();
+                StepTweens();
                 GUI.BeginPass();
                 foreach (var mb in Lifecycle.Behaviours())
                 {
@@ -91,7 +88,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>For tests: forgets all objects (no messages), coroutines, pending input and scene load, puts time back
+        /// <summary>For tests: forgets all objects (no messages), coroutines, tweens, pending input and scene load, puts time back
         /// to 0 and reseeds Random. Scene builders, KeepNull fields and event subscribers stay.</summary>
         public static void Reset()
         {
@@ -106,12 +103,58 @@ namespace UnityEngine
             Lifecycle.Building = 0;
             Coroutines.Clear();
             NextFrameActions.Clear();
+            Tweens.Clear();
             Physics2D.Clear();
             Input.Clear();
             GUI.Clear();
             SceneManager.Clear();
             Time.Reset();
             Random.InitState(0);
+        }
+
+        private static readonly List<TweenBase> Tweens = new List<TweenBase>();
+
+        /// <summary>Stand-in only: the tween runs from this frame's tween step on.</summary>
+        internal static T AddTween<T>(T tween) where T : TweenBase
+        {
+            Tweens.Add(tween);
+            return tween;
+        }
+
+        /// <summary>Stand-in only: stops the matching tweens without completing them; returns how many were dropped.</summary>
+        internal static int StopTweens(Predicate<TweenBase> match)
+        {
+            foreach (var tween in Tweens)
+            {
+                if (match(tween)) tween.Stopped = true;
+            }
+            return Tweens.RemoveAll(t => t.Stopped);
+        }
+
+        private static void StepTweens()
+        {
+            foreach (var tween in Tweens.ToArray())
+            {
+                if (tween.Stopped) continue;
+                if (!ReferenceEquals(tween.Owner, null) && tween.Owner == null)
+                {
+                    tween.Stopped = true;
+                    continue;
+                }
+                try
+                {
+                    if (!tween.Step(Time.deltaTime)) continue;
+                    tween.Stopped = true;
+                    Tweens.Remove(tween);
+                    if (tween.Completed != null) tween.Completed();
+                }
+                catch (Exception e)
+                {
+                    tween.Stopped = true;
+                    Debug.LogException(e);
+                }
+            }
+            Tweens.RemoveAll(t => t.Stopped);
         }
 
         private static readonly List<Action> NextFrameActions = new List<Action>();
@@ -169,6 +212,27 @@ namespace UnityEngine
         public static void KeepNull(Type type, string fieldName)
         {
             Lifecycle.SkipFill.Add(type.FullName + "." + fieldName);
+        }
+    }
+
+    /// <summary>Stand-in only: a tween of the tween libraries (DOTween, LeanTween), which the frame loop advances
+    /// after LateUpdate and the triggers.</summary>
+    public abstract class TweenBase
+    {
+        /// <summary>Once this object is destroyed the tween stops without completing (null: nothing stops it).</summary>
+        internal Object Owner;
+        internal bool Stopped;
+        internal Action Completed;
+
+        /// <summary>Advances by dt; returns true when the tween has ended.</summary>
+        internal abstract bool Step(float dt);
+
+        /// <summary>The back-out ease both libraries offer: past 1, then back to it.</summary>
+        internal static float OutBack(float t)
+        {
+            const float s = 1.70158f;
+            t -= 1f;
+            return t * t * ((s + 1f) * t + s) + 1f;
         }
     }
 
