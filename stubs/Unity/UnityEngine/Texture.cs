@@ -1,8 +1,9 @@
 // Stand-in for UnityEngine.Texture, Texture2D, RenderTexture and ScreenCapture (Unity engine): textures hold pixels
-// (blank unless set), EncodeToPNG writes a real PNG; nothing is rendered, so ReadPixels reads transparent black.
+// (blank unless set), EncodeToPNG writes a real PNG (encoded by StbImageWriteSharp); nothing is rendered, so
+// ReadPixels reads transparent black.
 using System;
 using System.IO;
-using System.IO.Compression;
+using StbImageWriteSharp;
 
 namespace UnityEngine
 {
@@ -128,86 +129,25 @@ namespace UnityEngine
 
     internal static class Png
     {
-        private static uint[] _crcTable;
-
-        /// <summary>An 8-bit RGBA PNG; pixel(x, y) with y counted from the bottom, like Unity.</summary>
+        /// <summary>An 8-bit RGBA PNG, written by StbImageWriteSharp; pixel(x, y) with y counted from the bottom, like Unity.</summary>
         internal static byte[] Encode(int width, int height, Func<int, int, Color> pixel)
         {
-            var raw = new MemoryStream();
-            using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
+            var rgba = new byte[width * height * 4];
+            for (var y = 0; y < height; y++)
             {
-                var row = new byte[1 + width * 4];
-                for (var y = height - 1; y >= 0; y--)
+                for (var x = 0; x < width; x++)
                 {
-                    for (var x = 0; x < width; x++)
-                    {
-                        Color32 c = pixel(x, y);
-                        row[1 + x * 4] = c.r;
-                        row[2 + x * 4] = c.g;
-                        row[3 + x * 4] = c.b;
-                        row[4 + x * 4] = c.a;
-                    }
-                    z.Write(row, 0, row.Length);
+                    Color32 c = pixel(x, height - 1 - y);
+                    var i = (y * width + x) * 4;
+                    rgba[i] = c.r;
+                    rgba[i + 1] = c.g;
+                    rgba[i + 2] = c.b;
+                    rgba[i + 3] = c.a;
                 }
             }
             var output = new MemoryStream();
-            output.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-            var header = new byte[13];
-            Put(header, 0, width);
-            Put(header, 4, height);
-            header[8] = 8;
-            header[9] = 6;
-            Chunk(output, "IHDR", header);
-            Chunk(output, "IDAT", raw.ToArray());
-            Chunk(output, "IEND", new byte[0]);
+            new ImageWriter().WritePng(rgba, width, height, ColorComponents.RedGreenBlueAlpha, output);
             return output.ToArray();
-        }
-
-        private static void Put(byte[] b, int i, int v)
-        {
-            b[i] = (byte)(v >> 24);
-            b[i + 1] = (byte)(v >> 16);
-            b[i + 2] = (byte)(v >> 8);
-            b[i + 3] = (byte)v;
-        }
-
-        private static void Chunk(Stream s, string type, byte[] data)
-        {
-            var head = new byte[8];
-            Put(head, 0, data.Length);
-            for (var i = 0; i < 4; i++)
-            {
-                head[4 + i] = (byte)type[i];
-            }
-            s.Write(head, 0, 8);
-            s.Write(data, 0, data.Length);
-            var crc = Crc(head, 4, 4, 0xFFFFFFFFu);
-            crc = Crc(data, 0, data.Length, crc) ^ 0xFFFFFFFFu;
-            var tail = new byte[4];
-            Put(tail, 0, (int)crc);
-            s.Write(tail, 0, 4);
-        }
-
-        private static uint Crc(byte[] data, int start, int count, uint crc)
-        {
-            if (_crcTable == null)
-            {
-                _crcTable = new uint[256];
-                for (uint n = 0; n < 256; n++)
-                {
-                    var c = n;
-                    for (var k = 0; k < 8; k++)
-                    {
-                        c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
-                    }
-                    _crcTable[n] = c;
-                }
-            }
-            for (var i = start; i < start + count; i++)
-            {
-                crc = _crcTable[(crc ^ data[i]) & 0xFF] ^ (crc >> 8);
-            }
-            return crc;
         }
     }
 }
