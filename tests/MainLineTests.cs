@@ -1,12 +1,13 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Assets.zScripts;
 using Host;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The main line as a player runs it from the host: stages 1 to 5, reset, stage select, rune hints,
+/// The main line as a player runs it from the host: stages 1 to 100, reset, stage select, rune hints,
 /// the hand tutorial, power, the rating prompt and the new-feature tip.
 /// </summary>
 [Collection("server")]
@@ -186,16 +187,26 @@ public class MainLineTests
     }
 
     [Fact]
-    public void APlayerClearsStagesOneToFive()
+    public void EveryShippedStageIsWonByItsWinPathAndOpensTheNext()
     {
-        var host = Play();
-        for (var stage = 1; stage <= Solutions.Length; stage++)
+        Play();
+        var grid = GridManager.Instance;
+        var path = grid.WinPathStore;
+        for (var stage = 1; stage <= 100; stage++)
         {
-            Assert.Contains("Canvas/GameView/DesLevel: " + stage, host.Screen());
-            TestGame.Run(host, "trace " + Solutions[stage - 1], "wait 3");
-            Assert.Contains(Win, host.Screen());
-            TestGame.Run(host, "click Canvas/GameView/BtnBack", "wait 1", "click Canvas/MainView/GridMain/BtnStage", "wait 3");
+            StageManager.Instance.LoadStage(stage);
+            // Without its file a stage keeps or reloads the board read last.
+            Assert.NotSame(path, grid.WinPathStore);
+            path = grid.WinPathStore;
+            for (var i = 1; i < path.Count; i++)
+            {
+                var step = grid.CanWalkSlots[path[i]].PosXy - grid.CanWalkSlots[path[i - 1]].PosXy;
+                var direct = step.x > 0 ? Direct.Right : step.x < 0 ? Direct.Left : step.y > 0 ? Direct.Up : Direct.Down;
+                Assert.True(DrawControl.Instance.Move(direct, Direct.None), "stage " + stage + " step " + i);
+            }
+            Assert.True(grid.Win, "stage " + stage);
+            Assert.Equal(Math.Min(100, stage + 1), GameData.PlayerData.MaxStage);
         }
-        Assert.Equal(6, GameData.PlayerData.MaxStage);
+        EngineLoop.RunFrame();
     }
 }
