@@ -108,6 +108,7 @@ public class GameViewDialog : MonoBehaviour
         {
             ObjTip.SetActive(true);
             CheckResultCost = 20;
+            DesResult.text = "-" + CheckResultCost;
         }
     }
     /// <summary>

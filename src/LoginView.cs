@@ -73,15 +73,17 @@ public class LoginView : MonoBehaviour
             this.LocalId = InputMs;
         }
 
-        if (string.IsNullOrEmpty(InputPassedWord) == false)
+        // The field shows the stored login key until another password is typed.
+        if (string.IsNullOrEmpty(InputPassedWord) == false && InputPassedWord != LocalPassedWord)
         {
             this.LocalPassedWord = InputPassedWord;
         }
 
-        DesError.text = "登录中";
         if (string.IsNullOrEmpty(LocalId) == false && string.IsNullOrEmpty(LocalPassedWord) == false)
         {
-            WebApiManager.LoginUserName(userName, LocalId, GetLoginKey(LocalId, LocalPassedWord), GameData.PlayerData.MaxStage,
+            HasLogin = true;
+            DesError.text = "登录中";
+            WebApiManager.LoginUserName(userName, LocalId, LocalPassedWord, GameData.PlayerData.MaxStage,
                 (respone) =>
                 {
                     DesError.text = "登录成功";
@@ -124,9 +126,10 @@ public class LoginView : MonoBehaviour
     {
         set
         {
+            // Only the login key made from the account and password is kept, never the password.
             string key = "tempStore-Passed";
-            PlayerPrefs.SetString(key, this.InputPassedWord);
-            Debug.Log("保存密码到本地");
+            PlayerPrefs.SetString(key, GetLoginKey(this.LocalId, this.InputPassedWord));
+            Debug.Log("保存登录密钥到本地");
         }
         get
         {
@@ -177,6 +180,7 @@ public class LoginView : MonoBehaviour
 
     private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
     {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
         LeanTween.delayedCall(0.1f, () =>
         {
             ViewManager.Instance.ObjMask.SetActive(false);

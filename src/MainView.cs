@@ -116,7 +116,7 @@ public class MainView : MonoBehaviour
                     {
                         this.AddPower();
                     }
-                    recoverTime = (int) (offsetTime - recovers * TimeMgr.Instance.RecoverTime);
+                    recoverTime = GameData.PlayerData.RecoverTime - (int) (offsetTime - recovers * TimeMgr.Instance.RecoverTime);
                 }
                 else
                 {
@@ -363,6 +363,7 @@ public class MainView : MonoBehaviour
                 {
                     if (maps == null)
                     {
+                        LoadingView.Instance.Show(false);
                         return;
                     }
 

@@ -55,6 +55,11 @@ public class RankView : MonoBehaviour {
         CurIndex = BtnTab.IndexOf(obj);
         ObjOther.SetActive(false);
         ObjWealth.SetActive(false);
+        // The boards differ in length, so rows the new board does not fill are left empty.
+        foreach (var rankItem in rankItems) {
+            rankItem.Clear();
+        }
+        DesFirst.text = DesSec.text = DesThe.text = string.Empty;
 
         AudioController.Play("Tapbutton");
 
@@ -114,7 +119,7 @@ public class RankView : MonoBehaviour {
         if (DiamondRanks == null)
             return;
         // Only as many entries as there are rows are shown; with 30 ranks and 10 rows the last 20
-        // are dropped, and with 2 ranks rows 3 and up and DesThe keep old text.
+        // are dropped, and with 2 ranks rows 3 and up and DesThe stay empty.
         var min = Mathf.Min(DiamondRanks.Count, rankItems.Count);
         for (int j = 0; j < min; j++) {
             DiamondRank rank = DiamondRanks[j];

@@ -33,7 +33,7 @@ public class WantedView : MonoBehaviour
 
     /// <summary>
     /// Only players whose MaxStage is above LimitStage may play; an equal value is also blocked.
-    /// Empty input does nothing.
+    /// Empty input, or input that is not a whole number, does nothing.
     /// </summary>
     private void InputIdGo(GameObject obj)
     {
@@ -52,7 +52,11 @@ public class WantedView : MonoBehaviour
             return;
         }
 
-        int mapId = Convert.ToInt32(strId);
+        int mapId;
+        if (!int.TryParse(strId, out mapId))
+        {
+            return;
+        }
         // Both callbacks hide the loading overlay again.
         LoadingView.Instance.Show(true);
         WebApiManager.PlayRewardMap(mapId, (respone) =>

@@ -380,8 +380,10 @@ public class WebApiManager : MonoBehaviour
     /// <param name="onError"></param>
     public static void GetRandomMaps(Action<ServerRespone<Map>> onRespone, Action<ServerRespone> onError = null)
     {
-        // This does not check login first; calling it with no player signed in throws on the null
-        // model.
+        if (!CheckLogin(onError))
+        {
+            return;
+        }
         GameUser model = CurrentModel;
         // Keeps the pvp score from before the request so it can be compared with the score after
         // the new user is applied.

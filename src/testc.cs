@@ -46,6 +46,12 @@ public class testc : MonoBehaviour
     }
     void OnRequestFinished2(HTTPRequest originalrequest, HTTPResponse response)
     {
+        // A failed request (no server, timeout) brings no response.
+        if (response == null)
+        {
+            Debug.LogError("Request Failed! " + originalrequest.State);
+            return;
+        }
         Debug.Log("Request Finished! Text received: " + response.DataAsText);
         // The response body must be a JSON object with Go and Age fields.
         TestRequst b = JsonConvert.DeserializeObject<TestRequst>(response.DataAsText);

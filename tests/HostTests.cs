@@ -1,6 +1,7 @@
 using LineWebApi.PG;
 using Host;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [Collection("server")]
@@ -24,8 +25,22 @@ public class HostTests
     {
         var account = "acc" + System.Guid.NewGuid().ToString("N");
         var host = TestGame.Start();
-        TestGame.Run(host, "type Canvas/LoginView/InputFieldAccount " + account, "type Canvas/LoginView/InputFieldPassedWord right",
-            "click Canvas/LoginView/BtnGo", "wait 1");
+        TestGame.Run(host, "type Canvas/LoginView/InputFieldAccount " + account, "type Canvas/LoginView/InputFieldPassedWord right");
+        using (var log = new LogCapture())
+        {
+            // A second tap before the answer sends no second login.
+            PointerInput.Click(GameHost.Find("Canvas/LoginView/BtnGo"));
+            PointerInput.Click(GameHost.Find("Canvas/LoginView/BtnGo"));
+            TestGame.Run(host, "wait 1");
+            Assert.Single(log.Text.Split('\n'), l => l.StartsWith("[Log] 登录成功:"));
+        }
+        Assert.NotNull(GameHost.Find("Canvas/MainView"));
+
+        // The next start logs in with what was kept, which is not the password.
+        Assert.NotEqual("right", PlayerPrefs.GetString("tempStore-Passed"));
+        host = new GameHost();
+        host.Start();
+        TestGame.Run(host, "click Canvas/LoginView/BtnGo", "wait 1");
         Assert.NotNull(GameHost.Find("Canvas/MainView"));
 
         host = TestGame.Start();

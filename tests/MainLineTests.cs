@@ -142,6 +142,16 @@ public class MainLineTests
         host = Play(data => data.Power = 0);
         Assert.NotNull(GameHost.Find("Canvas/MainView"));
         Assert.Null(GameHost.Find("Canvas/GameView"));
+
+        // Away 100 s + 2 x 900 s + 300 s: three powers back, and the next one 600 s away.
+        TestGame.StartInMain(data =>
+        {
+            data.Power = 1;
+            data.RecoverTime = 100;
+            data.LastTimeMark = DateTime.Now.Ticks / TimeSpan.TicksPerSecond - 2200;
+        });
+        Assert.Equal(4, (int)GameData.PlayerData.Power);
+        Assert.InRange(GameData.PlayerData.RecoverTime, 590, 600);
     }
 
     [Fact]

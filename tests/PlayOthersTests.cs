@@ -259,8 +259,9 @@ public class PlayOthersTests : IDisposable
         var bounty = PostedBounty(creator, 50);
         var host = StartPlayer(extraDiamonds: 20);
         TestGame.Run(host, "click Canvas/MainView/GridSub/BtnWanted", "wait 1", "type Canvas/WantedView/InputField " + bounty.ID,
-            "click Canvas/WantedView/BtnIdGo", "wait 3", "click Canvas/GameView/BtnResult", "click Canvas/GameView/GameViewDialog/BtnCheckResult",
-            "wait 5", Solve, "wait 3");
+            "click Canvas/WantedView/BtnIdGo", "wait 3", "click Canvas/GameView/BtnResult");
+        Assert.Contains("Canvas/GameView/GameViewDialog/DesResult: -20", host.Screen());
+        TestGame.Run(host, "click Canvas/GameView/GameViewDialog/BtnCheckResult", "wait 5", Solve, "wait 3");
         Assert.True(Shown("Canvas/GameView/GameNormalWin/MyPanel"));
         Assert.Equal(0, TestGame.Login(creator).RewardMaps.Single().PassCount);
 

@@ -141,6 +141,14 @@ public class ToolsTests
 
         Assert.Equal(Enumerable.Range(0, 10).Reverse(), GameHost.Find("testa").GetComponent<testa>().gogogo1);
         Assert.Equal(new[] { 4, 5, 3, 2, 1 }, GameHost.Find("testc").GetComponent<testc>().tt);
+
+        // Nothing answers on the scratch request's port: the failure is reported, not thrown.
+        using (var log = new LogCapture())
+        {
+            TestGame.Run(host, "gui Go2");
+            Assert.Contains("[Error] Request Failed! Error", log.Text);
+            Assert.DoesNotContain("[Exception]", log.Text);
+        }
     }
 
     [Fact]
