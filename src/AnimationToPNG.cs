@@ -33,6 +33,8 @@ public class AnimationToPNG : MonoBehaviour
         // capture takes, so every PNG is one animation frame.
         Time.captureFramerate = frameRate;
         originaltimescaleTime = Time.timeScale;
+        done = false;
+        videoframe = 0;
         SetUpGroup();
 
         realFolder = folder;
@@ -111,11 +113,12 @@ public class AnimationToPNG : MonoBehaviour
 
     void LateUpdate()
     {
-        if (done)
+        if (done && Started)
         {
             CleanUp();
-            // Sets 1 rather than the timeScale saved in Run.
-            Time.timeScale = 1.0f;
+            Time.timeScale = originaltimescaleTime;
+            Time.captureFramerate = 0;
+            Started = false;
         }
     }
 
@@ -128,6 +131,7 @@ public class AnimationToPNG : MonoBehaviour
 
         if (SkyCamera != null)
         {
+            SkyCamera.targetTexture = null;
             if (skyRenderTexture != null)
             {
                 skyRenderTexture.Release();
@@ -143,6 +147,10 @@ public class AnimationToPNG : MonoBehaviour
         // afterwards.
         Time.timeScale = 0.0f;
         yield return new WaitForEndOfFrame();
+        if (!Started)
+        {
+            yield break;
+        }
         for (int i = 0; i < CameraGroups.Count; i++)
         {
             CameraGroup group = CameraGroups[i];
@@ -257,11 +265,11 @@ public class AnimationToPNG : MonoBehaviour
         {
             if (Camera_Black != null)
             {
-                Destroy(Camera_Black);
+                Destroy(Camera_Black.gameObject);
             }
             if (Camera_White != null)
             {
-                Destroy(Camera_White);
+                Destroy(Camera_White.gameObject);
             }
             if (Tex_Output != null)
             {

@@ -84,6 +84,11 @@ public class ToolsTests
         var host = TestGame.StartInMain(tools: true);
 
         TestGame.Run(host, "key F8", "gui Run", "wait 2");
+        Assert.Null(GameHost.Find("AnimationToPNG").GetComponent<AnimationToPNG>().SkyCamera.targetTexture);
+        Time.timeScale = 0.5f;
+        TestGame.Run(host, "gui Run", "wait 2");
+        Assert.Equal(0.5f, Time.timeScale);
+        Assert.Equal(25, Directory.GetFiles(Path.Combine(Application.persistentDataPath, "PNG_Animations1", "layer_background")).Length);
 
         var shots = Directory.GetFiles(Path.Combine(Application.persistentDataPath, "Screenshot"), "*.png");
         var frames = Directory.GetFiles(Path.Combine(Application.persistentDataPath, "PNG_Animations", "layer_background"), "*.png");
