@@ -39,6 +39,7 @@ public class StageManager : MonoBehaviour {
         var json = Resources.Load<TextAsset>("StageConfig/Stage" + stage);
         if (json == null) {
             Debug.Log("没有找到配置文件:" + ConfigPath);
+            _stageConfig = null;
             return null;
         }
         // Also cached in _stageConfig, which LoadStage reads after this call.
@@ -133,7 +134,7 @@ public class StageManager : MonoBehaviour {
     public void Test() {
         var pos = new Vector2();
         var json = JsonConvert.SerializeObject(pos, Formatting.Indented);
-        var path = Application.dataPath + "/Resources/StageConfig/Stage99.json";
+        var path = Application.persistentDataPath + "/Test.json";
         System.IO.File.WriteAllText(path, json);
         var jsonStr = System.IO.File.ReadAllText(path);
        var v = JsonConvert.DeserializeObject<Vector2>(jsonStr);

@@ -180,7 +180,7 @@ public class MainLineTests
         for (var stage = 1; stage <= 100; stage++)
         {
             StageManager.Instance.LoadStage(stage);
-            // Without its file a stage keeps or reloads the board read last.
+            // Without its file a stage keeps the board read last.
             Assert.NotSame(path, grid.WinPathStore);
             path = grid.WinPathStore;
             for (var i = 1; i < path.Count; i++)

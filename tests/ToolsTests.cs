@@ -121,6 +121,11 @@ public class ToolsTests
             TestGame.Run(host, "menu StageManager Load Stage");
             Assert.Contains("runes: 0=Sun 5=Moon", host.Screen());
             File.Delete(file);
+            using (var log = new LogCapture())
+            {
+                TestGame.Run(host, "menu StageManager Load Stage");
+                Assert.Contains("已经通关", log.Text);
+            }
             TestGame.Run(host, "menu StageManager Save Stage");
 
             var saved = JsonConvert.DeserializeObject<StageConfig>(File.ReadAllText(file));
