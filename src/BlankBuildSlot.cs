@@ -475,9 +475,8 @@ public class BlankBuildSlot : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         if (!Free)
         {
             AudioController.Play("Warning");
-            // Slots with Index below 4 only warn. Index 4 reads RuneLimit[-1], and every higher
-            // index reads the limit that is five places lower.
-            if (Index < 4)
+            // The first five slots only warn; slot Index is freed by RuneLimit[Index - 5].
+            if (Index < 5)
                 return;
 
             var curNeed = EditorView.Instance.RuneLimit[Index - 5];

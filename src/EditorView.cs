@@ -100,7 +100,6 @@ public class EditorView : MonoBehaviour
         pool.UnSpawnAll();
 
         RefreshView();
-        OnClickBack();
     }
 
     // Use this for initialization

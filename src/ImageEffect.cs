@@ -23,6 +23,11 @@ public class ImageEffect:MonoBehaviour
         LeanTween.cancel(this.gameObject);
     }
 
+    private void OnDestroy()
+    {
+        Destroy(tempMaterial);
+    }
+
     public void OnEnable()
     {
         Go();
@@ -59,7 +64,7 @@ public class ImageEffect:MonoBehaviour
 
         LeanTween.cancel(this.gameObject);
 
-        LeanTween.delayedCall(1, () =>
+        LeanTween.delayedCall(this.gameObject, 1, () =>
         {
                 LeanTween.value(
                     this.gameObject, (float f) =>

@@ -31,6 +31,11 @@ public class RuneEffect : MonoBehaviour
 		// Stops the looping tween so it does not keep writing to the material while disabled.
 		LeanTween.cancel(this.gameObject);
 	}
+
+	void OnDestroy()
+	{
+		Destroy(tempMaterial);
+	}
 	public void Clear()
 	{
 		if (null == mRenderer)
@@ -62,7 +67,7 @@ public class RuneEffect : MonoBehaviour
 		LeanTween.cancel(this.gameObject);
 		// The pulse starts after a one-second delay, which is also cancelled by Clear or
 		// OnDisable.
-		LeanTween.delayedCall(1f, () =>
+		LeanTween.delayedCall(this.gameObject, 1f, () =>
         {
             if (null != RuneGlow)
                 RuneGlow.Go(type, Duration);

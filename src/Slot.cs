@@ -131,6 +131,7 @@ public class Slot : MonoBehaviour
         tempCount = 1;
         NotWalkable = true;
         ImageNotWalkP.SetActive(true);
+        IsNeedPassed = false;
         ImageNeedPass.SetActive(false);
         if (GridManager.Instance.NeedPassedSlot.Contains(this))
             GridManager.Instance.NeedPassedSlot.Remove(this);

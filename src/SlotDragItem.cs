@@ -32,6 +32,7 @@ public class SlotDragItem : MonoBehaviour {
         if (this.CurTarget == null) return;
         var curSlot = this.CurTarget.GetComponent<Slot>();
         curSlot.ShowDragOverTip(false);
+        curSlot.SetEmptyPoint();
         // The marker's sprite name decides the effect: "NeedPassedP" marks a must-pass cell, any
         // other sprite blocks the cell.
         var curSp = GetComponent<SpriteRenderer>().sprite.name;

@@ -209,6 +209,15 @@ public class RoadmapTests : IDisposable
         foreach (var x in new[] { 1, 2, 3, 5, 6, 7, 9 })
             TestGame.Run(host, "tap " + x + ",0");
         Assert.Equal("S###.###.........", BoardRow(host, 0));
+
+        var slot = GridManager.Instance.GetSlot(new Vector2(1, 0));
+        var marker = new GameObject("Marker");
+        marker.AddComponent<SpriteRenderer>().sprite = new Sprite("NeedPassedP");
+        marker.AddComponent<SlotDragItem>().CurTarget = slot.gameObject;
+        marker.GetComponent<SlotDragItem>().SetSlotTarget();
+        Assert.True(slot.IsNeedPassed);
+        Assert.False(slot.NotWalkable);
+        Assert.False(slot.ImageNotWalkP.activeSelf);
     }
 
     [Fact]
@@ -231,6 +240,17 @@ public class RoadmapTests : IDisposable
     }
 
     [Fact]
+    public void ARuneClearedWithinASecondOfItsDropDoesNotGlow()
+    {
+        var host = StartInHub();
+        TestGame.Run(host, "click " + Hub + "/PanelCraft/BtnEditor", "wait 1", "drag " + Palette + "SlotSeparate " + Tiles + "1x2",
+            "press " + Tiles + "1x2", "release", "wait 2");
+
+        Assert.Equal(SymbolType.None, GridManager.Instance.Blanks[9].SymbolType);
+        Assert.Equal(1f, GridManager.Instance.Blanks[9].SymbolItem.RuneEffect.RuneGlow.GetComponent<SpriteRenderer>().color.r);
+    }
+
+    [Fact]
     public void SeasonInfoOpensFromTheHubsTipButton()
     {
         var host = StartInHub();
@@ -250,7 +270,10 @@ public class RoadmapTests : IDisposable
         var host = StartInHub();
         TestGame.Run(host, "click " + Hub + "/PanelCraft/BtnEditor", "wait 1", "drag " + Palette + "SlotSeparate " + Tiles + "1x2");
         TestGame.Run(host, SolveCommands);
-        TestGame.Run(host, "click " + Editor + "/BtnBackToEditor", "wait 1", "click " + Hub + "/PanelWanted/BtnEditor", "wait 1");
+        TestGame.Run(host, "click " + Editor + "/BtnBackToEditor", "wait 1");
+        Assert.NotNull(GameHost.Find(Editor + "/PanelEditor"));
+        Assert.Null(GameHost.Find(Hub));
+        TestGame.Run(host, "click " + Editor + "/BtnBack", "click " + Hub + "/PanelWanted/BtnEditor", "wait 1");
 
         TestGame.Run(host, "tap 4,0");
 
