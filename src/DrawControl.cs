@@ -299,8 +299,8 @@ public class DrawControl : MonoBehaviour
             // The miss image is keyed by the corner being returned to, because it was added when
             // the path left that corner.
             DisableMissImage(targetSlot);
-            // With two or fewer points LastDirect is left unchanged.
-            if (PassedPoints.Count <= 2)
+            // With a single point LastDirect is left unchanged.
+            if (PassedPoints.Count < 2)
                 return;
             var front = PassedPoints[PassedPoints.Count - 2];
             var end = PassedPoints[PassedPoints.Count - 1];

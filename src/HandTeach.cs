@@ -54,7 +54,7 @@ public class HandTeach : MonoBehaviour
             return;
         }
 
-        if (SpeTeachObj.activeInHierarchy == false)
+        if (SpeTeachObj == null || SpeTeachObj.activeInHierarchy == false)
         {
             return;
         }
@@ -65,7 +65,10 @@ public class HandTeach : MonoBehaviour
     
     public void Go()
     {
-        SpeTeachObj.SetActive(false);
+        if (SpeTeachObj != null)
+        {
+            SpeTeachObj.SetActive(false);
+        }
         FxObj.SetActive(false);
 
         if (GameData.GameModel != GameModel.Noraml)
@@ -74,6 +77,8 @@ public class HandTeach : MonoBehaviour
         }
         LeanTween.cancel(this.gameObject);
         HandModel.DOKill();
+        LeanTween.cancel(HandModel.gameObject);
+        HandModel.transform.DOKill();
         
         HandModel.color = new Color(1,1,1,0);
         int stage = GameData.Instance.CurStage;

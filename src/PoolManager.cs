@@ -322,7 +322,7 @@ public class PoolManager : MonoBehaviour
     {
         foreach (PoolItem obp in PoolItems)
         {
-            if (obp.InstancesToPreload <= 0 || obp.SpawnOb == null)
+            if (obp.InstancesToPreload < 0 || obp.SpawnOb == null)
             {
                 continue;
             }

@@ -129,6 +129,19 @@ public class MainLineTests
     }
 
     [Fact]
+    public void WithoutAHoldObjectTheHandStillRunsAndAHeldTileIsLetGo()
+    {
+        var host = TestGame.StartInMain();
+        HandTeach.Instance.SpeTeachObj = null;
+        using (var log = new LogCapture())
+        {
+            TestGame.Run(host, "click Canvas/MainView/GridMain/BtnStage", "wait 3", "press GridManager/Table/GridBlank/2x1", "release");
+            Assert.DoesNotContain("[Exception]", log.Text);
+        }
+        Assert.NotNull(GameHost.Find("HandTeach/FxObj"));
+    }
+
+    [Fact]
     public void PlayingSpendsPowerAndAtZeroPlayIsRefused()
     {
         var host = Play(data => data.MaxStage = 10);
