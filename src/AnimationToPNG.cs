@@ -32,7 +32,11 @@ public class AnimationToPNG : MonoBehaviour
         // Makes game time advance exactly 1/frameRate per rendered frame, however long each
         // capture takes, so every PNG is one animation frame.
         Time.captureFramerate = frameRate;
-        originaltimescaleTime = Time.timeScale;
+        // A Run during a capture keeps the scale saved before it, not the 0 that Capture holds.
+        if (!Started)
+        {
+            originaltimescaleTime = Time.timeScale;
+        }
         done = false;
         videoframe = 0;
         SetUpGroup();
