@@ -129,6 +129,19 @@ public class MainLineTests
     }
 
     [Fact]
+    public void WithoutAHoldObjectTheHandStillRunsAndAHeldTileIsLetGo()
+    {
+        var host = TestGame.StartInMain();
+        HandTeach.Instance.SpeTeachObj = null;
+        using (var log = new LogCapture())
+        {
+            TestGame.Run(host, "click Canvas/MainView/GridMain/BtnStage", "wait 3", "press GridManager/Table/GridBlank/2x1", "release");
+            Assert.DoesNotContain("[Exception]", log.Text);
+        }
+        Assert.NotNull(GameHost.Find("HandTeach/FxObj"));
+    }
+
+    [Fact]
     public void PlayingSpendsPowerAndAtZeroPlayIsRefused()
     {
         var host = Play(data => data.MaxStage = 10);
@@ -190,7 +203,7 @@ public class MainLineTests
         for (var stage = 1; stage <= 100; stage++)
         {
             StageManager.Instance.LoadStage(stage);
-            // Without its file a stage keeps or reloads the board read last.
+            // Without its file a stage keeps the board read last.
             Assert.NotSame(path, grid.WinPathStore);
             path = grid.WinPathStore;
             for (var i = 1; i < path.Count; i++)
