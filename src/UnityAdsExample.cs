@@ -22,7 +22,6 @@ public class UnityAdsExample : MonoBehaviour
         {
             var options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show(options); // 顯示廣告並呼叫HandleShowResult確認狀態
-            Advertisement.Show(); // 顯示廣告
         }
     }
     /// <summary>

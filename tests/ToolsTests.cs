@@ -169,7 +169,7 @@ public class ToolsTests
         {
             TestGame.Run(host, "gui go", "gui go2");
 
-            Assert.Equal(3, log.Text.Split('\n').Count(l => l.StartsWith("[Log] Advertisement.Show(")));
+            Assert.Equal(2, log.Text.Split('\n').Count(l => l.StartsWith("[Log] Advertisement.Show(")));
             Assert.Equal(2, log.Text.Split('\n').Count(l => l.StartsWith("[Log] The ad was successfully shown.")));
         }
     }
