@@ -115,7 +115,7 @@ public class RankView : MonoBehaviour {
         AudioController.Play("TapClose");
     }
     public void RefreshRichRank() {
-        // Until the data arrives nothing is drawn, and the rows keep whatever they showed before.
+        // Until the data arrives nothing is drawn, and the rows stay as the tab cleared them.
         if (DiamondRanks == null)
             return;
         // Only as many entries as there are rows are shown; with 30 ranks and 10 rows the last 20
