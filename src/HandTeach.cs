@@ -70,6 +70,9 @@ public class HandTeach : MonoBehaviour
             SpeTeachObj.SetActive(false);
         }
         FxObj.SetActive(false);
+        // The hand of an earlier stage stops in every mode, so it cannot show the effect again.
+        LeanTween.cancel(HandModel.gameObject);
+        HandModel.transform.DOKill();
 
         if (GameData.GameModel != GameModel.Noraml)
         {
@@ -77,8 +80,6 @@ public class HandTeach : MonoBehaviour
         }
         LeanTween.cancel(this.gameObject);
         HandModel.DOKill();
-        LeanTween.cancel(HandModel.gameObject);
-        HandModel.transform.DOKill();
         
         HandModel.color = new Color(1,1,1,0);
         int stage = GameData.Instance.CurStage;
