@@ -73,7 +73,7 @@ public class WebApiHelper
         // handed to onAction.
         string apiUrl = string.Format("{0}/api/{1}", ServerUrl, apiName);
 
-        HTTPRequest htppRequest = new HTTPRequest(new Uri(apiUrl), HTTPMethods.Post, (req, resp) =>
+        HTTPRequest httpRequest = new HTTPRequest(new Uri(apiUrl), HTTPMethods.Post, (req, resp) =>
         {
             // Only a Finished state means a response arrived; timeouts and aborts go to onError.
             if (req.State != HTTPRequestStates.Finished)
@@ -93,12 +93,12 @@ public class WebApiHelper
             var msg = resp.DataAsText;
 
             // The reply is not wrapped in try, so malformed JSON throws inside the callback.
-            var obj = JsonConvert.DeserializeObject<KVRespone>(msg);
+            var kvRespone = JsonConvert.DeserializeObject<KVRespone>(msg);
 
-            if (obj != null)
+            if (kvRespone != null)
             {
-                Debug.Log("收到消息 : \n" + obj.Value);
-                onAction?.Invoke(obj.Value);
+                Debug.Log("收到消息 : \n" + kvRespone.Value);
+                onAction?.Invoke(kvRespone.Value);
             }
             else
             {
@@ -108,10 +108,10 @@ public class WebApiHelper
         });
 
         // Retry is disabled and both timeouts are 7 s, so a slow server fails fast into onError.
-        htppRequest.DisableRetry = true;
-        htppRequest.ConnectTimeout = TimeSpan.FromSeconds(7);
-        htppRequest.Timeout = TimeSpan.FromSeconds(7);
-        htppRequest.SetHeader("Content-Type", "application/json; charset=UTF-8");
+        httpRequest.DisableRetry = true;
+        httpRequest.ConnectTimeout = TimeSpan.FromSeconds(7);
+        httpRequest.Timeout = TimeSpan.FromSeconds(7);
+        httpRequest.SetHeader("Content-Type", "application/json; charset=UTF-8");
 
         //构造各种请求
         var apiRequest = new KVRequest()
@@ -119,8 +119,8 @@ public class WebApiHelper
             Key = request
         };
 
-        htppRequest.RawData = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(apiRequest));
-        htppRequest.Send();
+        httpRequest.RawData = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(apiRequest));
+        httpRequest.Send();
     }
 
     /// <summary>
@@ -132,7 +132,7 @@ public class WebApiHelper
 
         Debug.Log(apiUrl);
 
-        HTTPRequest htppRequest = new HTTPRequest(new Uri(apiUrl), HTTPMethods.Post, (req, resp) =>
+        HTTPRequest httpRequest = new HTTPRequest(new Uri(apiUrl), HTTPMethods.Post, (req, resp) =>
         {
             if (req.State != HTTPRequestStates.Finished)
             {
@@ -176,9 +176,9 @@ public class WebApiHelper
                 }
                 else
                 {
-                    var obj = head.ToSub<TRespone>();
+                    var typedRespone = head.ToSub<TRespone>();
                     done = true;
-                    onAction?.Invoke(obj);
+                    onAction?.Invoke(typedRespone);
                 }
             }
             catch (Exception e)
@@ -221,12 +221,12 @@ public class WebApiHelper
 
         // Retry is disabled, so each call sends at most once; a retry could repeat a purchase or a
         // score update.
-        htppRequest.DisableRetry = true;
-        htppRequest.ConnectTimeout = TimeSpan.FromSeconds(7);
-        htppRequest.Timeout = TimeSpan.FromSeconds(7);
-        htppRequest.SetHeader("Content-Type", "application/json; charset=UTF-8");
+        httpRequest.DisableRetry = true;
+        httpRequest.ConnectTimeout = TimeSpan.FromSeconds(7);
+        httpRequest.Timeout = TimeSpan.FromSeconds(7);
+        httpRequest.SetHeader("Content-Type", "application/json; charset=UTF-8");
 
-        htppRequest.RawData = Encoding.UTF8.GetBytes(postData);
-        htppRequest.Send();
+        httpRequest.RawData = Encoding.UTF8.GetBytes(postData);
+        httpRequest.Send();
     }
 }
