@@ -162,8 +162,6 @@ public class WebApiHelper
             // but never triggers onError as well. Each call gets at most one of the two callbacks.
             bool done = false;
 
-            LineWebApi.PG.ServerRespone<TRespone> serverRespone = null;
-
             try
             {
                 var head = JsonConvert.DeserializeObject<LineWebApi.PG.ServerRespone>(msg);

@@ -495,8 +495,7 @@ public class WebApiManager : MonoBehaviour
         {
             return;
         }
-        GameUser responeResponeData = respone.ResponeData;
-        ApplyMyUser(responeResponeData);
+        ApplyMyUser(respone.ResponeData);
     }
 
     private static void ApplyMyUser(GameUser responeResponeData)
@@ -802,10 +801,9 @@ public class WebApiManager : MonoBehaviour
     {
         // The id is sent as the chat key unchanged, so callers must pass the full prefixed key
         // that PostMapChat builds, such as "Stage:" followed by the id.
-        string key = id;
         var request = new GetChatRequest
         {
-            Key = key,
+            Key = id,
             ItemPrePage = countPerPage,
             Page = page
         };

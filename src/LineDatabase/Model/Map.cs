@@ -103,8 +103,7 @@ namespace LineDatabase.Model
                 }
                 else
                 {
-                    var s = JsonConvert.SerializeObject(value, Formatting.None);
-                    JsonPassPaths = s;
+                    JsonPassPaths = JsonConvert.SerializeObject(value, Formatting.None);
                 }
             }
         }

@@ -57,7 +57,7 @@ namespace LineWebApi.PG
                 result = JsonConvert.DeserializeObject<T>(ResponeJson);
             }
 
-            ServerRespone<T> response = new ServerRespone<T>
+            return new ServerRespone<T>
             {
                 RequestCode = RequestCode,
                 ResponeJson = this.ResponeJson,
@@ -66,7 +66,6 @@ namespace LineWebApi.PG
                 ResponeCode = this.ResponeCode,
                 ResponeData = result,
             };
-            return response;
         }
     }
 
