@@ -498,18 +498,18 @@ public class WebApiManager : MonoBehaviour
         ApplyMyUser(respone.ResponeData);
     }
 
-    private static void ApplyMyUser(GameUser responeResponeData)
+    private static void ApplyMyUser(GameUser user)
     {
         //如果家信息不对就返回吧
 
-        if (responeResponeData == null)
+        if (user == null)
         {
             return;
         }
         
         // Replaces the whole signed-in model, then pushes it into GameData so local player data
         // matches the server's copy.
-        CurrentModel = responeResponeData;
+        CurrentModel = user;
 
         GameData.ApplyGameUserChange(CurrentModel);
     }
