@@ -144,11 +144,11 @@ namespace LineDatabase.Model
                     StageConfig config = JsonConvert.DeserializeObject<StageConfig>(JsonConfig);
 
                     // The time factor reaches 1 at 60 seconds or more, e.g. 30 s gives 0.5.
-                    var t = Math.Min(1f, (float)((float)AvaragePassTime / 60f));
+                    var t = Math.Min(1f, AvaragePassTime / 60f);
                     // Max(1, PlayCount) avoids dividing by zero. A low pass rate pushes this
                     // towards 1, with 0.1 added and the result capped at 1. E.g. 20 passes of 40
                     // plays gives 0.6.
-                    var s = Math.Min(1f, (1f - ((float)PassCount / (float)Math.Max(1, PlayCount))) + 0.1f);
+                    var s = Math.Min(1f, (1f - ((float)PassCount / Math.Max(1, PlayCount))) + 0.1f);
 
                     // With the two examples above, 0.5 * 0.6 * 500 = 150. The top score is 500.
                     var score = t * s * 500;
