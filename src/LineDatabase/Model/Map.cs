@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LineDatabase;
+using LineWebApi.PG;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -151,7 +152,7 @@ namespace LineDatabase.Model
                     var s = Math.Min(1f, (1f - ((float)PassCount / Math.Max(1, PlayCount))) + 0.1f);
 
                     // With the two examples above, 0.5 * 0.6 * 500 = 150. The top score is 500.
-                    var score = t * s * 500;
+                    var score = t * s * GameConst.MapMaxScore;
 
                     if (config.BlankInfo != null)
                     {

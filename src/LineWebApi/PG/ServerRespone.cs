@@ -42,7 +42,7 @@ namespace LineWebApi.PG
         /// </summary>
         public bool AnyError()
         {
-            return (int)this.ResponeCode >= 800;
+            return this.ResponeCode >= ResponeCode.Fail;
         }
 
         /// <summary>
