@@ -119,15 +119,15 @@ namespace LineDatabase.Model
             get
             {
                 var list = PassPathStrings;
-                var ps = new List<List<int>>();
+                var paths = new List<List<int>>();
 
 
                 foreach (var item in list)
                 {
-                    ps.Add(JsonConvert.DeserializeObject<List<int>>(item));
+                    paths.Add(JsonConvert.DeserializeObject<List<int>>(item));
                 }
 
-                return ps;
+                return paths;
             }
         }
 
@@ -145,14 +145,14 @@ namespace LineDatabase.Model
                     StageConfig config = JsonConvert.DeserializeObject<StageConfig>(JsonConfig);
 
                     // The time factor reaches 1 at 60 seconds or more, e.g. 30 s gives 0.5.
-                    var t = Math.Min(1f, AvaragePassTime / 60f);
+                    var timeFactor = Math.Min(1f, AvaragePassTime / 60f);
                     // Max(1, PlayCount) avoids dividing by zero. A low pass rate pushes this
                     // towards 1, with 0.1 added and the result capped at 1. E.g. 20 passes of 40
                     // plays gives 0.6.
-                    var s = Math.Min(1f, (1f - ((float)PassCount / Math.Max(1, PlayCount))) + 0.1f);
+                    var difficultyFactor = Math.Min(1f, (1f - ((float)PassCount / Math.Max(1, PlayCount))) + 0.1f);
 
                     // With the two examples above, 0.5 * 0.6 * 500 = 150. The top score is 500.
-                    var score = t * s * GameConst.MapMaxScore;
+                    var score = timeFactor * difficultyFactor * GameConst.MapMaxScore;
 
                     if (config.BlankInfo != null)
                     {
@@ -184,8 +184,8 @@ namespace LineDatabase.Model
                         }
                     }
 
-                    // A pass count above the play count can make s negative, so the score is
-                    // floored at 0.
+                    // A pass count above the play count can make difficultyFactor negative, so the
+                    // score is floored at 0.
                     var result = Math.Max(0f, score);
 
                     // The cast truncates, so 74.9 becomes 74.
