@@ -118,7 +118,7 @@ public class WebApiTest : MonoBehaviour
     {
         if (GUI.Button(new Rect(Width * 0, Height * 7 + 50, Width, Height), "增加50钻石"))
         {
-            WebApiManager.Debug_AddDiamond(50, (list) =>
+            WebApiManager.Debug_AddDiamond(50, (respone) =>
             {
                GameLogger.JsonLog("PlayerData ： ",GameData.PlayerData);
             }, null);
@@ -148,9 +148,9 @@ public class WebApiTest : MonoBehaviour
 
         if (GUI.Button(new Rect(Width * 3, Height * 7 + 50, Width, Height), "获得每日钻石"))
         {
-            WebApiManager.ClaimDiamondreward((i) =>
+            WebApiManager.ClaimDiamondreward((diamonds) =>
             {
-                Debug.Log("Claim Diamond : " + i);
+                Debug.Log("Claim Diamond : " + diamonds);
             }, LogResponeError);
         }
     }
@@ -174,12 +174,12 @@ public class WebApiTest : MonoBehaviour
 
         if (GUI.Button(new Rect(Width * 1, Height * 2 + 50, Width, Height), "获得随机地图"))
         {
-            WebApiManager.GetRandomMaps((model) =>
+            WebApiManager.GetRandomMaps((respone) =>
             {
-                GameLogger.JsonLog("GetRandomMaps : ", model);
+                GameLogger.JsonLog("GetRandomMaps : ", respone);
                 // A random-map reply replaces whatever map id an earlier upload cached, and the
                 // reverse holds too.
-                CacheMapId = model.ResponeData.Guid.ToString();
+                CacheMapId = respone.ResponeData.Guid.ToString();
             }, null);
         }
 
