@@ -31,17 +31,17 @@ public class testc : MonoBehaviour
         }
         if (GUILayout.Button("Go2"))
         {
-            var request2 = new HTTPRequest(new Uri("http://localhost:54812/api/Values"), HTTPMethods.Post, OnRequestFinished2);
+            var request = new HTTPRequest(new Uri("http://localhost:54812/api/Values"), HTTPMethods.Post, OnRequestFinished2);
             TestRequst test = new TestRequst();
             test.Age = 9;
             test.Go = "haha";
             // The inner object is serialized first and sent as a JSON string inside the envelope,
             // so the receiver must parse Json a second time.
-            ClientRequest a = new ClientRequest() { Code = RequestCode.AdFinish, Json = JsonUtility.ToJson(test) };
-            string t = JsonUtility.ToJson(a);
-            request2.SetHeader("Content-Type", "application/json; charset=UTF-8");
-            request2.RawData = Encoding.UTF8.GetBytes(t);
-            request2.Send();
+            ClientRequest clientRequest = new ClientRequest() { Code = RequestCode.AdFinish, Json = JsonUtility.ToJson(test) };
+            string json = JsonUtility.ToJson(clientRequest);
+            request.SetHeader("Content-Type", "application/json; charset=UTF-8");
+            request.RawData = Encoding.UTF8.GetBytes(json);
+            request.Send();
         }
     }
     void OnRequestFinished2(HTTPRequest originalrequest, HTTPResponse response)
@@ -54,10 +54,10 @@ public class testc : MonoBehaviour
         }
         Debug.Log("Request Finished! Text received: " + response.DataAsText);
         // The response body must be a JSON object with Go and Age fields.
-        TestRequst b = JsonConvert.DeserializeObject<TestRequst>(response.DataAsText);
-        Debug.Log(b.Age);
+        TestRequst received = JsonConvert.DeserializeObject<TestRequst>(response.DataAsText);
+        Debug.Log(received.Age);
 
-        Debug.Log(b.Go);
+        Debug.Log(received.Go);
     }
 
     void onRequestFinished(HTTPRequest request, HTTPResponse response)
