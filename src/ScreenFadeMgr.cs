@@ -33,7 +33,7 @@ public class ScreenFadeMgr : MonoBehaviour
         // Cancelling first stops an earlier fade on this object from writing alpha alongside the
         // new one.
         LeanTween.cancel(gameObject);
-        LeanTween.value(gameObject, ｆ => { Color.a = ｆ; }, 0f, 1f, time).setEase(type).setOnComplete(() =>
+        LeanTween.value(gameObject, alpha => { Color.a = alpha; }, 0f, 1f, time).setEase(type).setOnComplete(() =>
         {
             if (finish != null) finish();
         });
@@ -46,7 +46,7 @@ public class ScreenFadeMgr : MonoBehaviour
         // frame.
         Color.a = 0;
         LeanTween.cancel(gameObject);
-        LeanTween.value(gameObject, ｆ => { Color.a = ｆ; }, 0f, 1f, time).setEase(LeanTweenType.linear)
+        LeanTween.value(gameObject, alpha => { Color.a = alpha; }, 0f, 1f, time).setEase(LeanTweenType.linear)
             .setOnComplete(() =>
             {
                 // The final alpha is set exactly because the tween's last value may fall just
@@ -65,7 +65,7 @@ public class ScreenFadeMgr : MonoBehaviour
         OnDraw = true;
         LeanTween.cancel(gameObject);
         Color.a = 1;
-        LeanTween.value(gameObject, ｆ => { Color.a = ｆ; }, 1f, 0f, time).setEase(LeanTweenType.linear)
+        LeanTween.value(gameObject, alpha => { Color.a = alpha; }, 1f, 0f, time).setEase(LeanTweenType.linear)
             .setOnComplete(() =>
             {
                 Color.a = 0;
