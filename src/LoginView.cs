@@ -178,7 +178,7 @@ public class LoginView : MonoBehaviour
         SceneManager.LoadScene("main");
     }
 
-    private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         SceneManager.sceneLoaded -= OnSceneLoaded;
         LeanTween.delayedCall(0.1f, () =>

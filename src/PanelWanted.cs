@@ -103,7 +103,7 @@ public class PanelWanted : MonoBehaviour
         ObjTip.SetActive(false);
     }
 
-    private void OnEndEdit(string arg0)
+    private void OnEndEdit(string text)
     {
     }
 
@@ -215,11 +215,11 @@ public class PanelWanted : MonoBehaviour
     /// Turns a slider step into gem amounts; e.g. step 3 gives 300. Steps outside 0 to 5 fall back
     /// to 50.
     /// </summary>
-    private void OnValueChange(float arg0)
+    private void OnValueChange(float value)
     {
-        var a = (int) arg0;
+        var step = (int) value;
         ShowValue = 50;
-        switch (a)
+        switch (step)
         {
             case 0:
                 ShowValue = 50;

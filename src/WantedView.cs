@@ -99,7 +99,7 @@ public class WantedView : MonoBehaviour
         return;
     }
 
-    private void OnEndEdit(string arg0)
+    private void OnEndEdit(string text)
     {
 
     }
