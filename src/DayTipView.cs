@@ -40,15 +40,15 @@ public class DayTipView : MonoBehaviour
     {
         // Change since the stored snapshot of player data, shown green with a plus sign when zero
         // or more and red otherwise.
-        int count = GameData.PlayerData.ScoreCraft - GameData.Instance.TemPlayerData.ScoreCraft;
+        int scoreChange = GameData.PlayerData.ScoreCraft - GameData.Instance.TemPlayerData.ScoreCraft;
 
-        if (count >= 0)
+        if (scoreChange >= 0)
         {
-            DesScore.text = string.Format("<color=lime>+{0}</color>", count);
+            DesScore.text = string.Format("<color=lime>+{0}</color>", scoreChange);
         }
         else
         {
-            DesScore.text = string.Format("<color=red>{0}</color>",count);
+            DesScore.text = string.Format("<color=red>{0}</color>",scoreChange);
         }
 
         // Diamonds are cast to int before subtracting so a drop gives a negative number.

@@ -98,13 +98,13 @@ public class MainView : MonoBehaviour
         }
         long cur = System.DateTime.Now.Ticks;
 
-        long offsetMinutes = (cur / TimeMgr.Instance.Tick_Unit)  - lastMark;
+        long offsetSeconds = (cur / TimeMgr.Instance.Tick_Unit)  - lastMark;
 
         //得到当前计时状态的时间
         int recoverTime = 0;
-        if (offsetMinutes > GameData.PlayerData.RecoverTime)
+        if (offsetSeconds > GameData.PlayerData.RecoverTime)
         {
-            long offsetTime = offsetMinutes - GameData.PlayerData.RecoverTime;
+            long offsetTime = offsetSeconds - GameData.PlayerData.RecoverTime;
             this.AddPower();
             if (GameData.PlayerData.Power < 6)
             {
@@ -126,7 +126,7 @@ public class MainView : MonoBehaviour
         }
         else
         {
-            recoverTime = GameData.PlayerData.RecoverTime - (int) offsetMinutes;
+            recoverTime = GameData.PlayerData.RecoverTime - (int) offsetSeconds;
         }
 
         recoverTime = Mathf.Min(recoverTime, TimeMgr.Instance.RecoverTime);
@@ -135,7 +135,7 @@ public class MainView : MonoBehaviour
             GameData.PlayerData.RecoverTime = recoverTime;
             this.ShowTimeCounter();
         }
-        Debug.Log(string.Format("离线时间:{0}分  {1}秒",offsetMinutes/60,offsetMinutes));
+        Debug.Log(string.Format("离线时间:{0}分  {1}秒",offsetSeconds/60,offsetSeconds));
         
     }
 

@@ -180,11 +180,11 @@ public class RankView : MonoBehaviour {
             RankItem.DesRank.text = GameData.PlayerData.RankCraft.ToString();
         }
         RankItem.DesScore.text = GameData.PlayerData.ScoreCraft.ToString();
-        var stage = GameData.PlayerData.RateCraft;
+        var rate = GameData.PlayerData.RateCraft;
         // A negative rate is shown as 0%.
-        if (stage < 0)
-            stage = 0;
-        RankItem.DesFinishStage.text = stage + "%";
+        if (rate < 0)
+            rate = 0;
+        RankItem.DesFinishStage.text = rate + "%";
         RankItem.ImageIcon.gameObject.SetActive(true);
         // The badge comes from the crafted-map score, using the score bands in ResManager.
         ResManager.Instance.SetDuanWei(RankItem.ImageIcon, GameData.PlayerData.ScoreCraft);
@@ -217,10 +217,10 @@ public class RankView : MonoBehaviour {
             RankItem.DesRank.text = GameData.PlayerData.RankPuzzle.ToString();
         }
         RankItem.DesScore.text = GameData.PlayerData.ScorePuzzle.ToString();
-        var stage = GameData.PlayerData.RatePuzzle;
-        if (stage < 0)
-            stage = 0;
-        RankItem.DesFinishStage.text = stage + "%";
+        var rate = GameData.PlayerData.RatePuzzle;
+        if (rate < 0)
+            rate = 0;
+        RankItem.DesFinishStage.text = rate + "%";
         RankItem.ImageIcon.gameObject.SetActive(true);
         // The badge comes from the puzzle score, using the same bands as the crafted board.
         ResManager.Instance.SetDuanWei(RankItem.ImageIcon, GameData.PlayerData.ScorePuzzle);
