@@ -64,8 +64,8 @@ public class RuneTipView : MonoBehaviour
         // 5.
         for (int i = 1; i < RuneTipItems.Count; i++)
         {
-            var num = star + (i / 4);
-            RuneTipItems[i].SetStar(num);
+            var starCount = star + (i / 4);
+            RuneTipItems[i].SetStar(starCount);
         }
     }
 

@@ -194,8 +194,8 @@ public class SettingView : MonoBehaviour
             foreach (var text in AllL2Text.Where(p => p != null))
             {
                 i++;
-                var fl = AllL2TextSize[i] * 1.5f;
-                text.fontSize = (int) fl;
+                var size = AllL2TextSize[i] * 1.5f;
+                text.fontSize = (int) size;
             }
 
             TextSizeSet = true;

@@ -117,9 +117,9 @@ public class TipsView : MonoBehaviour {
 
     public void CloseTips()
     {
-        foreach (var kv in TipsGameObjects)
+        foreach (var image in TipsGameObjects)
         {
-            kv.enabled = false;
+            image.enabled = false;
         }
 
         TipsLocalize.SetTerm("None", null);

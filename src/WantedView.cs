@@ -145,9 +145,9 @@ public class WantedView : MonoBehaviour
     /// </summary>
     public void Refresh(List<RewardMap> rewardMaps)
     {
-        foreach (var kv in Items)
+        foreach (var item in Items)
         {
-            kv.Clear();
+            item.Clear();
         }
 
         var min = Mathf.Min(rewardMaps.Count, Items.Count);
