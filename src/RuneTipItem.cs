@@ -102,11 +102,11 @@ public class RuneTipItem : MonoBehaviour
 
         // Enum ranges between these bounds share one key, and that key takes priority over the
         // switch above; this depends on the numeric order of SymbolType.
-        if ((int)type > (int)SymbolType.Separate6 && (int)type < (int)SymbolType.ShapD3R1)
+        if (type > SymbolType.Separate6 && type < SymbolType.ShapD3R1)
         {
             localKey = "SymbolShap";
         }
-        if ((int)type > (int)SymbolType.Shap3R4 && (int)type < (int)SymbolType.MaxCount)
+        if (type > SymbolType.Shap3R4 && type < SymbolType.MaxCount)
         {
             localKey = "SymbolShapRote";
         }

@@ -111,7 +111,7 @@ public class WantedItem : MonoBehaviour {
         ImageCountry.sprite = sp;
         string icon = "Diamond1";
         // The icon is chosen only by an exact tier value; any other total keeps Diamond1.
-        switch ((int) rewardMap.TotalReward)
+        switch (rewardMap.TotalReward)
         {
             case 50:
                 icon = "Diamond1";
