@@ -97,13 +97,13 @@ public class TipsView : MonoBehaviour {
 
         // These range checks run after the switch and override its term for values 7 to 40 and 42
         // to 47; 41 and values from 48 keep the switch result.
-        if ((int)type > 6 && (int)type < 41)
+        if (type > SymbolType.Separate6 && type < SymbolType.Shap3R4)
         {
             content = "SymbolShap";
             TipsGameObjects[0].enabled = true;
         }
 
-        if ((int)type > 41 && (int)type < 48)
+        if (type > SymbolType.Shap3R4 && type < SymbolType.MaxCount)
         {
             content = "SymbolShapRote";
             TipsGameObjects[6].enabled = true;
