@@ -136,8 +136,7 @@ public class LoginView : MonoBehaviour
             string key = "tempStore-Passed";
             if (PlayerPrefs.HasKey(key))
             {
-                string passedWord= PlayerPrefs.GetString(key);
-                return passedWord;
+                return PlayerPrefs.GetString(key);
             }
             return String.Empty;
            
