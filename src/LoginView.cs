@@ -136,8 +136,7 @@ public class LoginView : MonoBehaviour
             string key = "tempStore-Passed";
             if (PlayerPrefs.HasKey(key))
             {
-                string passedWord= PlayerPrefs.GetString(key);
-                return passedWord;
+                return PlayerPrefs.GetString(key);
             }
             return String.Empty;
            
@@ -178,7 +177,7 @@ public class LoginView : MonoBehaviour
         SceneManager.LoadScene("main");
     }
 
-    private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         SceneManager.sceneLoaded -= OnSceneLoaded;
         LeanTween.delayedCall(0.1f, () =>
