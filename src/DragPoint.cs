@@ -146,7 +146,7 @@ public class DragPoint : MonoBehaviour
             // sits at a different height in PvP, mode 0 and Wanted.
             t2 = Mathf.Clamp(t2, -3.1f, 3.1f);
 
-            if (GameData.GameModel == GameModel.Pvp || (int)GameData.GameModel == 0 || GameData.GameModel == GameModel.Wanted)
+            if (GameData.GameModel == GameModel.Pvp || GameData.GameModel == GameModel.Noraml || GameData.GameModel == GameModel.Wanted)
             {
                 t3 = Mathf.Clamp(t3, -3.3f, 2.98f);
             }
