@@ -76,16 +76,14 @@ public class GridManager : MonoBehaviour
         get
         {
             
-            var res= CanWalkSlots.IndexOf(StartPoint);
-            return res;
+            return CanWalkSlots.IndexOf(StartPoint);
         }
     }
     public int IndexEndPoint
     {
         get { 
              
-            var res= CanWalkSlots.IndexOf(EndPoint);
-            return res;
+            return CanWalkSlots.IndexOf(EndPoint);
         }
     }
 
@@ -131,12 +129,9 @@ public class GridManager : MonoBehaviour
             return null;
         }
 
-        float row = pos.x;
-        float col = pos.y;
-
         // This uses the untruncated floats. It matches the checked ints only when pos holds whole
         // numbers, which is true for every caller here.
-        float index = row + col * Column;
+        float index = pos.x + pos.y * Column;
 
         return SlotAlls[(int) index];
     }
@@ -146,8 +141,7 @@ public class GridManager : MonoBehaviour
         GameObject go = BlankObjects.FirstOrDefault(p => p.GetComponent<Blank>().PosXy == pos);
         if (go != null)
         {
-            Blank com = go.GetComponent<Blank>();
-            return com;
+            return go.GetComponent<Blank>();
         }
 
         return null;
@@ -259,11 +253,8 @@ public class GridManager : MonoBehaviour
 
         for (int i = 0; i < count; i++)
         {
-            int index = i;
-
-
-            int x = index % Column;
-            int y = index / Column;
+            int x = i % Column;
+            int y = i / Column;
             float xval = x * CellDistance;
             float yval = y * CellDistance;
 
@@ -332,9 +323,8 @@ public class GridManager : MonoBehaviour
 
         for (int i = 0; i < count; i++)
         {
-            int index = i;
-            int x = index % column;
-            int y = index / column;
+            int x = i % column;
+            int y = i / column;
             float xval = x * BlankDistance;
             float yval = y * BlankDistance;
 
@@ -346,11 +336,9 @@ public class GridManager : MonoBehaviour
             go.transform.localPosition = new Vector3(xval, yval, 0);
             Blank com = go.GetComponent<Blank>();
             com.Clear();
-            var xx = index % column;
-            var yy = index / column;
-            com.PosXy = new Vector2(xx, yy);
+            com.PosXy = new Vector2(x, y);
 
-            go.name = xx + "x" + yy;
+            go.name = x + "x" + y;
             this.BlankObjects.Add(go);
             this.Blanks.Add(com);
 
@@ -375,8 +363,7 @@ public class GridManager : MonoBehaviour
                 CanWalkSlots.Remove(slot);
             }
 
-            var dd = slots[0] + new Vector2(nowX, nowY);
-            com.PosAtTableXy = dd;
+            com.PosAtTableXy = slots[0] + new Vector2(nowX, nowY);
             com.GetMyArea();
         }
     }
@@ -1143,8 +1130,7 @@ public class GridManager : MonoBehaviour
             return false;
         }
 
-        var fl = MatchShapLink(shapMatches, areas);
-        return fl;
+        return MatchShapLink(shapMatches, areas);
     }
 
     /// <summary>
@@ -1202,12 +1188,10 @@ public class GridManager : MonoBehaviour
                 .OrderByDescending(p => p.Count)
                 .ThenByDescending(p => p.Complexity)
                 .ToList();
-            fl = GoMatch(shapLast, new List<List<Blank>>() {areas});
-            return fl;
+            return GoMatch(shapLast, new List<List<Blank>>() {areas});
         }
 
-        var res = GoMatch(shapMatches, new List<List<Blank>>() {areas});
-        return res;
+        return GoMatch(shapMatches, new List<List<Blank>>() {areas});
     }
 
     /// <summary>
