@@ -154,8 +154,7 @@ public class PoolItem
     /// </summary>
     public int GetActiveCount()
     {
-        int result = AllItem.Count - Available.Count;
-        return result;
+        return AllItem.Count - Available.Count;
     }
 
     public int GetAllCount()
@@ -314,8 +313,7 @@ public class PoolManager : MonoBehaviour
             Debug.Log("获取对象池" + poolName + "失败");
             return null;
         }
-        var pm = DisPoolItems[poolName];
-        return pm;
+        return DisPoolItems[poolName];
     }
 
     public void InstantiateForPool()
@@ -351,8 +349,7 @@ public class PoolManager : MonoBehaviour
             throw new Exception("没有" + poolName + "池");
         }
 
-        int result = DisPoolItems[poolName].AllItem.Count - DisPoolItems[poolName].Available.Count;
-        return result;
+        return DisPoolItems[poolName].AllItem.Count - DisPoolItems[poolName].Available.Count;
     }
 
     public int GetAvailableCount(string poolName)
@@ -362,8 +359,7 @@ public class PoolManager : MonoBehaviour
             throw new Exception("没有" + poolName + "池");
         }
 
-        int result = DisPoolItems[poolName].Available.Count;
-        return result;
+        return DisPoolItems[poolName].Available.Count;
     }
 
     public void SortByName()
