@@ -109,9 +109,7 @@ public class GameView : MonoBehaviour
         {
             return;
         }
-        string msg_two = msg;
-
-        string msg_abs =GameData.PlayerData.Nick +" : "+ msg_two;
+        string msg_abs =GameData.PlayerData.Nick +" : "+ msg;
 
         // On success the server's returned message goes on top of the log, so the newest reads
         // first, and both input texts are cleared. On failure the typed text is kept.
@@ -353,14 +351,13 @@ public class GameView : MonoBehaviour
                      {
                          Chat_Client vo = liststr.ResponeData[i];
                          string info = vo.Msg;
-                         string info_two = info;
                          if (i == liststr.ResponeData.Count - 1)
                          {
-                             DesChatInfo.text += info_two;
+                             DesChatInfo.text += info;
                          }
                          else
                          {
-                             DesChatInfo.text += info_two + "\n";
+                             DesChatInfo.text += info + "\n";
                          }
                      }
                  }
@@ -463,8 +460,7 @@ public class GameView : MonoBehaviour
     /// </summary>
     public void GoScoreAni(int getScore)
     {
-        int acScore = getScore;
-        if (acScore == 0)
+        if (getScore == 0)
         {
             return;
         }
@@ -475,13 +471,13 @@ public class GameView : MonoBehaviour
             CanvasGroup group = GridPanelScoreAni.GetChild(i).GetComponent<CanvasGroup>();
             group.alpha = 1;
             Text des = group.GetComponentInChildren<Text>();
-            des.text = "+" + acScore;
+            des.text = "+" + getScore;
             group.transform.localScale = Vector3.one * 0.4f;
         }
 
         PanelPvpScore.transform.localScale = Vector3.one * 0.4f;
         PanelPvpScore.SetActive(true);
-        DesPvpScore.text = "+" + acScore;
+        DesPvpScore.text = "+" + getScore;
         LeanTween.scale(PanelPvpScore, Vector3.one, 0.2f).setEase(LeanTweenType.easeOutBack);
         AudioController.PlayMusic("get_gold_04");
         // Clearing before Play restarts the effect from the start if an earlier burst is still
