@@ -298,8 +298,8 @@ public class GridManager : MonoBehaviour
     /// </summary>
     private void CreatBlank(int row, int column)
     {
-        var step = GetSlot(new Vector2(2, 2));
-        var bPos = step.transform.position;
+        var anchorSlot = GetSlot(new Vector2(2, 2));
+        var bPos = anchorSlot.transform.position;
         GridBlank.transform.position = bPos;
 
         int count = row * column;
@@ -488,12 +488,12 @@ public class GridManager : MonoBehaviour
                         }
                         else
                         {
-                            var lenCheck = GameData.PlayerData.MaxStage;
+                            var maxStage = GameData.PlayerData.MaxStage;
                             // The guard keeps the score lookup inside StageScore when MaxStage is
                             // past its end.
-                            if (GameData.StageScore.Count - 1 >= lenCheck)
+                            if (GameData.StageScore.Count - 1 >= maxStage)
                             {
-                                var score = GameData.StageScore[lenCheck];
+                                var score = GameData.StageScore[maxStage];
                                 if (score > 0)
                                 {
                                     LeanTween.delayedCall(2.2f, () => { GameView.Instance.GoScoreAni(score); });
@@ -527,7 +527,7 @@ public class GridManager : MonoBehaviour
                 case GameModel.Pvp:
                 {
                     var mapId = StageManager.Instance.CurPvpMapConfig.MapGuid;
-                    int t = StageManager.Instance.GetFinishTime();
+                    int finishTime = StageManager.Instance.GetFinishTime();
 
                 // The score is read before the request, so the gain can be taken as a difference
                 // once the server has updated PlayerData.
@@ -551,7 +551,7 @@ public class GridManager : MonoBehaviour
                     }
 
                         LoadingView.Instance.Show(true);
-                        WebApiManager.FinishMap(mapId, t, pathIndexes, (res) =>
+                        WebApiManager.FinishMap(mapId, finishTime, pathIndexes, (res) =>
                         {
                             LoadingView.Instance.Show(false);
                             DragPoint.Instance.Show(false, false);
@@ -565,8 +565,8 @@ public class GridManager : MonoBehaviour
 
                     // This runs inside the success callback, after the server reply has refreshed
                     // ScorePuzzle.
-                    var playerCraftScore1 = GameData.PlayerData.ScorePuzzle;
-                    var addscore = playerCraftScore1 - sourceScore;
+                    var currentScore = GameData.PlayerData.ScorePuzzle;
+                    var addscore = currentScore - sourceScore;
                     LeanTween.delayedCall(2.2f, () =>
             				{
 					    GameView.Instance.GoScoreAni(addscore);
@@ -623,11 +623,11 @@ public class GridManager : MonoBehaviour
                     LoadingView.Instance.Show(true);
 
                     var mapId = StageManager.Instance.CurPvpMapConfig.MapGuid;
-                    int t = StageManager.Instance.GetFinishTime();
+                    int finishTime = StageManager.Instance.GetFinishTime();
                     var sourceScore = (int) GameData.PlayerData.Diamond;
 
-                    Debug.Log("游戏用时:" + t);
-                        WebApiManager.FinishMap(mapId, t, pathIndexes, (res) =>
+                    Debug.Log("游戏用时:" + finishTime);
+                        WebApiManager.FinishMap(mapId, finishTime, pathIndexes, (res) =>
                         {
                             LoadingView.Instance.Show(false);
                             DragPoint.Instance.Show(false, false);
@@ -727,11 +727,11 @@ public class GridManager : MonoBehaviour
     private void UnSpawnAllPre()
     {
         var misspool = PoolManager.Instance.GetPool("MissImage");
-        var blackpool = PoolManager.Instance.GetPool("Prefab40x40");
+        var slotpool = PoolManager.Instance.GetPool("Prefab40x40");
         var blankpool = PoolManager.Instance.GetPool("Prefab120x120");
 
         misspool.UnSpawnAll();
-        blackpool.UnSpawnAll();
+        slotpool.UnSpawnAll();
         blankpool.UnSpawnAll();
     }
 
@@ -743,7 +743,7 @@ public class GridManager : MonoBehaviour
     {
         CheckNearDiableBlank(Blanks);
 
-        bool p = CheckNeedPassedPoint(Blanks);
+        bool needPassedResult = CheckNeedPassedPoint(Blanks);
 
         List<Blank> comList = new List<Blank>();
         foreach (Blank com in Blanks)
@@ -765,7 +765,7 @@ public class GridManager : MonoBehaviour
         var shapResult = CheckShape(comList);
 
 
-        if (p && oddResult && seResult && shapResult)
+        if (needPassedResult && oddResult && seResult && shapResult)
         {
             return true;
         }
@@ -780,8 +780,8 @@ public class GridManager : MonoBehaviour
     private bool CheckNeedPassedPoint(List<Blank> blanks)
     {
         List<Vector2> ignorVe2Point = new List<Vector2>();
-        var ignoBlank = blanks.Where(p => p.SymbolType == SymbolType.IgnorNeedPoint && !p.BeDisable).ToList();
-        foreach (Blank ignorCom in ignoBlank)
+        var ignoreBlanks = blanks.Where(p => p.SymbolType == SymbolType.IgnorNeedPoint && !p.BeDisable).ToList();
+        foreach (Blank ignorCom in ignoreBlanks)
         {
             var area = ignorCom.Area;
             var comList = blanks.Where(p => p.Area == area).ToList();
@@ -791,11 +791,11 @@ public class GridManager : MonoBehaviour
             }
         }
 
-        var tepNeedPassedSlot = NeedPassedSlot.Where(p => !ignorVe2Point.Contains(p.PosXy)).ToList();
+        var needPassedSlots = NeedPassedSlot.Where(p => !ignorVe2Point.Contains(p.PosXy)).ToList();
 
 
         List<Slot> targetPath = DrawControl.Instance.PassedPoints;
-        foreach (var need in tepNeedPassedSlot)
+        foreach (var need in needPassedSlots)
         {
             var com = need.GetComponent<Slot>();
             if (targetPath.Exists(p => p.PosXy == com.PosXy))
@@ -887,9 +887,9 @@ public class GridManager : MonoBehaviour
 
             var firstSym = symbols[0];
 
-            var fl = symbols.Any(p => p != firstSym);
+            var mixed = symbols.Any(p => p != firstSym);
 
-            if (fl)
+            if (mixed)
             {
                 var first = areas.FirstOrDefault(p => p.SymbolType == firstSym);
                 if (first != null)
@@ -916,8 +916,8 @@ public class GridManager : MonoBehaviour
         {
             StoreMatchInfo.Clear();
             List<Blank> areas = comList.Where(p => p.Area == i).ToList();
-            bool b = MatchArea(areas);
-            if (b)
+            bool matched = MatchArea(areas);
+            if (matched)
             {
                 //do nothing
             }
@@ -937,10 +937,10 @@ public class GridManager : MonoBehaviour
     /// </summary>
     private void CheckNearDiableBlank(List<Blank> list)
     {
-        var disableAnys = list
+        var nearDisables = list
             .Where(p => p.SymbolType == SymbolType.NearDisable)
             .ToList();
-        if (disableAnys.Count == 0)
+        if (nearDisables.Count == 0)
         {
             return;
         }
@@ -953,7 +953,7 @@ public class GridManager : MonoBehaviour
         }
 
 
-        foreach (Blank com in disableAnys)
+        foreach (Blank com in nearDisables)
         {
             com.BeDisable = true;
 
@@ -1050,8 +1050,8 @@ public class GridManager : MonoBehaviour
         //自由方块匹配
         var shapMatches = new List<ShapMatch>();
 
-        var maches = copyMatches.Where(p => p.SymbolType < SymbolType.MissSelf).ToList();
-        foreach (Blank mustCom in maches)
+        var shapBlanks = copyMatches.Where(p => p.SymbolType < SymbolType.MissSelf).ToList();
+        foreach (Blank mustCom in shapBlanks)
         {
             ShapMatch match = new ShapMatch(mustCom);
             shapMatches.Add(match);
@@ -1071,21 +1071,21 @@ public class GridManager : MonoBehaviour
             // stops at the first arrangement that fits.
             if (copy != null && sub != null)
             {
-                var sss = shapMatches.ToList();
-                var subss = shapMatches.ToList();
-                for (int i = 0; i < sss.Count; i++)
+                var copySources = shapMatches.ToList();
+                var subTargets = shapMatches.ToList();
+                for (int i = 0; i < copySources.Count; i++)
                 {
-                    var symbolType = sss[i].Symbol;
+                    var symbolType = copySources[i].Symbol;
                     var newCopyFree = new ShapMatch(copy, symbolType);
 
-                    for (int j = 0; j < subss.Count; j++)
+                    for (int j = 0; j < subTargets.Count; j++)
                     {
-                        var subm = subss[j];
-                        var now = shapMatches.ToList();
-                        now.Add(newCopyFree);
-                        now.Remove(subm);
-                        var b = MatchShapLink(now, areas);
-                        if (b)
+                        var subMatch = subTargets[j];
+                        var candidates = shapMatches.ToList();
+                        candidates.Add(newCopyFree);
+                        candidates.Remove(subMatch);
+                        var matched = MatchShapLink(candidates, areas);
+                        if (matched)
                         {
                             return true;
                         }
@@ -1096,16 +1096,16 @@ public class GridManager : MonoBehaviour
             }
             else if (copy != null)
             {
-                var mas = shapMatches.ToList();
+                var copySources = shapMatches.ToList();
 
-                for (int i = 0; i < mas.Count; i++)
+                for (int i = 0; i < copySources.Count; i++)
                 {
-                    var symbolType = mas[i].Symbol;
+                    var symbolType = copySources[i].Symbol;
                     var copyMatch = new ShapMatch(copy, symbolType);
-                    var nowMa = shapMatches.ToList();
-                    nowMa.Add(copyMatch);
-                    var b = MatchShapLink(nowMa, areas);
-                    if (b)
+                    var candidates = shapMatches.ToList();
+                    candidates.Add(copyMatch);
+                    var matched = MatchShapLink(candidates, areas);
+                    if (matched)
                     {
                         return true;
                     }
@@ -1115,12 +1115,12 @@ public class GridManager : MonoBehaviour
             {
                 var subMatches = shapMatches.ToList();
 
-                foreach (var subm in subMatches)
+                foreach (var subMatch in subMatches)
                 {
-                    var now = shapMatches.ToList();
-                    now.Remove(subm);
-                    var b = MatchShapLink(now, areas);
-                    if (b)
+                    var candidates = shapMatches.ToList();
+                    candidates.Remove(subMatch);
+                    var matched = MatchShapLink(candidates, areas);
+                    if (matched)
                     {
                         return true;
                     }
@@ -1176,8 +1176,8 @@ public class GridManager : MonoBehaviour
 
         if (HasDisablePointRune)
         {
-            var fl = GoMatch(shapMatches, new List<List<Blank>>() {areas});
-            if (fl)
+            var matched = GoMatch(shapMatches, new List<List<Blank>>() {areas});
+            if (matched)
             {
                 return true;
             }
@@ -1215,13 +1215,13 @@ public class GridManager : MonoBehaviour
                 ShapMatch firstShap = shapMatches[0];
 
                 //剩余方块放正确后得到的状态方块回传放下一关安放
-                List<ShapMatch> newShapBly = shapMatches.ToList();
-                newShapBly.RemoveAt(0);
+                List<ShapMatch> restShaps = shapMatches.ToList();
+                restShaps.RemoveAt(0);
 
-                bool fl = firstShap.Match(areaList, out var outAreasInner);
-                if (fl)
+                bool placed = firstShap.Match(areaList, out var outAreasInner);
+                if (placed)
                 {
-                    bool result = GoMatch(newShapBly, outAreasInner);
+                    bool result = GoMatch(restShaps, outAreasInner);
                     if (result)
                     {
                         return true;
@@ -1257,14 +1257,14 @@ public class GridManager : MonoBehaviour
     private IEnumerable<Blank> GetNearBlank(Blank blank)
     {
         List<Blank> comList = new List<Blank>();
-        var centerCom = blank.PosAtTableXy;
+        var center = blank.PosAtTableXy;
 
         // The cell 2 away from a tile centre lies on the line between two tiles. For example, the
         // centre (2,2) checks (2,4).
-        Vector2 up = centerCom + new Vector2(0, 2);
-        Vector2 down = centerCom + new Vector2(0, -2);
-        Vector2 left = centerCom + new Vector2(-2, 0);
-        Vector2 right = centerCom + new Vector2(2, 0);
+        Vector2 up = center + new Vector2(0, 2);
+        Vector2 down = center + new Vector2(0, -2);
+        Vector2 left = center + new Vector2(-2, 0);
+        Vector2 right = center + new Vector2(2, 0);
 
         bool upFl = CheckNearBlankInArea(up);
         bool downFl = CheckNearBlankInArea(down);
@@ -1321,14 +1321,14 @@ public class GridManager : MonoBehaviour
         return true;
     }
 
-    private Blank GetNearBlank(Blank obj, Direct direct)
+    private Blank GetNearBlank(Blank blank, Direct direct)
     {
         if (direct == Direct.None)
         {
             return null;
         }
 
-        Vector2 willMovePos = obj.PosXy;
+        Vector2 willMovePos = blank.PosXy;
         switch (direct)
         {
             case Direct.Left:
@@ -1404,26 +1404,26 @@ public class GridManager : MonoBehaviour
             // Because i stops at Count - 2, i + 1 is always a valid index.
             for (int i = 1; i < WinPathStore.Count - 1; i++)
             {
-                var temp = CanWalkSlots[WinPathStore[i]];
+                var slot = CanWalkSlots[WinPathStore[i]];
                 var next = CanWalkSlots[WinPathStore[i + 1]];
 
-                var direct = GetDirect(temp, next);
-                temp.ImagePass.SetActive(true);
+                var direct = GetDirect(slot, next);
+                slot.ImagePass.SetActive(true);
 
-                temp.ImagePass.transform.localScale = Vector3.one;
+                slot.ImagePass.transform.localScale = Vector3.one;
                 switch (direct)
                 {
                     case Direct.Left:
-                        temp.ImagePass.transform.localEulerAngles = new Vector3(0, 0, 180);
+                        slot.ImagePass.transform.localEulerAngles = new Vector3(0, 0, 180);
                         break;
                     case Direct.Right:
-                        temp.ImagePass.transform.localEulerAngles = new Vector3(0, 0, 0);
+                        slot.ImagePass.transform.localEulerAngles = new Vector3(0, 0, 0);
                         break;
                     case Direct.Up:
-                        temp.ImagePass.transform.localEulerAngles = new Vector3(0, 0, 90);
+                        slot.ImagePass.transform.localEulerAngles = new Vector3(0, 0, 90);
                         break;
                     case Direct.Down:
-                        temp.ImagePass.transform.localEulerAngles = new Vector3(0, 0, -90);
+                        slot.ImagePass.transform.localEulerAngles = new Vector3(0, 0, -90);
                         break;
                 }
             }
@@ -1434,33 +1434,33 @@ public class GridManager : MonoBehaviour
     {
         for (int i = 1; i < WinPathStore.Count - 1; i++)
         {
-            var temp = CanWalkSlots[WinPathStore[i]];
+            var slot = CanWalkSlots[WinPathStore[i]];
             var next = CanWalkSlots[WinPathStore[i + 1]];
 
-            var direct = GetDirect(temp, next);
+            var direct = GetDirect(slot, next);
 
-            temp.ImagePass.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
+            slot.ImagePass.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
 
 
             switch (direct)
             {
                 case Direct.Left:
-                    temp.ImagePass.transform.localEulerAngles = new Vector3(0, 0, 180);
+                    slot.ImagePass.transform.localEulerAngles = new Vector3(0, 0, 180);
                     break;
                 case Direct.Right:
-                    temp.ImagePass.transform.localEulerAngles = new Vector3(0, 0, 0);
+                    slot.ImagePass.transform.localEulerAngles = new Vector3(0, 0, 0);
                     break;
                 case Direct.Up:
-                    temp.ImagePass.transform.localEulerAngles = new Vector3(0, 0, 90);
+                    slot.ImagePass.transform.localEulerAngles = new Vector3(0, 0, 90);
                     break;
                 case Direct.Down:
-                    temp.ImagePass.transform.localEulerAngles = new Vector3(0, 0, -90);
+                    slot.ImagePass.transform.localEulerAngles = new Vector3(0, 0, -90);
                     break;
             }
 
-            temp.ImagePass.SetActive(true);
-            temp.ImagePass.transform.localScale = Vector3.one * 0.1f;
-            temp.ImagePass.transform.DOScale(Vector3.one * 1, 0.3f)
+            slot.ImagePass.SetActive(true);
+            slot.ImagePass.transform.localScale = Vector3.one * 0.1f;
+            slot.ImagePass.transform.DOScale(Vector3.one * 1, 0.3f)
                 .SetEase(Ease.OutBack);
             // Arrows appear 0.1 s apart, and each one grows in over 0.3 s.
             yield return new WaitForSeconds(0.1f);
@@ -1557,9 +1557,9 @@ public class GridManager : MonoBehaviour
         Vector2 src = from.PosXy;
         Vector2 newTarget = to.PosXy;
 
-        Vector2 res = newTarget - src;
-        float x = res.x;
-        float y = res.y;
+        Vector2 delta = newTarget - src;
+        float x = delta.x;
+        float y = delta.y;
 
         if (x > 0)
         {
