@@ -134,30 +134,30 @@ public class DragPoint : MonoBehaviour
 
             // The finger's screen delta is applied in screen space and converted back, so the
             // point follows the finger at the camera's scale.
-            var temp = mainCamera.WorldToScreenPoint(transform.position);
-            temp += (Vector3)_draggingFinger.DeltaScreenPosition;
+            var screenPos = mainCamera.WorldToScreenPoint(transform.position);
+            screenPos += (Vector3)_draggingFinger.DeltaScreenPosition;
 
-            var t = mainCamera.ScreenToWorldPoint(temp);
+            var worldPos = mainCamera.ScreenToWorldPoint(screenPos);
 
-            float t2 = t.x;
-            float t3 = t.y;
+            float x = worldPos.x;
+            float y = worldPos.y;
 
             // Keeps the point inside the board area; the vertical bounds differ because the board
             // sits at a different height in PvP, mode 0 and Wanted.
-            t2 = Mathf.Clamp(t2, -3.1f, 3.1f);
+            x = Mathf.Clamp(x, -3.1f, 3.1f);
 
             if (GameData.GameModel == GameModel.Pvp || GameData.GameModel == GameModel.Noraml || GameData.GameModel == GameModel.Wanted)
             {
-                t3 = Mathf.Clamp(t3, -3.3f, 2.98f);
+                y = Mathf.Clamp(y, -3.3f, 2.98f);
             }
             else
             {
-                t3 = Mathf.Clamp(t3, -1.72f, 4.36f);
+                y = Mathf.Clamp(y, -1.72f, 4.36f);
             }
 
-            t = new Vector3(t2, t3, t.z);
+            worldPos = new Vector3(x, y, worldPos.z);
 
-            transform.position = t;
+            transform.position = worldPos;
 
             // Offset from the current drawn cell to the finger, used to choose the move direction.
             DragDelta = transform.position - DrawControl.transform.position;
@@ -229,27 +229,27 @@ public class DragPoint : MonoBehaviour
     {
 
         Vector3 drager = transform.position;
-        Vector3 targe = LineRenderMover.position;
+        Vector3 moverPos = LineRenderMover.position;
         Vector3 drawer = DrawControl.transform.position;
         // Horizontal movement is preferred; the head is first snapped to the drawn cell's row so
         // the line stays straight.
         if (DrawControl.CanMoveRight && dragDelta.x > 0 || (DrawControl.CanMoveLeft && dragDelta.x < 0))
         {
             //閲嶆柊鎶婄嚎棰嗗厛鍒版搷浣滅梾涓?
-            if (Mathf.Abs(drawer.y - targe.y) > 0.01f)
+            if (Mathf.Abs(drawer.y - moverPos.y) > 0.01f)
             {
-                targe.y = drawer.y;
+                moverPos.y = drawer.y;
             }
-            LineRenderMover.position = new Vector3(drager.x, targe.y, targe.z);
+            LineRenderMover.position = new Vector3(drager.x, moverPos.y, moverPos.z);
         }
         else if (DrawControl.CanMoveUp && dragDelta.y > 0 || (DrawControl.CanMoveDown && dragDelta.y < 0))
         {
             //閲嶆柊鎶婄嚎棰嗗厛鍒版搷浣滅梾涓?
-            if (Mathf.Abs(drawer.x - targe.x) > 0.01f)
+            if (Mathf.Abs(drawer.x - moverPos.x) > 0.01f)
             {
-                targe.x = drawer.x;
+                moverPos.x = drawer.x;
             }
-            LineRenderMover.position = new Vector3(targe.x, drager.y, targe.z);
+            LineRenderMover.position = new Vector3(moverPos.x, drager.y, moverPos.z);
         }
     }
 
@@ -257,9 +257,9 @@ public class DragPoint : MonoBehaviour
     {
         // A random coin chooses whether horizontal or vertical is checked first, so a diagonal
         // drag with both axes past 0.4 may go either way.
-        float roate = UnityEngine.Random.value;
+        float coin = UnityEngine.Random.value;
         otherDirect = Direct.None;
-        if (roate > 0.5f)
+        if (coin > 0.5f)
         {
             // 0.4 is the dead zone: a smaller drag on both axes gives Direct.None. The cross axis
             // past OtherDirectFactor gives a fallback direction.
