@@ -148,13 +148,13 @@ public class DrawControl : MonoBehaviour
         if (CurPoint.PosXy == GridManager.Instance.EndPoint.PosXy)
         {
 
-            var cur = GetReverseDirect(LastDirect);
+            var reverse = GetReverseDirect(LastDirect);
             CanMoveDown = false;
             CanMoveUp = false;
             CanMoveLeft = false;
             CanMoveRight = false;
 
-            switch (cur)
+            switch (reverse)
             {
 
                 case Direct.Left:
@@ -223,9 +223,9 @@ public class DrawControl : MonoBehaviour
     {
         var posfrom = from.PosXy;
         var posTo = to.PosXy;
-        var returnPos = posTo - posfrom;
-        var posX = returnPos.x;
-        var posZ = returnPos.y;
+        var delta = posTo - posfrom;
+        var posX = delta.x;
+        var posY = delta.y;
         if(posX > 0)
         {
             return Direct.Right;
@@ -234,11 +234,11 @@ public class DrawControl : MonoBehaviour
         {
             return Direct.Left;
         }
-        if(posZ > 0)
+        if(posY > 0)
         {
             return Direct.Up;
         }
-        if(posZ < 0)
+        if(posY < 0)
         {
             return Direct.Down;
         }
@@ -375,9 +375,9 @@ public class DrawControl : MonoBehaviour
     /// <summary>
     /// Places a turn image only on a 90° turn. Going straight or reversing adds nothing.
     /// </summary>
-    void AddMissImage(Slot targetSlot, Direct will)
+    void AddMissImage(Slot targetSlot, Direct newDirect)
     {
-        if (will == Direct.None)
+        if (newDirect == Direct.None)
         {
             return;
         }
@@ -387,19 +387,19 @@ public class DrawControl : MonoBehaviour
             return;
         }
 
-        if (LastDirect == will)
+        if (LastDirect == newDirect)
             return;
 
-        if (LastDirect == Direct.Left && will == Direct.Right)
+        if (LastDirect == Direct.Left && newDirect == Direct.Right)
             return;
 
-        if (LastDirect == Direct.Right && will == Direct.Left)
+        if (LastDirect == Direct.Right && newDirect == Direct.Left)
             return;
 
-        if (LastDirect == Direct.Up && will == Direct.Down)
+        if (LastDirect == Direct.Up && newDirect == Direct.Down)
             return;
 
-        if (LastDirect == Direct.Down && will == Direct.Up)
+        if (LastDirect == Direct.Down && newDirect == Direct.Up)
             return;
 
         Vector3 pos = Vector3.zero;
@@ -431,13 +431,13 @@ public class DrawControl : MonoBehaviour
         {
 
             case Direct.Left:
-                if (will == Direct.Down)
+                if (newDirect == Direct.Down)
                 {
                     pos = offsetRT;
                     image.transform.eulerAngles = new Vector3(0, 0, 0);
                 }
 
-                if (will == Direct.Up)
+                if (newDirect == Direct.Up)
                 {
                     pos = offsetLT;
                     image.transform.eulerAngles = new Vector3(0, 0, 90);
@@ -447,13 +447,13 @@ public class DrawControl : MonoBehaviour
 
             case Direct.Right:
 
-                if (will == Direct.Up)
+                if (newDirect == Direct.Up)
                 {
                     pos = offsetLB;
                     image.transform.eulerAngles = new Vector3(0, 0, 180);
                 }
 
-                if (will == Direct.Down)
+                if (newDirect == Direct.Down)
                 {
                     pos = offsetRB;
                     image.transform.eulerAngles = new Vector3(0, 0, 270);
@@ -463,13 +463,13 @@ public class DrawControl : MonoBehaviour
 
             case Direct.Up:
 
-                if (will == Direct.Left)
+                if (newDirect == Direct.Left)
                 {
                     pos = offsetRB;
                     image.transform.eulerAngles = new Vector3(0, 0, 270);
                 }
 
-                if (will == Direct.Right)
+                if (newDirect == Direct.Right)
                 {
                     pos = offsetRT;
                     image.transform.eulerAngles = new Vector3(0, 0, 0);
@@ -477,12 +477,12 @@ public class DrawControl : MonoBehaviour
                 break;
 
             case Direct.Down:
-                if (will == Direct.Left)
+                if (newDirect == Direct.Left)
                 {
                     pos = offsetLB;
                     image.transform.eulerAngles = new Vector3(0, 0, 180);
                 }
-                if (will == Direct.Right)
+                if (newDirect == Direct.Right)
                 {
                     pos = offsetLT;
                     image.transform.eulerAngles = new Vector3(0, 0, 90);
@@ -507,8 +507,8 @@ public class DrawControl : MonoBehaviour
         {
             return;
         }
-        var tempObj = MapMissImage[targetSlot];
-        PoolManager.Instance.UnSpawn(tempObj);
+        var image = MapMissImage[targetSlot];
+        PoolManager.Instance.UnSpawn(image);
         MapMissImage.Remove(targetSlot);
     }
 
