@@ -193,13 +193,13 @@ public class EditorView : MonoBehaviour
             _slots[i].Free = false;
         }
 
-        var maxphase = GameData.PlayerData.MaxStage;
+        var maxStage = GameData.PlayerData.MaxStage;
         int index = 0; 
         // Finds the highest threshold reached. For example, MaxStage 42 matches 40 at i = 2,
         // giving index 3, which frees slots 5 to 7.
         for(var i=RuneLimit.Count-1;i>=0;i--)
         {
-            if (maxphase >= RuneLimit[i])
+            if (maxStage >= RuneLimit[i])
             {
                 index = i+1;
                 break;
@@ -214,8 +214,8 @@ public class EditorView : MonoBehaviour
 
         for (var i = 0; i < index; i++)
         {
-            var tempIndex = i + 5;
-            _slots[tempIndex].Free = true;
+            var slotIndex = i + 5;
+            _slots[slotIndex].Free = true;
         }
 
         foreach(var slot in _slots)
@@ -267,13 +267,13 @@ public class EditorView : MonoBehaviour
     {
         var mapID = Instance.CurEditorMap;
 
-        var stageCondig = StageManager.Instance.GetStageConfigFromMap();
+        var stageConfig = StageManager.Instance.GetStageConfigFromMap();
 
         LoadingView.Instance.Show(true);
 
 
-        Debug.Log("保存之前:" + stageCondig.WinPath.Count);
-        WebApiManager.UploadMap(mapID, stageCondig, (ServerRespone<GameUser> res) =>
+        Debug.Log("保存之前:" + stageConfig.WinPath.Count);
+        WebApiManager.UploadMap(mapID, stageConfig, (ServerRespone<GameUser> res) =>
         {
             Debug.Log("成功保存关卡");
             LoadingView.Instance.Show(false);
