@@ -101,32 +101,32 @@ public class StageManager : MonoBehaviour {
 
     [ContextMenu("Save Stage")]
     public void SaveToFile() {
-        var mapConfigN = GetStageConfigFromMap();
-        var jsonStr = JsonConvert.SerializeObject(mapConfigN, Formatting.Indented);
+        var mapConfig = GetStageConfigFromMap();
+        var jsonStr = JsonConvert.SerializeObject(mapConfig, Formatting.Indented);
         System.IO.File.WriteAllText(ConfigPath, jsonStr);
     }
 
     public StageConfig GetStageConfigFromMap() {
-        var mapConfigN = new StageConfig();
-        mapConfigN.TableType = GridManager.TableType;
+        var mapConfig = new StageConfig();
+        mapConfig.TableType = GridManager.TableType;
         // Inverse of LoadMap: slots are saved as their index in CanWalkSlots, so the slot order
         // must stay the same between save and load.
-        mapConfigN.NeedPassedPoint = GridManager.NeedPassedSlot.Select(p => GridManager.CanWalkSlots.IndexOf(p)).ToList();
-        mapConfigN.NotWalkablePoint = GridManager.NotWalkableSlots.Select(p => GridManager.CanWalkSlots.IndexOf(p)).ToList();
-        mapConfigN.WinPath = GridManager.WinPath.Select(p => GridManager.CanWalkSlots.IndexOf(p)).ToList();
+        mapConfig.NeedPassedPoint = GridManager.NeedPassedSlot.Select(p => GridManager.CanWalkSlots.IndexOf(p)).ToList();
+        mapConfig.NotWalkablePoint = GridManager.NotWalkableSlots.Select(p => GridManager.CanWalkSlots.IndexOf(p)).ToList();
+        mapConfig.WinPath = GridManager.WinPath.Select(p => GridManager.CanWalkSlots.IndexOf(p)).ToList();
         var blanks = GridManager.Blanks.Where(p => p.SymbolType != SymbolType.None);
         foreach (var blank in blanks) {
             // IndexOf returns the first match, which is this blank since each blank object appears
             // once.
             var index = GridManager.Blanks.IndexOf(blank);
-            mapConfigN.BlankInfo.Add(index, blank.SymbolType);
+            mapConfig.BlankInfo.Add(index, blank.SymbolType);
         }
-        return mapConfigN;
+        return mapConfig;
     }
 
     public void SaveToPlayerData(int index) {
-        var mapConfigN = GetStageConfigFromMap();
-        GameData.PlayerData.StoreMapConfig(index, mapConfigN);
+        var mapConfig = GetStageConfigFromMap();
+        GameData.PlayerData.StoreMapConfig(index, mapConfig);
         GameData.StoreData();
     }
 
