@@ -18,8 +18,8 @@ public class StageSelectView : MonoBehaviour {
         _items = GridItem.GetComponentsInChildren<StageItem>().ToList();
         var count = _items.Count;
         for (int i = 0; i < count; i++) {
-            var show = i + 1;
-            _items[i].DesStage.text = show + string.Empty;
+            var stage = i + 1;
+            _items[i].DesStage.text = stage + string.Empty;
             var target = _items[i].gameObject;
             // target is declared inside the loop, so each closure captures its own item.
             _items[i].GetComponent<Button>().onClick.AddListener(() =>
@@ -34,11 +34,11 @@ public class StageSelectView : MonoBehaviour {
     private void OnClickStage(GameObject obj) {
         AudioController.Play("Tapbutton");
         var stageItem = obj.GetComponent<StageItem>();
-        var show = _items.IndexOf(stageItem) + 1;
-        Debug.Log("选择关卡:"+show);
+        var stage = _items.IndexOf(stageItem) + 1;
+        Debug.Log("选择关卡:"+stage);
         // Tapping a locked stage only plays the sound and logs.
         if (!stageItem.IsOpen) return;
-        GameData.Instance.CurStage = show;
+        GameData.Instance.CurStage = stage;
         this.gameObject.SetActive(false);
         GameView.Instance.Refresh();
         GridManager.Instance.GoStage(GameData.Instance.CurStage);
