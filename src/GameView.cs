@@ -109,11 +109,11 @@ public class GameView : MonoBehaviour
         {
             return;
         }
-        string msg_abs =GameData.PlayerData.Nick +" : "+ msg;
+        string chatLine =GameData.PlayerData.Nick +" : "+ msg;
 
         // On success the server's returned message goes on top of the log, so the newest reads
         // first, and both input texts are cleared. On failure the typed text is kept.
-        WebApiManager.PostMapChat(guid, msg_abs, (info) =>
+        WebApiManager.PostMapChat(guid, chatLine, (info) =>
          {
              Debug.Log(info.Msg);
              AudioController.Play("Tik");
@@ -275,16 +275,16 @@ public class GameView : MonoBehaviour
             ObjTimeDown.SetActive(false);
             BtnSelectStage.SetActive(false);
             BtnTips.SetActive(true);
-            var cur = StageManager.Instance.CurPvpMapConfig;
-            DesCreator.text = cur.Creator;
+            var mapConfig = StageManager.Instance.CurPvpMapConfig;
+            DesCreator.text = mapConfig.Creator;
 
           
-            ResManager.Instance.SetDuanWei(CreatorDuanWei, cur.PlayerCraftScore);
+            ResManager.Instance.SetDuanWei(CreatorDuanWei, mapConfig.PlayerCraftScore);
             ImageEffect imageeffect = CreatorDuanWei.GetComponent<ImageEffect>();
             if (imageeffect!=null)
             {
                 // The badge effect is on only for creators with a craft score of 3000 or more.
-                imageeffect.enabled = cur.PlayerCraftScore>=3000;
+                imageeffect.enabled = mapConfig.PlayerCraftScore>=3000;
             }
         }
         if (GameData.GameModel == GameModel.Wanted)
@@ -293,8 +293,8 @@ public class GameView : MonoBehaviour
             ObjTimeDown.SetActive(false);
             BtnSelectStage.SetActive(false);
             BtnTips.SetActive(true);
-            var cur = StageManager.Instance.CurPvpMapConfig;
-            DesCreator.text = cur.Creator;
+            var mapConfig = StageManager.Instance.CurPvpMapConfig;
+            DesCreator.text = mapConfig.Creator;
 
             ObjTimeDown.SetActive(true);
             // A coroutine cannot start on an inactive object, so the countdown starts only when
@@ -308,11 +308,11 @@ public class GameView : MonoBehaviour
             }
 
 
-            ResManager.Instance.SetDuanWei(CreatorDuanWei, cur.PlayerCraftScore);
+            ResManager.Instance.SetDuanWei(CreatorDuanWei, mapConfig.PlayerCraftScore);
             ImageEffect imageeffect = CreatorDuanWei.GetComponent<ImageEffect>();
             if (imageeffect != null)
             {
-                imageeffect.enabled = cur.PlayerCraftScore >= 3000;
+                imageeffect.enabled = mapConfig.PlayerCraftScore >= 3000;
             }
         }
         GetChatInfo();
@@ -342,16 +342,16 @@ public class GameView : MonoBehaviour
                 default:
                     break;
             }
-            WebApiManager.GetMapChat(passid, 0, 50, (liststr) =>
+            WebApiManager.GetMapChat(passid, 0, 50, (response) =>
              {
-                 if (liststr != null && liststr.ResponeData != null)
+                 if (response != null && response.ResponeData != null)
                  {
                      // Entries are joined with newlines, with none after the last entry.
-                     for (int i = 0; i < liststr.ResponeData.Count; i++)
+                     for (int i = 0; i < response.ResponeData.Count; i++)
                      {
-                         Chat_Client vo = liststr.ResponeData[i];
+                         Chat_Client vo = response.ResponeData[i];
                          string info = vo.Msg;
-                         if (i == liststr.ResponeData.Count - 1)
+                         if (i == response.ResponeData.Count - 1)
                          {
                              DesChatInfo.text += info;
                          }
@@ -410,8 +410,8 @@ public class GameView : MonoBehaviour
             {
                 ObjLevel.SetActive(true);
             }
-            int multi = Mathf.Min(100,GameData.Instance.CurStage);
-            DesLevel.text = multi + string.Empty;
+            int level = Mathf.Min(100,GameData.Instance.CurStage);
+            DesLevel.text = level + string.Empty;
         }
         else
         {
