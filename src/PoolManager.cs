@@ -139,11 +139,11 @@ public class PoolItem
     {
         for (int i = 0; i < AllItem.Count; i++)
         {
-            GameObject tempOb = AllItem[i];
+            GameObject item = AllItem[i];
             // Destroyed entries and objects that are already hidden are skipped.
-            if (tempOb != null && tempOb.activeSelf)
+            if (item != null && item.activeSelf)
             {
-                UnSpawn(tempOb);
+                UnSpawn(item);
             }
         }
     }
@@ -271,10 +271,10 @@ public class PoolManager : MonoBehaviour
     {
         // The object is activated at the origin and only then moved, so its OnEnable sees PosZero
         // rather than the final position.
-        GameObject temp = Spawn(name);
-        temp.transform.position = position;
-        temp.transform.rotation = quaternion;
-        return temp;
+        GameObject go = Spawn(name);
+        go.transform.position = position;
+        go.transform.rotation = quaternion;
+        return go;
     }
 
     /// <summary>
@@ -288,8 +288,8 @@ public class PoolManager : MonoBehaviour
             throw new Exception("获取对象池" + ob.name + "失败");
         }
 
-        var pm = DisPoolItems[ob.name];
-        pm.UnSpawn(ob);
+        var pool = DisPoolItems[ob.name];
+        pool.UnSpawn(ob);
     }
 
     public void UnSpawn(GameObject ob, string poolName)
@@ -299,8 +299,8 @@ public class PoolManager : MonoBehaviour
             throw new Exception("获取对象池" + poolName + "失败");
         }
 
-        var pm = DisPoolItems[poolName];
-        pm.UnSpawn(ob);
+        var pool = DisPoolItems[poolName];
+        pool.UnSpawn(ob);
     }
 
     /// <summary>
@@ -318,27 +318,27 @@ public class PoolManager : MonoBehaviour
 
     public void InstantiateForPool()
     {
-        foreach (PoolItem obp in PoolItems)
+        foreach (PoolItem pool in PoolItems)
         {
-            if (obp.InstancesToPreload < 0 || obp.SpawnOb == null)
+            if (pool.InstancesToPreload < 0 || pool.SpawnOb == null)
             {
                 continue;
             }
 
-            string tempName = obp.MyPoolName;
+            string poolName = pool.MyPoolName;
             // When two pools share a name, the first one in PoolItems wins.
-            if (DisPoolItems.ContainsKey(tempName))
+            if (DisPoolItems.ContainsKey(poolName))
             {
                 Debug.Log(
-                    "You have more than one instance of '" + tempName + "' in Pool Boss. Skipping the second instance.");
+                    "You have more than one instance of '" + poolName + "' in Pool Boss. Skipping the second instance.");
                 continue;
             }
 
             // Init replaces any lists the inspector serialized, so each pool starts preloading
             // from empty.
-            obp.Init();
-            DisPoolItems.Add(tempName, obp);
-            obp.PreloadFromPool();
+            pool.Init();
+            DisPoolItems.Add(poolName, pool);
+            pool.PreloadFromPool();
         }
     }
 
