@@ -23,10 +23,10 @@ public class SlotBuild : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     public void OnBeginDrag(PointerEventData eventData)
     {
         DragTarget.gameObject.SetActive(true);
-        var sdi = DragTarget.GetComponent<SlotDragItem>();
-        var sy = GetComponent<Image>().sprite;
+        var dragItem = DragTarget.GetComponent<SlotDragItem>();
+        var sprite = GetComponent<Image>().sprite;
         // The shared drag item takes this button's sprite, so it shows what is being placed.
-        sdi.SetSymbol(sy);
+        dragItem.SetSymbol(sprite);
     }
 
     public void OnDrag(PointerEventData data)
@@ -47,10 +47,10 @@ public class SlotBuild : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        var sdi = DragTarget.GetComponent<SlotDragItem>();
+        var dragItem = DragTarget.GetComponent<SlotDragItem>();
         // The drop is resolved before hiding, so the item's current position is still the point
         // where it was released.
-        sdi.SetSlotTarget();
+        dragItem.SetSlotTarget();
         DragTarget.gameObject.SetActive(false);
     }
 }
