@@ -35,8 +35,8 @@ public class SlotDragItem : MonoBehaviour {
         curSlot.SetEmptyPoint();
         // The marker's sprite name decides the effect: "NeedPassedP" marks a must-pass cell, any
         // other sprite blocks the cell.
-        var curSp = GetComponent<SpriteRenderer>().sprite.name;
-        if (curSp == "NeedPassedP")
+        var spriteName = GetComponent<SpriteRenderer>().sprite.name;
+        if (spriteName == "NeedPassedP")
             curSlot.SetIsNeedPassed();
         else
             curSlot.SetNotWalkable();
