@@ -55,10 +55,10 @@ public class BlankDragItem : Blank
         // count unchanged and is always allowed.
         if (blank.SymbolType == SymbolType.None)
         {
-            int _maxRune = EditorView.Instance.MaxRune;
+            int maxRune = EditorView.Instance.MaxRune;
             int count = GridManager.Instance.Blanks.Count(p => p.SymbolType != SymbolType.None);
             // At or over MaxRune the drop is refused, and CurTarget is kept for the next attempt.
-            if (count >= _maxRune)
+            if (count >= maxRune)
             {
                 AudioController.Play("Warning");
                 return;
