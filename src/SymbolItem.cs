@@ -41,14 +41,14 @@ public class SymbolItem : MonoBehaviour
         Type = type;
         // When no Instance is set, this needs a scene object named "ResManager" that carries the
         // component.
-        ResManager res = ResManager.Instance ?? GameObject.Find("ResManager").GetComponent<ResManager>();
+        ResManager resManager = ResManager.Instance ?? GameObject.Find("ResManager").GetComponent<ResManager>();
 
         //náº¿u lÃ  phÃ¢n tÃ¡ch riÃªng, gÃ¡n áº£nh
         if ((int)Type < 6 || (int)Type > 48)
         {
             // The sprite is looked up by the enum member's name, so renaming a member changes
             // which sprite is requested.
-            res.SetSprite(ImageSeparate, Type.ToString());
+            resManager.SetSprite(ImageSeparate, Type.ToString());
             ImageSeparate.gameObject.SetActive(true);
         }
 
@@ -104,9 +104,9 @@ public class SymbolItem : MonoBehaviour
         Type = SymbolType.None;
         ImageSeparate.gameObject.SetActive(false);
         ImageRote.SetActive(false);
-        ResManager res = ResManager.Instance ?? GameObject.Find("ResManager").GetComponent<ResManager>();
+        ResManager resManager = ResManager.Instance ?? GameObject.Find("ResManager").GetComponent<ResManager>();
         // Emptied as well as hidden, so a later activation cannot show the previous sprite.
-        res.SetEmpty(ImageSeparate);
+        resManager.SetEmpty(ImageSeparate);
         // Zero hides every dot.
         ShowShapPoint(0);
 
