@@ -51,21 +51,21 @@ public class TimerControl : MonoBehaviour
     {
         // With 180: the third star goes at 60 s, the second at 120 s, the last at 180 s; 100 gives
         // 33 and 66.
-        int Part1 = TimeCounter / 3 * 2;
-        int Part2 = TimeCounter / 3;
+        int twoThirds = TimeCounter / 3 * 2;
+        int oneThird = TimeCounter / 3;
 
         LeanTween.value(gameObject, (float f) =>
         {
             Slider.value = f;
         }, Slider.maxValue, 0, TimeCounter);
 
-        LeanTween.delayedCall(gameObject, Part2, (object f) =>
+        LeanTween.delayedCall(gameObject, oneThird, (object f) =>
         {
             Star = 2;
             Stars[2].SetActive(false);
         });
 
-        LeanTween.delayedCall(gameObject, Part1, (object f) =>
+        LeanTween.delayedCall(gameObject, twoThirds, (object f) =>
         {
             Star = 1;
             Stars[1].SetActive(false);
@@ -105,17 +105,17 @@ public class TimerControl : MonoBehaviour
             for (int i = 0; i < Star; i++)
             {
                 // Copy the index so each callback keeps its own value.
-                int I = i;
+                int index = i;
                 LeanTween.delayedCall(this.gameObject, 0.0f + i * 0.33f, () =>
                 {
-                    FxStarShow[I].SetActive(true);
-                    Stars[I].transform.localScale = Vector3.one * 1.3f;
+                    FxStarShow[index].SetActive(true);
+                    Stars[index].transform.localScale = Vector3.one * 1.3f;
                     AudioController.Play("SFX_PickItem_04");
                   });
                 // Not bound to gameObject, so LeanTween.cancel on it does not stop this hide.
                 LeanTween.delayedCall(1 + i * 0.33f, () =>
                 {
-                    FxStarShow[I].SetActive(false);
+                    FxStarShow[index].SetActive(false);
                 });
             }
         });
