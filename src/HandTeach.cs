@@ -17,7 +17,7 @@ public class HandTeach : MonoBehaviour
     public static HandTeach Instance;
 
     public float NeedDownTime;
-    private float storeTime;
+    private float holdEndTime;
 
     private void Awake()
     {
@@ -44,12 +44,12 @@ public class HandTeach : MonoBehaviour
 
     private void TapDownBlank(EventInfo arg0)
     {
-        storeTime = Time.time + NeedDownTime;
+        holdEndTime = Time.time + NeedDownTime;
 
     }
     private void TapUpBlank(EventInfo arg0)
     {
-        if (Time.time < storeTime)
+        if (Time.time < holdEndTime)
         {
             return;
         }
