@@ -25,11 +25,11 @@ public class TestRobot : MonoBehaviour
             // minus the old one.
             var sourceScore = GameData.LastPuzzleScore;
 
-            var humanScore = StageManager.Instance.CurPvpMapConfig.PlayerCraftScore;
+            var playerCraftScore = StageManager.Instance.CurPvpMapConfig.PlayerCraftScore;
 
-            // On a timeout, or when the answer was viewed while humanScore is 2000 or more, no
+            // On a timeout, or when the answer was viewed while playerCraftScore is 2000 or more, no
             // finish is sent and only the win animation plays.
-            if (GameView.Instance.TimeOut || (GameView.Instance.HasCheckResult && humanScore >= 2000))
+            if (GameView.Instance.TimeOut || (GameView.Instance.HasCheckResult && playerCraftScore >= 2000))
             {
                 //使用了查看答案
                 Debug.Log("使用了查看答案或者超时");
