@@ -39,9 +39,9 @@ public class ShapMatch
     {
         this.Init(blank, blank.SymbolType);
     }
-    public ShapMatch(Blank blank,SymbolType syType)
+    public ShapMatch(Blank blank,SymbolType symbolType)
     {
-        this.Init(blank, syType);
+        this.Init(blank, symbolType);
     }
     public bool Match(List<Blank> matchList,out List<List<Blank>> matchLists)
     {
@@ -50,9 +50,9 @@ public class ShapMatch
         // Symbol values 6, 41 and 48 fall to the last branch and never match.
         if ((int)this.Symbol > 6 && (int)this.Symbol < 41)
         {
-            bool b1 = MatchLink(matchList, this.ShapLinks, out List<List<Blank>> results1);
-            bool b2 = MatchLink(matchList, this.ReverseShapLinks, out List<List<Blank>> results2);
-            bool status = b1 || b2;
+            bool matched = MatchLink(matchList, this.ShapLinks, out List<List<Blank>> results1);
+            bool reverseMatched = MatchLink(matchList, this.ReverseShapLinks, out List<List<Blank>> results2);
+            bool status = matched || reverseMatched;
             matchLists = new List<List<Blank>>(results1);
             matchLists.AddRange(results2);
             return status;
@@ -63,15 +63,15 @@ public class ShapMatch
             matchLists = new List<List<Blank>>();
             foreach (var items in this.ShapRoteLinks)
             {
-                bool r = MatchLink(matchList, items, out List<List<Blank>> results);
-                if (!r) continue;
+                bool matched = MatchLink(matchList, items, out List<List<Blank>> results);
+                if (!matched) continue;
                 status = true;
                 matchLists.AddRange(results);
             }
             foreach (var items in this.ReverseShapRoteLinks)
             {
-                bool r = MatchLink(matchList, items, out List<List<Blank>> results);
-                if (!r) continue;
+                bool matched = MatchLink(matchList, items, out List<List<Blank>> results);
+                if (!matched) continue;
                 status = true;
                 matchLists.AddRange(results);
             }
@@ -134,8 +134,8 @@ public class ShapMatch
                 int x = linkPos[j].X;
                 int y = linkPos[j].Y;
                 Vector2 nearBlnakPos = blankPos + new Vector2(x, y);
-                Blank matchBk = matchList.FirstOrDefault(p => p.PosXy == nearBlnakPos);
-                if (matchBk == null)
+                Blank matchBlank = matchList.FirstOrDefault(p => p.PosXy == nearBlnakPos);
+                if (matchBlank == null)
                 {
                     // A missing cell is tolerated while the rune is active and the per-anchor
                     // budget lasts; otherwise this anchor fails and its collected positions are
@@ -190,11 +190,11 @@ public class ShapMatch
     /// 鍒濆鍖栬鍒欒矾寰?
     /// </summary>
     /// <param name="blank"></param>
-    /// <param name="syType"></param>
-    private void Init(Blank blank, SymbolType syType)
+    /// <param name="symbolType"></param>
+    private void Init(Blank blank, SymbolType symbolType)
     {
         this.Target = blank;
-        this.Symbol = syType;
+        this.Symbol = symbolType;
         // Symbols below 6 or above 48 get no pattern and stay at Complexity 0.
         if ((int)Symbol < 6)
         {
