@@ -150,7 +150,7 @@ public class Blank : MonoBehaviour
             default:
                 // Any symbol value above 41 also draws with ImageSpe instead of Image, the same as
                 // the three Dark cases.
-                if ((int)SymbolType > 41)
+                if (SymbolType > SymbolType.Shap3R4)
                 {
                     Image.enabled = false;
                     if (ImageSpe != null)

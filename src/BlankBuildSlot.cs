@@ -77,16 +77,16 @@ public class BlankBuildSlot : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             // The numeric ranges split the enum into sprite runes, dot shapes and rotating shapes.
             // Values 6, 41 and 48 match none of the three tests, so they are left with an empty
             // icon and no dots.
-            if ((int)value < 6 || (int)value > 48)
+            if (value < SymbolType.Separate6 || value > SymbolType.MaxCount)
             {
                 resManager.SetSprite(Icon, value.ToString());
             }
-            if ((int)value > 6 && (int)value < 41)
+            if (value > SymbolType.Separate6 && value < SymbolType.Shap3R4)
             {
                 SetPointPos(value);
             }
             // A rotating shape draws the dots of its base shape and adds the rotate marker on top.
-            if ((int)value > 41 && (int)value < 48)
+            if (value > SymbolType.Shap3R4 && value < SymbolType.MaxCount)
             {
                 ImageRote.SetActive(true);
                 switch (value)

@@ -48,7 +48,7 @@ public class ShapMatch
 
         // Plain shapes are tried in their own order and reversed; results of both are merged.
         // Symbol values 6, 41 and 48 fall to the last branch and never match.
-        if ((int)this.Symbol > 6 && (int)this.Symbol < 41)
+        if (this.Symbol > SymbolType.Separate6 && this.Symbol < SymbolType.Shap3R4)
         {
             bool matched = MatchLink(matchList, this.ShapLinks, out List<List<Blank>> results1);
             bool reverseMatched = MatchLink(matchList, this.ReverseShapLinks, out List<List<Blank>> results2);
@@ -57,7 +57,7 @@ public class ShapMatch
             matchLists.AddRange(results2);
             return status;
         }
-        else if ((int)this.Symbol > 41 && (int)this.Symbol < 48)
+        else if (this.Symbol > SymbolType.Shap3R4 && this.Symbol < SymbolType.MaxCount)
         {
             bool status = false;
             matchLists = new List<List<Blank>>();
@@ -196,11 +196,11 @@ public class ShapMatch
         this.Target = blank;
         this.Symbol = symbolType;
         // Symbols below 6 or above 48 get no pattern and stay at Complexity 0.
-        if ((int)Symbol < 6)
+        if (Symbol < SymbolType.Separate6)
         {
             return;
         }
-        else if ((int)Symbol > 48)
+        else if (Symbol > SymbolType.MaxCount)
         {
             return;
         }
@@ -209,7 +209,7 @@ public class ShapMatch
         // sets 2.
         Complexity = 1;
 
-        if ((int)this.Symbol > 6 && (int)this.Symbol < 41)
+        if (this.Symbol > SymbolType.Separate6 && this.Symbol < SymbolType.Shap3R4)
         {
             this.ShapLinks = this.MakeLink(this.Symbol);
             // The reversed pattern lets a path drawn from the other end match the same shape.

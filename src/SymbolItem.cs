@@ -44,7 +44,7 @@ public class SymbolItem : MonoBehaviour
         ResManager resManager = ResManager.Instance ?? GameObject.Find("ResManager").GetComponent<ResManager>();
 
         //náº¿u lÃ  phÃ¢n tÃ¡ch riÃªng, gÃ¡n áº£nh
-        if ((int)Type < 6 || (int)Type > 48)
+        if (Type < SymbolType.Separate6 || Type > SymbolType.MaxCount)
         {
             // The sprite is looked up by the enum member's name, so renaming a member changes
             // which sprite is requested.
@@ -53,7 +53,7 @@ public class SymbolItem : MonoBehaviour
         }
 
         //gÃ¡n vá»‹ trÃ­ Ä‘iá»ƒm áº£nh dáº¡ng shap
-        if ((int)Type > 6 && (int)Type < 41)
+        if (Type > SymbolType.Separate6 && Type < SymbolType.Shap3R4)
         {
             // Values 6, 41 and 48 match none of the three ranges, so for those types only the rune
             // effect runs.
@@ -61,7 +61,7 @@ public class SymbolItem : MonoBehaviour
         }
 
         //gÃ¡n shap xoáº¯yoay dáº¡ng RU-RD vvv
-        if ((int)Type > 41 && (int)Type < 48)
+        if (Type > SymbolType.Shap3R4 && Type < SymbolType.MaxCount)
         {
             // The rotating variants reuse the static dot layout of their base shape and only add
             // the ImageRote overlay. A value in 42..47 with no case here shows the overlay with no

@@ -48,16 +48,16 @@ public class WinPathItem : MonoBehaviour
         // member needs a sprite of exactly that name. Values 7 to 40 lay out dots, and 42 to 47
         // are turned variants. Values 6, 41 and 48 match none of the three ranges and stay empty
         // after Clear.
-        if ((int)Type<6 || (int)Type>48)
+        if (Type<SymbolType.Separate6 || Type>SymbolType.MaxCount)
         {
             resMgr.SetSprite(ImageSeparate, Type.ToString());
             ImageSeparate.gameObject.SetActive(true);
         }
 
-        if ((int)Type > 6 && (int)Type < 41)
+        if (Type > SymbolType.Separate6 && Type < SymbolType.Shap3R4)
             SetPointPos(Type);
 
-        if((int)Type > 41 && (int)Type < 48)
+        if(Type > SymbolType.Shap3R4 && Type < SymbolType.MaxCount)
         {
             // A turned variant reuses the dot layout of its base shape, and only this marker shows
             // the turn. A value in 42 to 47 without a case below shows the marker with no dots.
