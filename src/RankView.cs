@@ -231,9 +231,6 @@ public class RankView : MonoBehaviour {
     public void Refresh() {
         if (rankItems == null)
             rankItems = GridRankItem.GetComponentsInChildren<RankItem>().ToList();
-        foreach (var rankItem in rankItems) {
-            rankItem.Clear();
-        }
         // Every toggle is switched off first, so only the first tab ends up on.
         foreach (var go in BtnTab) {
             go.GetComponent<Toggle>().isOn = false;
